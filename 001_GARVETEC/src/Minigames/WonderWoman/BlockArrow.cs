@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace GARVETEC.Minigames.WonderWoman {
+	public class BlockArrow : MonoBehaviour {
+
+		void Start () {
+
+		}
+
+		void Update () {
+
+		}
+	}
+}
