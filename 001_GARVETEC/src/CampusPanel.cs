@@ -29,6 +29,7 @@ namespace GARVETEC {
                 GameTracker.Instance.HasSeenWelcomeMessage = true;
                 PanelManager.Instance.ShowPanel("WelcomePanel");
             }
+            GameTracker.Instance.CheckDailyReward();
         }
         /// <summary>
         /// Static events are unsubscribed on disable so a disabled or destroyed panel gets no

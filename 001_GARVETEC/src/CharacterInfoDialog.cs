@@ -103,7 +103,7 @@ namespace GARVETEC
 			{
 				// Each info button needs a child named "Icon".
 				Image buttonIcon = m_infoButtons[infoIndex].transform.FindChild("Icon").GetComponent<Image>();
-				buttonIcon.sprite = info.BioInfo[infoIndex].ButtonIcon;
+				buttonIcon.sprite = info.BioInfo[infoIndex + 1].ButtonIcon;
 				buttonIcon.SetNativeSize();
 			}
 		}

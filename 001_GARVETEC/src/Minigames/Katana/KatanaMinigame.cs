@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GARVETEC.Minigames.Missions;
 using UnityEngine.UI;
+using GameFramework;
 
 namespace GARVETEC.Minigames.Katana {
 

@@ -73,7 +73,7 @@ namespace GARVETEC.Minigames.Katana
                 Vector3 dir = new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized;
                 Vector3 vel = dir * m_explodePower;
 
-				instance.rigidbody2D.velocity = vel;
+				instance.rigidbody.velocity = vel;
 			}
 
             if (sliceableObject.ExplosionEffectPrefab != null)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GARVETEC.Minigames.Missions;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using GameFramework;
 
 namespace GARVETEC.Minigames.WonderWoman
 {

@@ -1,0 +1,15 @@
+// Stands in for Spine's SkeletonAnimator (spine-unity 2.x): a component on an object with a
+// MeshRenderer, reached through Component.renderer; no skeleton is animated or drawn.
+using UnityEngine;
+
+[RequireComponent(typeof(MeshRenderer))]
+public class SkeletonAnimator : MonoBehaviour
+{
+    void Awake()
+    {
+        // Data that leaves the renderer out still gets one, as RequireComponent would give.
+        if (GetComponent<Renderer>() == null) {
+            gameObject.AddComponent<MeshRenderer>();
+        }
+    }
+}

@@ -1,0 +1,117 @@
+// Part of the stand-in for the Unity engine: UnityEngine.UI base behaviours and graphics (UIBehaviour, Graphic, MaskableGraphic, Image, Text).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected UIBehaviour()
+        {
+        }
+
+        internal bool IsActiveInternal()
+        {
+            return enabled && gameObject.activeInHierarchy;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    /// <summary>Holds the colour and material; nothing is drawn.</summary>
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] protected Color m_Color = new Color(1f, 1f, 1f, 1f);
+        [SerializeField] protected Material m_Material;
+
+        protected Graphic()
+        {
+        }
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public virtual Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+
+        public virtual void SetNativeSize()
+        {
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        protected MaskableGraphic()
+        {
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        [SerializeField] protected Sprite m_Sprite;
+        [SerializeField] protected bool m_PreserveAspect;
+
+        protected Image()
+        {
+        }
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public bool preserveAspect
+        {
+            get { return m_PreserveAspect; }
+            set { m_PreserveAspect = value; }
+        }
+
+        /// <summary>
+        /// Sizes the RectTransform to the sprite's pixel size over (sprite pixels per unit / the canvas's
+        /// reference pixels per unit, 100), as Unity does, collapsing the anchors to anchorMin. No sprite: no change.
+        /// </summary>
+        public override void SetNativeSize()
+        {
+            if (m_Sprite == null)
+            {
+                return;
+            }
+            RectTransform rt = rectTransform;
+            if (rt == null)
+            {
+                return;
+            }
+            Rect r = m_Sprite.rect;
+            float scale = m_Sprite.PixelsPerUnit / 100f;
+            rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(r.width / scale, r.height / scale);
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = string.Empty;
+
+        protected Text()
+        {
+        }
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? string.Empty; }
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GARVETEC.Tests
+{
+    /// <summary>
+    /// The campus buildings (issue 7): Student Center bios, Activity Center and Dorms, each reached
+    /// from the campus as the player reaches it.
+    /// </summary>
+    public class CampusBuildingsTests : IDisposable
+    {
+        readonly string m_dataPath;
+
+        public CampusBuildingsTests()
+        {
+            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-campus-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
+            Host.Boot("HomeScene");
+            Host.Wait(1f);
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+        }
+
+        static void EnterBuilding(string campusButton, string scene)
+        {
+            Assert.True(Host.Click(campusButton));
+            Host.Wait(4f);
+            Assert.Equal(scene, Application.loadedLevelName);
+        }
+
+        static Text TextAt(string path)
+        {
+            return Host.Find(path).GetComponent<Text>();
+        }
+
+        static Sprite SpriteAt(string path)
+        {
+            return Host.Find(path).GetComponent<Image>().sprite;
+        }
+
+        [Fact]
+        public void StudentCenterHeroButtonsOpenTheirBio()
+        {
+            EnterBuilding("StudentCenterButton", "StudentCenterScene");
+            Assert.False(Host.Find("PanelManager").transform.FindChild("CharacterInfoDialog").gameObject.activeSelf);
+
+            Assert.True(Host.Click("StudentCenterPanel/KatanaButton"));
+            CharacterInfo katana = CharacterManager.Instance.GetCharacterInfo(Character.Katana);
+            Assert.Equal(Locale.Instance.GetString(katana.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header").text);
+            Assert.Equal(Locale.Instance.GetString(katana.TraitsStringId).ToUpper(), TextAt("CharacterInfoDialog/Traits").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].BodyTextId), TextAt("CharacterInfoDialog/Description").text);
+            Assert.Same(katana.CharacterBioPlateSprite, SpriteAt("CharacterInfoDialog/PlateBackground"));
+            Assert.Same(katana.CharacterBioSprite, SpriteAt("CharacterInfoDialog/CharacterImage"));
+            Assert.Same(katana.CharacterBioBackgroundSprite, SpriteAt("CharacterInfoDialog/CharacterBackground"));
+            // Button k shows BioInfo[k], so it carries that entry's icon.
+            for (int k = 1; k <= 3; ++k)
+                Assert.Same(katana.BioInfo[k].ButtonIcon, SpriteAt("CharacterInfoDialog/InfoButton" + k + "/Icon"));
+
+            GameObject particles = GameObject.FindGameObjectWithTag("CharacterParticles");
+            Assert.True(particles.transform.FindChild("KatanaParticles").gameObject.activeSelf);
+            Assert.False(particles.transform.FindChild("BatgirlParticles").gameObject.activeSelf);
+            Assert.False(particles.transform.FindChild("WonderWomanParticles").gameObject.activeSelf);
+
+            // An info button switches the entry; pressing it again goes back to entry 0.
+            Sprite selected = SpriteAt("CharacterInfoDialog/InfoButton2");
+            Assert.True(Host.Click("CharacterInfoDialog/InfoButton2"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].BodyTextId), TextAt("CharacterInfoDialog/Description").text);
+            Assert.NotSame(selected, SpriteAt("CharacterInfoDialog/InfoButton2"));
+            Assert.True(Host.Click("CharacterInfoDialog/InfoButton3"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[3].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+            Assert.True(Host.Click("CharacterInfoDialog/InfoButton3"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+
+            // Another hero refills the dialog and the particles.
+            Assert.True(Host.Click("StudentCenterPanel/WonderWomanButton"));
+            CharacterInfo wonderWoman = CharacterManager.Instance.GetCharacterInfo(Character.WonderWoman);
+            Assert.Equal(Locale.Instance.GetString(wonderWoman.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header").text);
+            Assert.Same(wonderWoman.BioInfo[1].ButtonIcon, SpriteAt("CharacterInfoDialog/InfoButton1/Icon"));
+            Assert.True(particles.transform.FindChild("WonderWomanParticles").gameObject.activeSelf);
+            Assert.False(particles.transform.FindChild("KatanaParticles").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ActivityCenterHeroGoesToItsMinigameWithItsSplash()
+        {
+            EnterBuilding("ActivityCenterButton", "ActivityCenterScene");
+            foreach (Character c in new[] { Character.Batgirl, Character.Katana, Character.WonderWoman })
+                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("ActivityCenterPanel/" + c + "Button/Name").text);
+
+            CharacterInfo wonderWoman = CharacterManager.Instance.GetCharacterInfo(Character.WonderWoman);
+            Assert.True(wonderWoman.MinigameAvailable);
+            Assert.True(Host.Click("ActivityCenterPanel/WonderWomanButton"));
+            Assert.Equal(Character.WonderWoman, GameTracker.Instance.SelectedCharacter);
+            // The transition shows that hero's splash.
+            Assert.Equal("wonder_woman", SpriteAt("HeroTransitionCanvas/Character").name);
+
+            Host.Wait(4f);
+            Assert.Equal(wonderWoman.MinigameSceneName, Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void DormsHeroGoesToTheAvatarCreator()
+        {
+            EnterBuilding("DormsButton", "AvatarCreatorCharacterSelectScene");
+            foreach (Character c in new[] { Character.Batgirl, Character.Katana, Character.WonderWoman })
+                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("DormsPanel/" + c + "Button/Name").text);
+
+            Assert.True(Host.Click("DormsPanel/BatgirlButton"));
+            Assert.Equal(Character.Batgirl, GameTracker.Instance.SelectedCharacter);
+            Assert.Equal("batgirl", SpriteAt("HeroTransitionCanvas/Character").name);
+
+            Host.Wait(4f);
+            Assert.Equal("AvatarCreatorScene", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void BackAndEscapeAskBeforeGoingHome()
+        {
+            EnterBuilding("ActivityCenterButton", "ActivityCenterScene");
+
+            // Escape asks; No stays.
+            Host.Key("Escape");
+            GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading").text);
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_BODY"), TextAt("QuitConfirmPanel/Body").text);
+            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
+            Host.Wait(1f);
+            Assert.False(quitConfirm.activeSelf);
+            Assert.Equal("ActivityCenterScene", Application.loadedLevelName);
+
+            // The back button asks the same; Yes goes home.
+            Assert.True(Host.Click("ActivityCenterPanel/BackButton"));
+            Assert.True(quitConfirm.activeSelf);
+            Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
+            Host.Wait(4f);
+            Assert.Equal("HomeScene", Application.loadedLevelName);
+
+            // The Dorms' back button asks too, and Escape there answers No.
+            EnterBuilding("DormsButton", "AvatarCreatorCharacterSelectScene");
+            Assert.True(Host.Click("DormsPanel/BackButton"));
+            quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
+            Host.Key("Escape");
+            Host.Wait(1f);
+            Assert.Equal("AvatarCreatorCharacterSelectScene", Application.loadedLevelName);
+        }
+    }
+}
