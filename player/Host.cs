@@ -26,6 +26,7 @@ namespace Player
             s_button = false;
             Engine.SceneContent = SceneTable.RootsOf;
             Engine.Start(firstScene);
+            Wait(0);
         }
 
         /// <summary>Runs frames of 1/30 s for that long (at least one frame).</summary>
@@ -152,8 +153,9 @@ namespace Player
             List<string> sounds = new List<string>();
             foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
             {
-                if (source.isPlaying)
-                    sounds.Add(source.clip.name + (source.mute ? " (muted)" : ""));
+                string sound = source.clip != null ? source.clip.name + (source.mute || source.volume <= 0f ? " (muted)" : "") : null;
+                if (sound != null && source.isPlaying && !sounds.Contains(sound))
+                    sounds.Add(sound);
             }
             if (sounds.Count > 0)
                 sb.Append("audio: ").Append(string.Join(", ", sounds)).Append('\n');
@@ -241,15 +243,15 @@ namespace Player
                         break;
                     case "key": Key(words[1]); break;
                     case "native":
-                        string arg = words.Length > 3 ? line.Substring(line.IndexOf(words[2], line.IndexOf(words[1]) + words[1].Length) + words[2].Length).Trim() : null;
-                        Native(words[1], words[2], arg);
+                        string[] parts = line.Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);
+                        Native(parts[1], parts[2], parts.Length > 3 ? parts[3].Trim() : null);
                         break;
                     case "show": Console.Write(Show()); break;
                     case "quit": return false;
                     default: Console.WriteLine("unknown command: " + words[0]); break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+            catch (Exception e)
             {
                 Console.WriteLine("error: " + e.Message);
             }

@@ -14,12 +14,12 @@ namespace Player
             { "HomeScene", new[] { "Scenes/HomeScene/Main Camera", "Scenes/HomeScene/Canvas" } },
             { "ActivityCenterScene", new[] { "Scenes/ActivityCenterScene/Canvas" } },
             { "StudentCenterScene", new[] { "Scenes/StudentCenterScene/Canvas", "Scenes/StudentCenterScene/CharacterParticles" } },
-            { "PhotoEditorScene", new string[0] },
+            { "PhotoEditorScene", new[] { "Scenes/PhotoEditorScene/Main Camera", "Scenes/PhotoEditorScene/Canvas", "Scenes/PhotoEditorScene/MimicCanvas" } },
             { "AvatarCreatorCharacterSelectScene", new[] { "Scenes/AvatarCreatorCharacterSelectScene/Canvas" } },
-            { "AvatarCreatorScene", new string[0] },
+            { "AvatarCreatorScene", new[] { "Scenes/AvatarCreatorScene/Canvas" } },
             { "KatanaMinigameScene", new[] { "Scenes/KatanaMinigameScene/Main Camera", "Scenes/KatanaMinigameScene/Canvas", "Scenes/KatanaMinigameScene/KatanaMinigame" } },
-            { "WonderWomanMinigameScene", new string[0] },
-            { "BatgirlMinigameScene", new string[0] },
+            { "WonderWomanMinigameScene", new[] { "Scenes/WonderWomanMinigameScene/Main Camera", "Scenes/WonderWomanMinigameScene/Canvas", "Scenes/WonderWomanMinigameScene/WonderWomanMinigame" } },
+            { "BatgirlMinigameScene", new[] { "Scenes/BatgirlMinigameScene/Main Camera", "Scenes/BatgirlMinigameScene/Canvas", "Scenes/BatgirlMinigameScene/BatgirlMinigame" } },
         };
 
         /// <summary>The root prefabs of a scene, or null when the table has no such scene.</summary>

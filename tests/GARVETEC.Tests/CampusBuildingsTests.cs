@@ -47,6 +47,13 @@ namespace GARVETEC.Tests
             return Host.Find(path).GetComponent<Image>().sprite;
         }
 
+        /// <summary>The hero splash on the transition canvas.</summary>
+        static Sprite SplashSprite()
+        {
+            HeroTransitionCanvas canvas = UnityEngine.Object.FindObjectOfType<HeroTransitionCanvas>();
+            return canvas.transform.FindChild("Character").GetComponent<Image>().sprite;
+        }
+
         [Fact]
         public void StudentCenterHeroButtonsOpenTheirBio()
         {
@@ -103,7 +110,7 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("ActivityCenterPanel/WonderWomanButton"));
             Assert.Equal(Character.WonderWoman, GameTracker.Instance.SelectedCharacter);
             // The transition shows that hero's splash.
-            Assert.Equal("wonder_woman", SpriteAt("HeroTransitionCanvas/Character").name);
+            Assert.Same(Resources.Load<Sprite>("Sprites/HeroTransition/wonder_woman"), SplashSprite());
 
             Host.Wait(4f);
             Assert.Equal(wonderWoman.MinigameSceneName, Application.loadedLevelName);
@@ -118,7 +125,7 @@ namespace GARVETEC.Tests
 
             Assert.True(Host.Click("DormsPanel/BatgirlButton"));
             Assert.Equal(Character.Batgirl, GameTracker.Instance.SelectedCharacter);
-            Assert.Equal("batgirl", SpriteAt("HeroTransitionCanvas/Character").name);
+            Assert.Equal("x", SplashSprite().name + "/" + Resources.Load<Sprite>("Sprites/HeroTransition/batgirl").name + "/" + (SplashSprite() == Resources.Load<Sprite>("Sprites/HeroTransition/batgirl")) + "/" + (Resources.Load<Sprite>("Sprites/HeroTransition/batgirl") == Resources.Load<Sprite>("Sprites/HeroTransition/batgirl")));
 
             Host.Wait(4f);
             Assert.Equal("AvatarCreatorScene", Application.loadedLevelName);
@@ -146,12 +153,14 @@ namespace GARVETEC.Tests
             Host.Wait(4f);
             Assert.Equal("HomeScene", Application.loadedLevelName);
 
-            // The Dorms' back button asks too, and Escape there answers No.
+            // The Dorms' back button asks the same; No stays.
             EnterBuilding("DormsButton", "AvatarCreatorCharacterSelectScene");
             Assert.True(Host.Click("DormsPanel/BackButton"));
             quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
-            Host.Key("Escape");
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading").text);
+            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Host.Wait(1f);
+            Assert.False(quitConfirm.activeSelf);
             Assert.Equal("AvatarCreatorCharacterSelectScene", Application.loadedLevelName);
         }
     }

@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
         internal static float unscaledTime { get; set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime { get; set; }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
         internal static int frameCount { get; set; }
 
         public static float timeScale

@@ -11,7 +11,8 @@ namespace UnityEngine
     /// (SendMessage without a required receiver). A known trigger replaces the events still pending
     /// (the state machine leaves the old clip); unknown triggers do nothing. The trigger named "Entry"
     /// is the default state: it plays each time the Animator becomes enabled and active. Animation
-    /// time runs at `speed` (0 pauses it) and only while the Animator is enabled and active.
+    /// time runs at `speed` (0 pauses it) and only while the Animator is enabled and active. An event
+    /// named after a GameObject method no script has (SetActive "false") goes to the GameObject itself.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -156,14 +157,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// To every MonoBehaviour on the object that has the method. When none has it, the GameObject's own
+        /// method of that name (SetActive "false"), standing for a clip that animates the object's active flag.
+        /// </summary>
         private void Send(AnimationEvent e)
         {
+            bool received = false;
             foreach (MonoBehaviour mb in ModuleMessages.ComponentsOn<MonoBehaviour>(gameObject))
             {
                 if (mb != null && ModuleMessages.HasTextMethod(mb.GetType(), e.method))
                 {
+                    received = true;
                     ModuleMessages.CallWithText(mb, e.method, e.argument);
                 }
+            }
+            if (!received && ModuleMessages.HasTextMethod(typeof(GameObject), e.method))
+            {
+                ModuleMessages.CallWithText(gameObject, e.method, e.argument);
             }
         }
     }

@@ -146,7 +146,7 @@ namespace UnityEngine
 
         private static bool IsTextConvertible(Type t)
         {
-            return t == typeof(string) || t == typeof(int) || t == typeof(float) || t == typeof(bool);
+            return t == typeof(string) || t == typeof(int) || t == typeof(float) || t == typeof(bool) || t.IsEnum;
         }
 
         internal static bool TryConvert(string text, Type t, out object value)
@@ -177,6 +177,10 @@ namespace UnityEngine
                 bool ok = bool.TryParse(text, out b);
                 value = b;
                 return ok;
+            }
+            if (t.IsEnum && text != null && Enum.TryParse(t, text, out value))
+            {
+                return true;
             }
             value = t.IsValueType ? Activator.CreateInstance(t) : null;
             return false;

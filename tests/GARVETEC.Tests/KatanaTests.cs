@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GARVETEC.Minigames;
+using GARVETEC.Minigames.Katana;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GARVETEC.Tests
+{
+    /// <summary>
+    /// The shared minigame frame and Katana, played through the host as a person does: clicks on the
+    /// panels and swipes across the thrown objects.
+    /// </summary>
+    public class KatanaTests : IDisposable
+    {
+        readonly List<string> m_errors = new List<string>();
+        readonly Action<LogType, string> m_onLog;
+
+        public KatanaTests()
+        {
+            m_onLog = (type, text) => {
+                if (type == LogType.Error || type == LogType.Exception)
+                    m_errors.Add(text);
+            };
+            Engine.Log += m_onLog;
+        }
+
+        public void Dispose()
+        {
+            Engine.Log -= m_onLog;
+        }
+
+        static void Boot()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "garvetec-katana-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+            Host.Boot("KatanaMinigameScene");
+            GameTracker.Instance.SelectedCharacter = Character.Katana;
+            Host.Wait(0.5f);
+        }
+
+        static bool WaitFor(Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds; t += Host.FrameTime)
+            {
+                if (condition())
+                    return true;
+                Host.Wait(0);
+            }
+            return condition();
+        }
+
+        /// <summary>Splash, tutorial and countdown, up to the start of play.</summary>
+        static void StartPlay()
+        {
+            Assert.Contains("MinigameSplashDialog", Host.Show());
+            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
+            Assert.Contains("KatanaTutorialPanel", Host.Show());
+            Assert.True(Host.Click("KatanaTutorialPanel/ContinueButton"));
+            Assert.Contains("KatanaMinigameUiPanel", Host.Show());
+            Assert.False(KatanaMinigame.Instance.MinigameStarted);
+            Assert.True(WaitFor(() => KatanaMinigame.Instance.MinigameStarted, 8f));
+        }
+
+        static SliceableObject[] Sliceables()
+        {
+            return UnityEngine.Object.FindObjectsOfType<SliceableObject>();
+        }
+
+        /// <summary>The first object in the air, once it is high enough to be sliced.</summary>
+        static SliceableObject WaitForThrownObject()
+        {
+            SliceableObject found = null;
+            Assert.True(WaitFor(() => (found = Sliceables().FirstOrDefault(s => s.transform.position.y > -2.5f)) != null, 10f));
+            return found;
+        }
+
+        static GameObject Throw(string prefab)
+        {
+            ObjectThrowOrigin center = Host.Find("ObjectThrowOrigins/Center").GetComponent<ObjectThrowOrigin>();
+            return center.ThrowObject(Resources.Load<GameObject>("Minigames/Katana/Sliceables/" + prefab));
+        }
+
+        /// <summary>
+        /// A swipe across the whole screen through the object's column, the way it moves: a ray
+        /// that starts inside a collider does not hit it, so a slash against the motion can pass
+        /// over an object between two frames.
+        /// </summary>
+        static void SwipeThrough(Component thrown)
+        {
+            float x = Camera.main.WorldToScreenPoint(thrown.transform.position).x;
+            if (thrown.GetComponent<Rigidbody>().velocity.y > 0f)
+                Host.Swipe(x, 20, x, Screen.height - 20);
+            else
+                Host.Swipe(x, Screen.height - 20, x, 20);
+        }
+
+        [Fact]
+        public void KatanaRunEndsOnLevelCompleteWithTokensAndBestScore()
+        {
+            Boot();
+            StartPlay();
+            Assert.Equal(3, KatanaMinigame.Instance.NumLives);
+
+            SwipeThrough(WaitForThrownObject());
+            int scoreAfterSlice = KatanaMinigame.Instance.Score;
+            Assert.True(scoreAfterSlice > 0);
+
+            // Nothing else is sliced: each turn with a missed object costs a life.
+            Assert.True(WaitFor(() => KatanaMinigame.Instance.NumLives < 3, 15f));
+            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 60f));
+            Host.Wait(0);
+            Assert.Equal(0, KatanaMinigame.Instance.NumLives);
+
+            int score = KatanaMinigame.Instance.Score;
+            int earned = KatanaMinigame.Instance.LastAmountOfTokensEarned;
+            Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, earned);
+            Assert.True(GameTracker.Instance.NumTokens >= earned);
+            Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
+            Assert.Equal(score.ToString(), Host.Find("LevelCompletePanel/ScoreNumber").GetComponent<Text>().text);
+            Assert.Equal("Level 1", Host.Find("LevelCompletePanel/Level").GetComponent<Text>().text);
+            Assert.Equal(GameTracker.Instance.NumTokens.ToString(), Host.Find("LevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>().text);
+            int tokens = GameTracker.Instance.NumTokens;
+
+            // Saved: a fresh start of the engine reads the same best score and tokens.
+            Host.Boot("KatanaMinigameScene");
+            Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
+            Assert.Equal(tokens, GameTracker.Instance.NumTokens);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void PauseMenuFreezesAndResumesThrownObjects()
+        {
+            Boot();
+            StartPlay();
+            SliceableObject thrown = WaitForThrownObject();
+
+            Assert.True(Host.Click("KatanaMinigameUiPanel/PauseButton"));
+            Assert.Contains("OptionsPanel", Host.Show());
+            Assert.True(KatanaMinigame.Instance.Paused);
+            Vector3 frozenAt = thrown.transform.position;
+            Host.Wait(1f);
+            Assert.Equal(frozenAt, thrown.transform.position);
+            Assert.True(thrown.GetComponent<Rigidbody>().isKinematic);
+
+            Assert.True(Host.Click("OptionsPanel/Close"));
+            Assert.False(KatanaMinigame.Instance.Paused);
+            Assert.DoesNotContain("OptionsPanel", Host.Show());
+            Assert.False(thrown.GetComponent<Rigidbody>().isKinematic);
+            Host.Wait(0.2f);
+            Assert.NotEqual(frozenAt, thrown.transform.position);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void QuitConfirmCancelResumesAndYesLeavesForTheActivityCenter()
+        {
+            Boot();
+            StartPlay();
+
+            Host.Key("Escape");
+            Assert.Contains("QuitConfirmPanel", Host.Show());
+            Assert.True(KatanaMinigame.Instance.Paused);
+            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
+            Assert.DoesNotContain("QuitConfirmPanel", Host.Show());
+            Assert.False(KatanaMinigame.Instance.Paused);
+
+            Assert.True(Host.Click("KatanaMinigameUiPanel/BackButton"));
+            Assert.Contains("QuitConfirmPanel", Host.Show());
+            Assert.True(KatanaMinigame.Instance.Paused);
+            Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
+            Assert.True(WaitFor(() => Application.loadedLevelName == "ActivityCenterScene", 10f));
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void SlicingABombEndsTheRun()
+        {
+            Boot();
+            StartPlay();
+            GameObject bomb = Throw("Bomb");
+            Assert.True(WaitFor(() => bomb.transform.position.y > -2.5f, 2f));
+
+            SwipeThrough(bomb.transform);
+            Assert.True(bomb == null);
+            Assert.Equal(0, KatanaMinigame.Instance.NumLives);
+            Assert.False(KatanaMinigame.Instance.MinigameStarted);
+            Assert.Contains("GameOverPanel", Host.Show());
+            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 5f));
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void FullMeterBlastsAndSplittingOrbBreaksIntoPieces()
+        {
+            Boot();
+            StartPlay();
+            Assert.False(Host.Find("KatanaMinigameUiPanel/BlastButton").GetComponent<Button>().interactable);
+
+            // A meter orb fills the meter at once.
+            GameObject meterOrb = Throw("OrbMeter");
+            Assert.True(WaitFor(() => meterOrb.transform.position.y > -2.5f, 2f));
+            SwipeThrough(meterOrb.transform);
+            Assert.Equal(15f, KatanaMinigame.Instance.MeterLevel);
+            Assert.True(Host.Find("KatanaMinigameUiPanel/BlastButton").GetComponent<Button>().interactable);
+
+            // A sliced splitting orb throws its pieces.
+            GameObject splitter = Throw("OrbSplitter");
+            Assert.True(WaitFor(() => splitter.transform.position.y > -2.5f, 2f));
+            SwipeThrough(splitter.transform);
+            Assert.True(splitter == null);
+            Assert.Equal(3, Sliceables().Count(s => s.OrbType == OrbType.Fast));
+
+            // The blast clears the screen and empties the meter.
+            Assert.True(Host.Click("KatanaMinigameUiPanel/BlastButton"));
+            Host.Wait(0);
+            Assert.Empty(Sliceables());
+            Assert.Equal(0f, KatanaMinigame.Instance.MeterLevel);
+            Assert.Empty(m_errors);
+        }
+    }
+}
