@@ -22,6 +22,9 @@ namespace Player
         public static void Boot(string firstScene = "Boot")
         {
             Engine.Reset();
+            // The phone's file system (its camera folder) lies in the save folder unless set.
+            if (Environment.GetEnvironmentVariable("UNITY_DEVICE_ROOT") == null)
+                Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", Application.persistentDataPath + "/device");
             s_mouse = Vector3.zero;
             s_button = false;
             Engine.SceneContent = SceneTable.RootsOf;
@@ -75,9 +78,19 @@ namespace Player
             Up();
         }
 
+        /// <summary>
+        /// Presses the named UI object, moves the mouse by DX, DY over ten frames, drags it by
+        /// that much and lets go.
+        /// </summary>
         public static bool Drag(string path, float dx, float dy)
         {
-            bool done = HostPointer.Drag(Find(path), new Vector2(dx, dy));
+            GameObject go = Find(path);
+            HostPointer.Down(go);
+            Vector3 start = s_mouse;
+            for (int i = 1; i <= 10; ++i)
+                Move(start.x + dx * i / 10f, start.y + dy * i / 10f);
+            bool done = HostPointer.Drag(go, new Vector2(dx, dy));
+            HostPointer.Up(go);
             Wait(0);
             return done;
         }
@@ -99,30 +112,36 @@ namespace Player
         }
 
         /// <summary>
-        /// The first active object whose hierarchy path is the given path or ends with it.
+        /// The first active object whose hierarchy path is the given path or ends with it;
+        /// "PATH#N" takes the Nth such object (1-based), for siblings of the same name.
         /// </summary>
         public static GameObject Find(string path)
         {
+            int skip = 0;
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out skip))
+                path = path.Substring(0, hash);
+            skip = Math.Max(skip - 1, 0);
             string suffix = "/" + path.Trim('/');
             foreach (Transform root in Roots())
             {
-                GameObject found = Find(root, "", suffix);
+                GameObject found = Find(root, "", suffix, ref skip);
                 if (found != null)
                     return found;
             }
             throw new ArgumentException("no active object '" + path + "'");
         }
 
-        static GameObject Find(Transform t, string parentPath, string suffix)
+        static GameObject Find(Transform t, string parentPath, string suffix, ref int skip)
         {
             if (!t.gameObject.activeInHierarchy)
                 return null;
             string path = parentPath + "/" + t.name;
-            if (path.EndsWith(suffix, StringComparison.Ordinal))
+            if (path.EndsWith(suffix, StringComparison.Ordinal) && skip-- == 0)
                 return t.gameObject;
             for (int i = 0; i < t.childCount; ++i)
             {
-                GameObject found = Find(t.GetChild(i), path, suffix);
+                GameObject found = Find(t.GetChild(i), path, suffix, ref skip);
                 if (found != null)
                     return found;
             }

@@ -21,6 +21,8 @@ namespace GARVETEC.Tests
             m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-bridge-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_dataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
+            // The phone's file system, for the camera folder.
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", Path.Combine(m_dataPath, "phone"));
             Host.Boot("Boot");
             m_console = Console.Out;
             Console.SetOut(m_log);
@@ -31,7 +33,11 @@ namespace GARVETEC.Tests
             Console.SetOut(m_console);
             F84AlertView.OnAlertViewYes = null;
             F84AlertView.OnAlertViewNo = null;
+            F84CameraActivityManager.OnCaptureImageSucceedEvent = null;
+            F84CameraActivityManager.OnCaptureImageCancelledEvent = null;
+            F84ImagePicker.OnImagePickSucceedEvent = null;
             Engine.Reset();
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", null);
             try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
         }
 
@@ -54,6 +60,56 @@ namespace GARVETEC.Tests
             Host.Native("F84AlertView", "OnAlertViewDismissed", "0");
             Assert.Equal(1, yes);
             Assert.Equal(1, no);
+        }
+
+        [Fact]
+        public void CameraAndPickerAnswersRaiseTheirEvents()
+        {
+            string captured = null, picked = null;
+            int cancelled = 0;
+            F84CameraActivityManager.OnCaptureImageSucceedEvent += path => captured = path;
+            F84CameraActivityManager.OnCaptureImageCancelledEvent += () => cancelled++;
+            F84ImagePicker.OnImagePickSucceedEvent += path => picked = path;
+
+            F84CameraActivityManager.Instance.CaptureImage();
+            Assert.Contains("com.f84games.F84CameraActivity.CaptureImage()", m_log.ToString());
+            Host.Native("F84CameraActivityManager", "OnCaptureImageCancelled");
+            Assert.Equal(1, cancelled);
+            Host.Native("F84CameraActivityManager", "OnCaptureImageSucceed", "/photos/shot.png");
+            Assert.Equal("/photos/shot.png", captured);
+
+            F84ImagePicker.Instance.PickImage();
+            Assert.Contains("com.f84games.f84imagepicker.F84ImagePicker.PickImage()", m_log.ToString());
+            Host.Native("F84ImagePicker", "OnImagePickSucceed", "/photos/picked.png");
+            Assert.Equal("/photos/picked.png", picked);
+        }
+
+        [Fact]
+        public void SaveToCameraRollMovesThePngIntoTheCameraFolder()
+        {
+            string screenshot = Path.Combine(Application.persistentDataPath, "screenshot.png");
+            File.WriteAllBytes(screenshot, new byte[] { 1, 2, 3 });
+
+            F84SaveToCameraRoll.SavePNGToCameraRoll(screenshot);
+
+            Assert.False(File.Exists(screenshot));
+            string folder = Path.Combine(m_dataPath, "phone", "mnt", "sdcard", "DCIM", "DCSHG");
+            string[] saved = Directory.GetFiles(folder, "DCSHG-*.png");
+            Assert.Single(saved);
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(saved[0]));
+            string log = m_log.ToString();
+            Assert.Contains("com.f84games.MediaRefresher.RefreshMedia(\"" + saved[0] + "\")", log);
+            Assert.Contains("com.f84games.F84AlertView.ShowAlert(\"Photo Saved!\"", log);
+            Assert.NotNull(GameObject.Find("F84AlertView"));
+        }
+
+        [Fact]
+        public void LocaleLoadsTheLanguageTheDeviceGives()
+        {
+            Assert.Equal("en_US", F84Utilities.GetLocale());
+            Locale english = Resources.Load<Locale>("Locale/en_US");
+            Assert.Equal(english.GetString("QUIT_CONFIRM_HEADING"), Locale.Instance.GetString("QUIT_CONFIRM_HEADING"));
+            Assert.NotEqual("QUIT_CONFIRM_HEADING", Locale.Instance.GetString("QUIT_CONFIRM_HEADING"));
         }
 
         [Fact]

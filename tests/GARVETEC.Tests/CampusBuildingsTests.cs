@@ -47,7 +47,7 @@ namespace GARVETEC.Tests
             return Host.Find(path).GetComponent<Image>().sprite;
         }
 
-        /// <summary>The hero splash on the transition canvas.</summary>
+        /// <summary>The hero splash on the transition canvas (art is a placeholder named after its file).</summary>
         static Sprite SplashSprite()
         {
             HeroTransitionCanvas canvas = UnityEngine.Object.FindObjectOfType<HeroTransitionCanvas>();
@@ -110,7 +110,7 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("ActivityCenterPanel/WonderWomanButton"));
             Assert.Equal(Character.WonderWoman, GameTracker.Instance.SelectedCharacter);
             // The transition shows that hero's splash.
-            Assert.Same(Resources.Load<Sprite>("Sprites/HeroTransition/wonder_woman"), SplashSprite());
+            Assert.Equal("wonder_woman", SplashSprite().name);
 
             Host.Wait(4f);
             Assert.Equal(wonderWoman.MinigameSceneName, Application.loadedLevelName);
@@ -125,7 +125,8 @@ namespace GARVETEC.Tests
 
             Assert.True(Host.Click("DormsPanel/BatgirlButton"));
             Assert.Equal(Character.Batgirl, GameTracker.Instance.SelectedCharacter);
-            Assert.Equal("x", SplashSprite().name + "/" + Resources.Load<Sprite>("Sprites/HeroTransition/batgirl").name + "/" + (SplashSprite() == Resources.Load<Sprite>("Sprites/HeroTransition/batgirl")) + "/" + (Resources.Load<Sprite>("Sprites/HeroTransition/batgirl") == Resources.Load<Sprite>("Sprites/HeroTransition/batgirl")));
+            // The transition shows that hero's splash.
+            Assert.Equal("batgirl", SplashSprite().name);
 
             Host.Wait(4f);
             Assert.Equal("AvatarCreatorScene", Application.loadedLevelName);

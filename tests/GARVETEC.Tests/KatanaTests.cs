@@ -126,6 +126,7 @@ namespace GARVETEC.Tests
             Assert.Equal("Level 1", Host.Find("LevelCompletePanel/Level").GetComponent<Text>().text);
             Assert.Equal(GameTracker.Instance.NumTokens.ToString(), Host.Find("LevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>().text);
             int tokens = GameTracker.Instance.NumTokens;
+            Assert.Empty(m_errors);
 
             // Saved: a fresh start of the engine reads the same best score and tokens.
             Host.Boot("KatanaMinigameScene");
@@ -197,10 +198,32 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
-        public void FullMeterBlastsAndSplittingOrbBreaksIntoPieces()
+        public void PopupsMeterBlastAndSplittingOrb()
         {
             Boot();
             StartPlay();
+
+            // A hit on a tough orb that is not sliced through scores per hit with a pooled popup.
+            GameObject tough = Throw("OrbTough");
+            Assert.True(WaitFor(() => tough.transform.position.y > -2.5f, 2f));
+            SwipeThrough(tough.transform);
+            if (tough.GetComponent<SliceableObject>().HitPoints == 2) {
+                Assert.Equal(10, KatanaMinigame.Instance.Score);
+                Assert.Contains("\"+10\"", Host.Show());
+            }
+            tough.GetComponent<SliceableObject>().DoExplode();
+
+            // Two objects cut in one swipe make a combo.
+            GameObject first = Throw("Orb");
+            GameObject second = Throw("Orb");
+            Assert.True(WaitFor(() => first.transform.position.y > -2.5f && second.transform.position.y > -2.5f, 2f));
+            second.transform.position = first.transform.position;
+            second.GetComponent<Rigidbody>().velocity = first.GetComponent<Rigidbody>().velocity;
+            SwipeThrough(first.transform);
+            Assert.True(first == null && second == null);
+            Assert.Contains("\"x2\"", Host.Show());
+            Host.Wait(1.5f);
+            Assert.DoesNotContain("\"x2\"", Host.Show());
             Assert.False(Host.Find("KatanaMinigameUiPanel/BlastButton").GetComponent<Button>().interactable);
 
             // A meter orb fills the meter at once.

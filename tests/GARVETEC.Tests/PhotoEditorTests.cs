@@ -27,6 +27,8 @@ namespace GARVETEC.Tests
         {
             m_dataPath = Directory.CreateTempSubdirectory("garvetec-photo-").FullName;
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
+            // The phone's file system (camera folder) of the device stand-in, inside the temp folder.
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", Path.Combine(m_dataPath, "device"));
             Engine.Log += OnLog;
         }
 
@@ -34,6 +36,7 @@ namespace GARVETEC.Tests
         {
             Engine.Log -= OnLog;
             Engine.Reset();
+            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", null);
             foreach (string file in m_files)
                 File.Delete(file);
             try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
@@ -236,6 +239,13 @@ namespace GARVETEC.Tests
             Assert.Equal(3.75f, MimicCamera.GetComponent<Halftone>().Scale);
             DropAsset("EffectVintageAmaro", 640, 360);
             Assert.Null(MimicCamera.GetComponent<Halftone>());
+            // The remove icon takes the filter off again.
+            Assert.True(Host.Click("Content/EffectVintageAmaro/RemoveIcon(Clone)"));
+            Host.Wait(0);
+            Assert.Null(MimicCamera.GetComponent<VintageFast>());
+            Assert.False(Active("Content/EffectVintageAmaro/RemoveIcon(Clone)"));
+            DropAsset("EffectVintageAmaro", 640, 360);
+            Assert.NotNull(MimicCamera.GetComponent<VintageFast>());
 
             // A frame sets the panel's frame sprite.
             SelectCategory(3);
@@ -273,12 +283,13 @@ namespace GARVETEC.Tests
             // Back on the recap returns to the editor; Back in the editor asks before leaving.
             Assert.True(Host.Click("PhotoEditorRecapPanel/Buttons/BackButton"));
             Assert.False(PanelShown("PhotoEditorRecapPanel"));
-            Assert.True(Host.Click("PhotoEditor/BackButton"));
+            Host.Key("Escape");
             Assert.True(PanelShown("QuitConfirmPanel"));
             Assert.Equal("Leave?", Host.Find("QuitConfirmPanel/Heading").GetComponent<Text>().text);
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Assert.False(PanelShown("QuitConfirmPanel"));
-            Host.Key("Escape");
+            Assert.Equal("PhotoEditorScene", Application.loadedLevelName);
+            Assert.True(Host.Click("PhotoEditor/BackButton"));
             Assert.True(PanelShown("QuitConfirmPanel"));
             Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
             Host.Wait(4f);

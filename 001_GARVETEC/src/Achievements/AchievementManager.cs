@@ -64,11 +64,15 @@ namespace GARVETEC.Achievements {
 
     /// <summary>
     /// Raises AchievementComplete for each achievement on this value whose goal the new value
-    /// reaches and the old one did not, so a goal that is already met does not fire again.
+    /// reaches and the old one did not, so a goal that is already met does not fire again. A value
+    /// is a record: a lower one (a new run's score or combo) leaves it as it is.
     /// </summary>
     public void SetValue(string valueName, float value) {
       AchievementValueProgress progress = GetProgress(valueName);
       float previousValue = progress.Value;
+      if(value <= previousValue) {
+        return;
+      }
       progress.Value = value;
 
       for(int i = 0, count = m_achievements.Length; i < count; i++) {

@@ -21,9 +21,11 @@ namespace GARVETEC
 			{
 				string sourcePath = path;
 			
-                string externalStorage = "/storage/emulated/0/DCIM/";
+                // The phone's file system root: unset on a phone, a writable folder on the device stand-in.
+                string deviceRoot = Environment.GetEnvironmentVariable("UNITY_DEVICE_ROOT") ?? "";
+                string externalStorage = deviceRoot + "/storage/emulated/0/DCIM/";
                 if (!System.IO.Directory.Exists(externalStorage))
-                    externalStorage = "/mnt/sdcard/DCIM/";
+                    externalStorage = deviceRoot + "/mnt/sdcard/DCIM/";
                 externalStorage = externalStorage + "DCSHG/";
 
 				string destFile = externalStorage + "DCSHG-" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + ".png";

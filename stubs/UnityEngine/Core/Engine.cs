@@ -347,7 +347,9 @@ namespace UnityEngine
 
         static void SendToStarted(string message)
         {
-            foreach (Component c in s_components.ToArray())
+            // A behaviour enabled during this pass waits for the next frame, as in the engine.
+            List<Component> running = s_components.FindAll(c => !c.m_destroyed && c.m_started && c.m_enableSent);
+            foreach (Component c in running)
             {
                 if (c.m_destroyed || !c.m_started || !c.m_enableSent) continue;
                 Messages.Send(c, message);

@@ -37,7 +37,8 @@ namespace GARVETEC.Minigames.WonderWoman {
 
 				GameObject orbPrefab = orbSplitData.OrbPrefab;
 				Vector3 spawnPosition = transform.position;
-				GameObject orbObject = (GameObject)Instantiate(orbPrefab, spawnPosition, Quaternion.identity);
+				// Taken from the pool, so the child's Explode can return it there.
+				GameObject orbObject = PoolManager.Instance.Instantiate(orbPrefab, spawnPosition, Quaternion.identity);
 				WonderWomanProjectile orbProjectile = orbObject.GetComponent<WonderWomanProjectile>();
 
 				Quaternion rotation = transform.rotation;

@@ -322,6 +322,13 @@ namespace GARVETEC.Minigames.WonderWoman
             for (var i = 0; i < m_projectiles.Count; i++)
             {
                 var projectileObject = m_projectiles[i];
+
+                // A splitting orb destroys itself once it has split.
+                if (projectileObject == null)
+                {
+                    continue;
+                }
+
                 var projectile = projectileObject.GetComponent<WonderWomanProjectile>();
 
                 projectile.Explode(true, 1.0f);

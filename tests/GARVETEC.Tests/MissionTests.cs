@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GARVETEC.Achievements;
+using GARVETEC.CostumeCreator;
+using GARVETEC.Minigames;
+using GARVETEC.Minigames.Katana;
+using GARVETEC.Minigames.Missions;
+using GARVETEC.Minigames.WonderWoman;
+using GARVETEC.PhotoEditor;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GARVETEC.Tests
+{
+    /// <summary>
+    /// Missions end to end: activated at a minigame's start, moved by what the minigame reports,
+    /// announced during play, paid once at the end of the run, listed by the results dialog, and
+    /// kept in the save across a restart of the engine.
+    /// </summary>
+    public class MissionTests : IDisposable
+    {
+        readonly List<string> m_errors = new List<string>();
+        readonly Action<LogType, string> m_onLog;
+        readonly string m_dataPath;
+
+        public MissionTests()
+        {
+            m_onLog = (type, text) => {
+                if (type == LogType.Error || type == LogType.Exception)
+                    m_errors.Add(text);
+            };
+            Engine.Log += m_onLog;
+            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-missions-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
+        }
+
+        public void Dispose()
+        {
+            Engine.Log -= m_onLog;
+            Engine.Reset();
+            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+        }
+
+        /// <summary>A start of the engine on the Katana scene; the save folder stays the same.</summary>
+        static void BootKatana()
+        {
+            Host.Boot("KatanaMinigameScene");
+            GameTracker.Instance.SelectedCharacter = Character.Katana;
+            Host.Wait(0.5f);
+        }
+
+        static bool WaitFor(Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds; t += Host.FrameTime)
+            {
+                if (condition())
+                    return true;
+                Host.Wait(0);
+            }
+            return condition();
+        }
+
+        static void StartPlay()
+        {
+            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
+            Assert.True(Host.Click("KatanaTutorialPanel/ContinueButton"));
+            Assert.True(WaitFor(() => KatanaMinigame.Instance.MinigameStarted, 8f));
+        }
+
+        static SliceableObject WaitForThrownObject()
+        {
+            SliceableObject found = null;
+            Assert.True(WaitFor(() => (found = UnityEngine.Object.FindObjectsOfType<SliceableObject>()
+                .FirstOrDefault(s => s.transform.position.y > -2.5f)) != null, 10f));
+            return found;
+        }
+
+        /// <summary>A swipe over the whole screen through the object's column, the way it moves.</summary>
+        static void SwipeThrough(Component thrown)
+        {
+            float x = Camera.main.WorldToScreenPoint(thrown.transform.position).x;
+            if (thrown.GetComponent<Rigidbody>().velocity.y > 0f)
+                Host.Swipe(x, 20, x, Screen.height - 20);
+            else
+                Host.Swipe(x, Screen.height - 20, x, 20);
+        }
+
+        /// <summary>Slices thrown objects until the score reaches the given value.</summary>
+        static void SliceUntilScore(int score, string extraPrefab = null)
+        {
+            for (int i = 0; i < 30 && KatanaMinigame.Instance.Score < score; ++i)
+            {
+                if (extraPrefab != null)
+                    Host.Find("ObjectThrowOrigins/Center").GetComponent<ObjectThrowOrigin>()
+                        .ThrowObject(Resources.Load<GameObject>("Minigames/Katana/Sliceables/" + extraPrefab));
+                SwipeThrough(WaitForThrownObject());
+            }
+            Assert.True(KatanaMinigame.Instance.Score >= score);
+        }
+
+        /// <summary>Nothing more is sliced: the lives run out and the results panel comes.</summary>
+        static void WaitForLevelComplete()
+        {
+            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 90f));
+            Host.Wait(0);
+        }
+
+        static MissionStatus Status(string mission)
+        {
+            return MissionManager.Instance.GetMissionStatus(mission);
+        }
+
+        static List<string> ActiveKatanaMissions()
+        {
+            return MissionManager.Instance.GetActiveMissionsForMinigameType(MinigameType.Katana).Select(m => m.name).ToList();
+        }
+
+        /// <summary>Tokens paid this run by the missions completed in it (none were completed before).</summary>
+        static int RewardsOfMissionsCompletedThisRun()
+        {
+            return KatanaMinigame.Instance.MissionsCompletedThisRun.Sum(m => m.TokenReward);
+        }
+
+        static MissionEntry Entry(string mission)
+        {
+            string title = Locale.Instance.GetString(MissionManager.Instance.GetMission(mission).BaseAchievement.NameId);
+            MissionEntry[] entries = Host.Find("LevelCompletePanel/MissionsDialog/Grid").GetComponentsInChildren<MissionEntry>();
+            Assert.Equal(4, entries.Length);
+            return entries.Single(e => e.transform.FindChild("Title").GetComponent<Text>().text == title);
+        }
+
+        static string EntryText(MissionEntry entry, string child)
+        {
+            return entry.transform.FindChild(child).GetComponent<Text>().text;
+        }
+
+        static bool EntryCompletedShown(MissionEntry entry)
+        {
+            return entry.transform.FindChild("Completed").gameObject.activeSelf;
+        }
+
+        static string TokensShown()
+        {
+            return Host.Find("LevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>().text;
+        }
+
+        [Fact]
+        public void KatanaRunCompletesAMissionPaysItOnceAndKeepsItAfterARestart()
+        {
+            BootKatana();
+            // The first four Katana missions by sort order become active at the start.
+            Assert.Equal(new[] { "katanaScore100", "katanaSwipe25", "katanaCombo6", "katanaCriticalHit1" }, ActiveKatanaMissions());
+            Assert.Equal(0, GameTracker.Instance.NumTokens);
+            StartPlay();
+
+            // Two orbs make 100 points: the mission completes and the banner shows it during play
+            // (read when it completes: a critical hit may complete another mission just after).
+            Mission score100 = MissionManager.Instance.GetMission("katanaScore100");
+            string screen = null;
+            MissionManager.MissionCompleteHandler onComplete = m => { if (m == score100) screen = Host.Show(); };
+            MissionManager.MissionComplete += onComplete;
+            try { SliceUntilScore(100); }
+            finally { MissionManager.MissionComplete -= onComplete; }
+            Assert.Equal(100f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.Contains(score100, KatanaMinigame.Instance.MissionsCompletedThisRun);
+            Assert.NotNull(screen);
+            Assert.Contains("KatanaMinigameUiPanel", screen);
+            Assert.Contains("\"Mission Complete!\" \"Score 100 points in one game\"", screen);
+            Assert.True(WaitFor(() => !Host.Show().Contains("Mission Complete!"), 3f));
+            // Paid only at the end of the run.
+            Assert.False(Status("katanaScore100").Completed);
+            Assert.Equal(0, GameTracker.Instance.NumTokens);
+
+            WaitForLevelComplete();
+            int earned = KatanaMinigame.Instance.LastAmountOfTokensEarned;
+            int rewards = RewardsOfMissionsCompletedThisRun();
+            Assert.True(rewards >= 5);
+            Assert.True(Status("katanaScore100").Completed);
+            Assert.True(Status("katanaScore100").Active);
+            int tokens = GameTracker.Instance.NumTokens;
+            Assert.Equal(earned + rewards, tokens);
+
+            // The dialog lists the active missions; the one finished this run flies its shields to
+            // the tokens widget while the counter climbs back to the balance.
+            MissionEntry entry = Entry("katanaScore100");
+            Assert.Equal("100/100", EntryText(entry, "Description"));
+            Assert.Equal("+5", EntryText(entry, "Reward"));
+            Assert.False(EntryCompletedShown(entry));
+            Assert.Equal((tokens - rewards).ToString(), TokensShown());
+            Assert.True(WaitFor(() => UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length > 0, 3f));
+            Assert.True(WaitFor(() => TokensShown() == tokens.ToString() && UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length == 0, 6f));
+            Assert.True(EntryCompletedShown(entry));
+            Assert.Contains("\"Completed\"", Host.Show());
+            Assert.Equal(tokens, GameTracker.Instance.NumTokens);
+
+            // Restart: a new engine on the same save folder.
+            BootKatana();
+            Assert.True(Status("katanaScore100").Completed);
+            Assert.Equal(100f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.Equal(tokens, GameTracker.Instance.NumTokens);
+            Assert.Contains("katanaScore100", ActiveKatanaMissions());
+
+            // A run with nothing sliced: the completed mission is listed as done and not paid again.
+            StartPlay();
+            WaitForLevelComplete();
+            Assert.Empty(KatanaMinigame.Instance.MissionsCompletedThisRun);
+            Assert.Equal(tokens + KatanaMinigame.Instance.LastAmountOfTokensEarned, GameTracker.Instance.NumTokens);
+            entry = Entry("katanaScore100");
+            Assert.Equal("100/100", EntryText(entry, "Description"));
+            Assert.True(EntryCompletedShown(entry));
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void RunShortOfTheGoalLeavesTheMissionActive()
+        {
+            BootKatana();
+            StartPlay();
+            SwipeThrough(WaitForThrownObject());
+            Assert.Equal(50, KatanaMinigame.Instance.Score);
+
+            WaitForLevelComplete();
+            Assert.Equal(50, KatanaMinigame.Instance.Score);
+            Assert.Equal(50f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.True(Status("katanaScore100").Active);
+            Assert.False(Status("katanaScore100").Completed);
+            Assert.DoesNotContain(MissionManager.Instance.GetMission("katanaScore100"), KatanaMinigame.Instance.MissionsCompletedThisRun);
+            Assert.Equal(KatanaMinigame.Instance.LastAmountOfTokensEarned + RewardsOfMissionsCompletedThisRun(), GameTracker.Instance.NumTokens);
+
+            MissionEntry entry = Entry("katanaScore100");
+            Assert.Equal("50/100", EntryText(entry, "Description"));
+            Host.Wait(4f);
+            Assert.False(EntryCompletedShown(entry));
+
+            // Still active on the next start, with its progress.
+            BootKatana();
+            Assert.True(Status("katanaScore100").Active);
+            Assert.False(Status("katanaScore100").Completed);
+            Assert.Equal(50f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.Contains("katanaScore100", ActiveKatanaMissions());
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void RewardItemIsGrantedOnceAndPaidForByTheMissionTokens()
+        {
+            // The first four Katana missions are done: the next start offers the next four.
+            BootKatana();
+            foreach (string name in new[] { "katanaScore100", "katanaSwipe25", "katanaCombo6", "katanaCriticalHit1" })
+            {
+                Status(name).Active = true;
+                Status(name).Completed = true;
+            }
+            GameTracker.Instance.NumTokens = 0;
+            Host.Wait(0);
+            BootKatana();
+            Assert.Equal(new[] { "katanaScore500", "katanaSwipe50", "katanaSwipeRare", "katanaBlast10" }, ActiveKatanaMissions());
+
+            Mission score500 = MissionManager.Instance.GetMission("katanaScore500");
+            CostumeItem rooftop = Resources.Load<CostumeItem>("CostumeItems/Mission/MissionRooftop");
+            Assert.Same(rooftop, score500.CostumeItemRewards.Single());
+            Assert.True(score500.TokenReward >= rooftop.TokenCost && rooftop.TokenCost > 0);
+            Assert.False(GameTracker.Instance.IsCostumeItemUnlocked(rooftop));
+
+            StartPlay();
+            SliceUntilScore(500, "OrbFast");
+            WaitForLevelComplete();
+            Assert.True(Status("katanaScore500").Completed);
+            Assert.True(GameTracker.Instance.IsCostumeItemUnlocked(rooftop));
+            int tokens = GameTracker.Instance.NumTokens;
+            Assert.Equal(KatanaMinigame.Instance.LastAmountOfTokensEarned + RewardsOfMissionsCompletedThisRun() - rooftop.TokenCost, tokens);
+
+            // Kept after a restart; the next run grants nothing again and charges nothing.
+            BootKatana();
+            Assert.True(GameTracker.Instance.IsCostumeItemUnlocked(rooftop));
+            Assert.Equal(tokens, GameTracker.Instance.NumTokens);
+            StartPlay();
+            WaitForLevelComplete();
+            Assert.Equal(tokens + KatanaMinigame.Instance.LastAmountOfTokensEarned + RewardsOfMissionsCompletedThisRun(), GameTracker.Instance.NumTokens);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void CompletedMissionsRaiseTheBladeAndShieldTierOnTheNextRun()
+        {
+            BootKatana();
+            Assert.Equal(1, KatanaMinigame.Instance.ItemLevel);
+            Assert.Equal(3, KatanaMinigame.Instance.MaxLives);
+            foreach (Mission mission in MissionManager.Instance.GetMissionsForMinigameType(MinigameType.Katana).Take(5))
+                Status(mission.name).Completed = true;
+            foreach (Mission mission in MissionManager.Instance.GetMissionsForMinigameType(MinigameType.WonderWoman).Take(5))
+                Status(mission.name).Completed = true;
+            Host.Wait(0);
+
+            BootKatana();
+            Assert.Equal(2, KatanaMinigame.Instance.ItemLevel);
+            Assert.Equal(4, KatanaMinigame.Instance.MaxLives);
+
+            Host.Boot("WonderWomanMinigameScene");
+            Host.Wait(0.5f);
+            Assert.Equal(2, WonderWomanMinigame.Instance.ItemLevel);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void SaveRoundTripThroughGameTracker()
+        {
+            Host.Boot("HomeScene");
+            GameTracker tracker = GameTracker.Instance;
+            PhotoAsset frame = Resources.Load<PhotoAsset>("PhotoAssets/Frames/FrameStars");
+            tracker.NumTokens = 100;
+            Assert.True(tracker.PurchasePhotoAsset(frame));
+            tracker.SetMinigameBestScore(1234, MinigameType.WonderWoman);
+            MissionStatus status = MissionManager.Instance.GetMissionStatus("wonderWomanStop25");
+            status.Active = true;
+            status.Completed = true;
+            AchievementManager.Instance.SetValue("wonderWomanStop50", 17f);
+            // Changes made outside GameTracker are saved at the end of the frame.
+            Host.Wait(0);
+
+            Engine.Reset();
+            Assert.False(ReferenceEquals(tracker, GameTracker.Instance));
+            Assert.Equal(100 - frame.TokenCost, GameTracker.Instance.NumTokens);
+            Assert.True(GameTracker.Instance.IsPhotoAssetUnlocked(frame));
+            Assert.Equal(1234, GameTracker.Instance.GetMinigameBestScore(MinigameType.WonderWoman));
+            Assert.True(MissionManager.Instance.GetMissionStatus("wonderWomanStop25").Active);
+            Assert.True(MissionManager.Instance.GetMissionStatus("wonderWomanStop25").Completed);
+            Assert.Equal(17f, AchievementManager.Instance.GetValue("wonderWomanStop50"));
+            Assert.Empty(m_errors);
+        }
+    }
+}

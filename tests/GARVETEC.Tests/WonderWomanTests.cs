@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GARVETEC.Minigames;
+using GARVETEC.Minigames.WonderWoman;
+using Player;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace GARVETEC.Tests
+{
+    /// <summary>
+    /// The Wonder Woman minigame (issue 9), played through the host: the mouse is pressed and
+    /// dragged around her to turn the shield toward or away from the incoming projectiles.
+    /// </summary>
+    public class WonderWomanTests : IDisposable
+    {
+        readonly List<string> m_errors = new List<string>();
+        readonly Action<LogType, string> m_onLog;
+        readonly string m_dataPath;
+
+        public WonderWomanTests()
+        {
+            m_onLog = (type, text) => {
+                if (type == LogType.Error || type == LogType.Exception)
+                    m_errors.Add(text);
+            };
+            Engine.Log += m_onLog;
+            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-ww-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
+            Host.Boot("WonderWomanMinigameScene");
+            GameTracker.Instance.SelectedCharacter = Character.WonderWoman;
+            Host.Wait(0.5f);
+        }
+
+        public void Dispose()
+        {
+            Engine.Log -= m_onLog;
+            Engine.Reset();
+            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+        }
+
+        static bool WaitFor(Func<bool> condition, float seconds)
+        {
+            for (float t = 0f; t < seconds; t += Host.FrameTime)
+            {
+                if (condition())
+                    return true;
+                Host.Wait(0);
+            }
+            return condition();
+        }
+
+        /// <summary>Splash, tutorial and countdown, up to the start of play.</summary>
+        static void StartPlay()
+        {
+            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
+            Assert.True(Host.Click("WonderWomanTutorialPanel/ContinueButton"));
+            Assert.Contains("WonderWomanMinigameUiPanel", Host.Show());
+            Assert.True(WaitFor(() => WonderWomanMinigame.Instance.MinigameStarted, 8f));
+        }
+
+        static ShieldBlockWonderWoman Hero
+        {
+            get { return UnityEngine.Object.FindObjectOfType<ShieldBlockWonderWoman>(); }
+        }
+
+        static Vector3 ShieldOffset
+        {
+            get { return UnityEngine.Object.FindObjectOfType<BlockArrow>().transform.position - Hero.CenterTransform.position; }
+        }
+
+        static void AssertShieldAt(float x, float y, float z)
+        {
+            Vector3 offset = ShieldOffset;
+            Assert.True((offset - new Vector3(x, y, z)).magnitude < 0.01f, "shield at " + offset);
+        }
+
+        /// <summary>The filled hearts of the health display.</summary>
+        static int LivesShown()
+        {
+            return Host.Find("WonderWomanMinigameUiPanel/HealthDisplay").GetComponentsInChildren<Image>()
+                .Count(image => image.sprite != null && image.sprite.name == "health_full");
+        }
+
+        /// <summary>The mouse, in screen pixels, at that distance from her center in that direction.</summary>
+        static void MoveMouse(Vector3 direction, float distance = 3f)
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(Hero.CenterTransform.position + direction.normalized * distance);
+            Host.Move(screen.x, screen.y);
+        }
+
+        /// <summary>
+        /// One frame of play with the button held: the mouse goes toward the nearest projectile
+        /// (shield in its way) or to the opposite side (shield away from it).
+        /// </summary>
+        static WonderWomanProjectile Play(bool block)
+        {
+            WonderWomanProjectile nearest = UnityEngine.Object.FindObjectsOfType<WonderWomanProjectile>()
+                .OrderBy(p => (p.transform.position - Hero.CenterTransform.position).sqrMagnitude).FirstOrDefault();
+            if (nearest == null)
+            {
+                Host.Wait(0);
+                return null;
+            }
+            Vector3 toProjectile = nearest.transform.position - Hero.CenterTransform.position;
+            MoveMouse(block ? toProjectile : -toProjectile);
+            return nearest;
+        }
+
+        [Fact]
+        public void DeflectScoresAMissCostsALifeAndTheLastLifeEndsOnLevelComplete()
+        {
+            StartPlay();
+            Assert.Equal(3, LivesShown());
+            Assert.Equal(0, WonderWomanMinigame.Instance.Score);
+
+            // The first projectile is flying: press beside her and keep the shield on it.
+            WonderWomanProjectile first = null;
+            Assert.True(WaitFor(() => (first = UnityEngine.Object.FindObjectOfType<WonderWomanProjectile>()) != null, 5f));
+            int blockScore = first.BaseBlockScore;
+            MoveMouse(first.transform.position - Hero.CenterTransform.position);
+            Host.Down();
+            var trace = new System.Text.StringBuilder(first.name + " ");
+            Assert.True(WaitFor(() => { trace.Append(first.transform.position + " " + first.GetComponent<Rigidbody2D>().velocity + " shield " + ShieldOffset + "\n"); Play(true); return !first.gameObject.activeSelf; }, 10f), trace.ToString());
+            Assert.True(WonderWomanMinigame.Instance.Score >= blockScore);
+            Assert.Equal(3, LivesShown());
+            Assert.True(Host.Show().Contains("\"+" + blockScore + "\""), trace.ToString() + Host.Show());
+
+            // The shield turned away: the next one reaches her and costs a life.
+            Assert.True(WaitFor(() => { Play(false); return LivesShown() == 2; }, 20f));
+            Assert.True(WonderWomanMinigame.Instance.MinigameStarted);
+
+            // Two more and the run is over.
+            Assert.True(WaitFor(() => { Play(false); return Host.Show().Contains("GameOverPanel"); }, 40f));
+            Assert.Equal(0, LivesShown());
+            Assert.False(WonderWomanMinigame.Instance.MinigameStarted);
+            Host.Up();
+            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 5f));
+            Host.Wait(0);
+
+            int score = WonderWomanMinigame.Instance.Score;
+            Assert.True(score >= blockScore);
+            Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, WonderWomanMinigame.Instance.LastAmountOfTokensEarned);
+            Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.WonderWoman));
+            Assert.Equal(score.ToString(), Host.Find("LevelCompletePanel/ScoreNumber").GetComponent<Text>().text);
+            Assert.Equal("Level 1", Host.Find("LevelCompletePanel/Level").GetComponent<Text>().text);
+            Assert.Equal(Locale.Instance.GetString("WONDER_WOMAN_SHIELD_1"), Host.Find("LevelCompletePanel/ItemName").GetComponent<Text>().text);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void ShieldTurnsTowardTheMouseOnlyWhilePressedOnHerOrTheCatcher()
+        {
+            StartPlay();
+            // The shield starts above her, at its distance from her center.
+            AssertShieldAt(0f, 1.5f, 0f);
+
+            // Moving without pressing does nothing.
+            MoveMouse(Vector3.right);
+            Host.Wait(0.5f);
+            Assert.True(ShieldOffset.y > 1.49f);
+
+            // Pressing on the catcher beside her turns the shield toward the mouse at a limited
+            // rate: part of the way after a frame, all the way soon after.
+            Host.Down();
+            Host.Wait(0);
+            Assert.True(ShieldOffset.x > 0.1f && ShieldOffset.y > 0.1f);
+            Host.Wait(0.3f);
+            AssertShieldAt(1.5f, 0f, 0f);
+
+            // Dragging around her takes it along.
+            MoveMouse(new Vector3(0f, -1f, 0f));
+            Host.Wait(0.3f);
+            MoveMouse(new Vector3(-1f, 0f, 0f));
+            Host.Wait(0.3f);
+            AssertShieldAt(-1.5f, 0f, 0f);
+
+            // Released, it stays where it is.
+            Host.Up();
+            MoveMouse(Vector3.up);
+            Host.Wait(0.5f);
+            AssertShieldAt(-1.5f, 0f, 0f);
+
+            // Pressing on her own body works as well.
+            MoveMouse(Vector3.up, 0.3f);
+            Host.Down();
+            Host.Wait(0.5f);
+            AssertShieldAt(0f, 1.5f, 0f);
+
+            // While the game is paused the shield does not follow.
+            Assert.True(Host.Click("WonderWomanMinigameUiPanel/PauseButton"));
+            Assert.True(WonderWomanMinigame.Instance.Paused);
+            MoveMouse(Vector3.right);
+            Host.Wait(0.5f);
+            AssertShieldAt(0f, 1.5f, 0f);
+            Host.Up();
+            Assert.Empty(m_errors);
+        }
+    }
+}
