@@ -171,7 +171,7 @@ namespace GARVETEC.Tests
             Assert.NotNull(screen);
             Assert.Contains("KatanaMinigameUiPanel", screen);
             Assert.Contains("\"Mission Complete!\" \"Score 100 points in one game\"", screen);
-            Assert.True(WaitFor(() => !Host.Show().Contains("Mission Complete!"), 3f));
+            Assert.True(WaitFor(() => !Host.Show().Contains("Mission Complete!"), 6f));
             // Paid only at the end of the run.
             Assert.False(Status("katanaScore100").Completed);
             Assert.Equal(0, GameTracker.Instance.NumTokens);

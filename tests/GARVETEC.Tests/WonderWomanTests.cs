@@ -20,6 +20,7 @@ namespace GARVETEC.Tests
         readonly List<string> m_errors = new List<string>();
         readonly Action<LogType, string> m_onLog;
         readonly string m_dataPath;
+        readonly List<WonderWomanProjectile> m_blocked = new List<WonderWomanProjectile>();
 
         public WonderWomanTests()
         {
@@ -28,6 +29,7 @@ namespace GARVETEC.Tests
                     m_errors.Add(text);
             };
             Engine.Log += m_onLog;
+            WonderWomanProjectile.Block += OnBlock;
             m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-ww-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(m_dataPath);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
@@ -39,8 +41,14 @@ namespace GARVETEC.Tests
         public void Dispose()
         {
             Engine.Log -= m_onLog;
+            WonderWomanProjectile.Block -= OnBlock;
             Engine.Reset();
             try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+        }
+
+        void OnBlock(WonderWomanProjectile projectile)
+        {
+            m_blocked.Add(projectile);
         }
 
         static bool WaitFor(Func<bool> condition, float seconds)
@@ -118,17 +126,16 @@ namespace GARVETEC.Tests
             Assert.Equal(3, LivesShown());
             Assert.Equal(0, WonderWomanMinigame.Instance.Score);
 
-            // The first projectile is flying: press beside her and keep the shield on it.
+            // A projectile is flying: press beside her and keep the shield on the nearest one.
             WonderWomanProjectile first = null;
             Assert.True(WaitFor(() => (first = UnityEngine.Object.FindObjectOfType<WonderWomanProjectile>()) != null, 5f));
-            int blockScore = first.BaseBlockScore;
             MoveMouse(first.transform.position - Hero.CenterTransform.position);
             Host.Down();
-            var trace = new System.Text.StringBuilder(first.name + " ");
-            Assert.True(WaitFor(() => { trace.Append(first.transform.position + " " + first.GetComponent<Rigidbody2D>().velocity + " shield " + ShieldOffset + "\n"); Play(true); return !first.gameObject.activeSelf; }, 10f), trace.ToString());
-            Assert.True(WonderWomanMinigame.Instance.Score >= blockScore);
+            Assert.True(WaitFor(() => { Play(true); return m_blocked.Count > 0; }, 15f));
+            Host.Wait(0);
+            Assert.True(WonderWomanMinigame.Instance.Score >= m_blocked[0].BaseBlockScore);
             Assert.Equal(3, LivesShown());
-            Assert.True(Host.Show().Contains("\"+" + blockScore + "\""), trace.ToString() + Host.Show());
+            Assert.Contains("\"+" + m_blocked[0].BlockScore + "\"", Host.Show());
 
             // The shield turned away: the next one reaches her and costs a life.
             Assert.True(WaitFor(() => { Play(false); return LivesShown() == 2; }, 20f));
@@ -143,7 +150,7 @@ namespace GARVETEC.Tests
             Host.Wait(0);
 
             int score = WonderWomanMinigame.Instance.Score;
-            Assert.True(score >= blockScore);
+            Assert.True(score >= m_blocked[0].BaseBlockScore);
             Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, WonderWomanMinigame.Instance.LastAmountOfTokensEarned);
             Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.WonderWoman));
             Assert.Equal(score.ToString(), Host.Find("LevelCompletePanel/ScoreNumber").GetComponent<Text>().text);

@@ -18,7 +18,8 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
 
-        public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+        // + 0f turns -0 into 0: the engine's runtime prints a negative zero as "0".
+        public static float Ceil(float f) { return (float)Math.Ceiling(f) + 0f; }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         // Math.Round rounds halves to even, as Unity's does.
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
