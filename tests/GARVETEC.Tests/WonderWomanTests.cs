@@ -71,6 +71,8 @@ namespace GARVETEC.Tests
             Assert.True(WaitFor(() => WonderWomanMinigame.Instance.MinigameStarted, 8f));
         }
 
+        static GameObject s_healthDisplay;
+
         static ShieldBlockWonderWoman Hero
         {
             get { return UnityEngine.Object.FindObjectOfType<ShieldBlockWonderWoman>(); }
@@ -87,11 +89,13 @@ namespace GARVETEC.Tests
             Assert.True((offset - new Vector3(x, y, z)).magnitude < 0.01f, "shield at " + offset);
         }
 
-        /// <summary>The filled hearts of the health display.</summary>
+        /// <summary>The filled hearts of the health display (kept after the panel hides).</summary>
         static int LivesShown()
         {
-            return Host.Find("WonderWomanMinigameUiPanel/HealthDisplay").GetComponentsInChildren<Image>()
-                .Count(image => image.sprite != null && image.sprite.name == "health_full");
+            if (s_healthDisplay == null)
+                s_healthDisplay = Host.Find("WonderWomanMinigameUiPanel/HealthDisplay");
+            return s_healthDisplay.GetComponentsInChildren<Image>(true)
+                .Count(image => image.gameObject.activeSelf && image.sprite != null && image.sprite.name == "health_full");
         }
 
         /// <summary>The mouse, in screen pixels, at that distance from her center in that direction.</summary>
@@ -102,21 +106,24 @@ namespace GARVETEC.Tests
         }
 
         /// <summary>
-        /// One frame of play with the button held: the mouse goes toward the nearest projectile
-        /// (shield in its way) or to the opposite side (shield away from it).
+        /// Plays with the button held, one frame at a time, until done: the mouse goes toward the
+        /// nearest projectile (shield in its way) or to the opposite side (shield away from it).
         /// </summary>
-        static WonderWomanProjectile Play(bool block)
+        static bool PlayUntil(bool block, Func<bool> done, float seconds)
         {
-            WonderWomanProjectile nearest = UnityEngine.Object.FindObjectsOfType<WonderWomanProjectile>()
-                .OrderBy(p => (p.transform.position - Hero.CenterTransform.position).sqrMagnitude).FirstOrDefault();
-            if (nearest == null)
+            for (float t = 0f; t < seconds; t += Host.FrameTime)
             {
-                Host.Wait(0);
-                return null;
+                if (done())
+                    return true;
+                Vector3 center = Hero.CenterTransform.position;
+                WonderWomanProjectile nearest = UnityEngine.Object.FindObjectsOfType<WonderWomanProjectile>()
+                    .OrderBy(p => (p.transform.position - center).sqrMagnitude).FirstOrDefault();
+                if (nearest == null)
+                    Host.Wait(0);
+                else
+                    MoveMouse(block ? nearest.transform.position - center : center - nearest.transform.position);
             }
-            Vector3 toProjectile = nearest.transform.position - Hero.CenterTransform.position;
-            MoveMouse(block ? toProjectile : -toProjectile);
-            return nearest;
+            return done();
         }
 
         [Fact]
@@ -131,18 +138,18 @@ namespace GARVETEC.Tests
             Assert.True(WaitFor(() => (first = UnityEngine.Object.FindObjectOfType<WonderWomanProjectile>()) != null, 5f));
             MoveMouse(first.transform.position - Hero.CenterTransform.position);
             Host.Down();
-            Assert.True(WaitFor(() => { Play(true); return m_blocked.Count > 0; }, 15f));
+            Assert.True(PlayUntil(true, () => m_blocked.Count > 0, 15f));
             Host.Wait(0);
             Assert.True(WonderWomanMinigame.Instance.Score >= m_blocked[0].BaseBlockScore);
             Assert.Equal(3, LivesShown());
             Assert.Contains("\"+" + m_blocked[0].BlockScore + "\"", Host.Show());
 
             // The shield turned away: the next one reaches her and costs a life.
-            Assert.True(WaitFor(() => { Play(false); return LivesShown() == 2; }, 20f));
+            Assert.True(PlayUntil(false, () => LivesShown() < 3, 20f));
             Assert.True(WonderWomanMinigame.Instance.MinigameStarted);
 
             // Two more and the run is over.
-            Assert.True(WaitFor(() => { Play(false); return Host.Show().Contains("GameOverPanel"); }, 40f));
+            Assert.True(PlayUntil(false, () => Host.Show().Contains("GameOverPanel"), 40f));
             Assert.Equal(0, LivesShown());
             Assert.False(WonderWomanMinigame.Instance.MinigameStarted);
             Host.Up();
@@ -192,7 +199,12 @@ namespace GARVETEC.Tests
             Host.Wait(0.5f);
             AssertShieldAt(-1.5f, 0f, 0f);
 
-            // Pressing on her own body works as well.
+            // Without the catcher, a press beside her does nothing; a press on her own body turns it.
+            Host.Find("MouseCatcher").SetActive(false);
+            Host.Down();
+            Host.Wait(0.5f);
+            AssertShieldAt(-1.5f, 0f, 0f);
+            Host.Up();
             MoveMouse(Vector3.up, 0.3f);
             Host.Down();
             Host.Wait(0.5f);

@@ -317,14 +317,13 @@ namespace GARVETEC.Minigames.WonderWoman
         {
             base.ShowGameOver();
 
-            // Remaining projectiles explode with score. The list is never pruned, so pooled
-            // objects may appear more than once.
+            // Remaining projectiles explode with score. The list is never pruned: it also holds
+            // projectiles already back in the pool (inactive) and orbs that split (destroyed).
             for (var i = 0; i < m_projectiles.Count; i++)
             {
                 var projectileObject = m_projectiles[i];
 
-                // A splitting orb destroys itself once it has split.
-                if (projectileObject == null)
+                if (projectileObject == null || !projectileObject.activeSelf)
                 {
                     continue;
                 }
