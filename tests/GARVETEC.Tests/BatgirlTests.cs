@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GARVETEC.Minigames;
 using GARVETEC.Minigames.Batgirl;
@@ -15,44 +12,11 @@ namespace GARVETEC.Tests
     /// The Batgirl jigsaw through the host: puzzle select on the splash, pieces dragged with the
     /// mouse from the tray onto the board, the hint, the great job and the level complete.
     /// </summary>
-    public class BatgirlTests : IDisposable
+    public class BatgirlTests : GameTest
     {
-        readonly List<string> m_errors = new List<string>();
-        readonly Action<LogType, string> m_onLog;
-
         public BatgirlTests()
         {
-            m_onLog = (type, text) => {
-                if (type == LogType.Error || type == LogType.Exception)
-                    m_errors.Add(text);
-            };
-            Engine.Log += m_onLog;
-        }
-
-        public void Dispose()
-        {
-            Engine.Log -= m_onLog;
-        }
-
-        static string Boot(string dataPath = null)
-        {
-            dataPath = dataPath ?? Directory.CreateTempSubdirectory("garvetec-batgirl-").FullName;
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-            Host.Boot("BatgirlMinigameScene");
-            GameTracker.Instance.SelectedCharacter = Character.Batgirl;
-            Host.Wait(0.5f);
-            return dataPath;
-        }
-
-        static bool WaitFor(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += Host.FrameTime)
-            {
-                if (condition())
-                    return true;
-                Host.Wait(0);
-            }
-            return condition();
+            BootMinigame(Character.Batgirl);
         }
 
         /// <summary>Chooses the puzzle, closes the tutorial and waits out the countdown.</summary>
@@ -96,7 +60,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void FirstPuzzleSolvedPaysTheTimeBonusAndUnlocksTheSecond()
         {
-            string dataPath = Boot();
             Assert.Contains("BatgirlMinigameSplashDialog: \"Play 1\" \"Locked\" \"Locked\"", Host.Show());
             StartPuzzle("Puzzle1");
             Assert.Equal(1, BatgirlMinigame.Instance.CurrentLevel);
@@ -131,19 +94,19 @@ namespace GARVETEC.Tests
             // shield that lands counts one back up.
             int earned = Config.Instance.GameConfig.NumTokensPerMinigame + BatgirlMinigame.TimeBonusTokenYield;
             Assert.Equal(earned, GameTracker.Instance.NumTokens);
-            Assert.Equal("+5", Host.Find("BatgirlLevelCompletePanel/TimeBonus/Value").GetComponent<Text>().text);
-            Assert.Equal(earned.ToString(), Host.Find("BatgirlLevelCompletePanel/TokensWon").GetComponent<Text>().text);
+            Assert.Equal("+5", TextAt("BatgirlLevelCompletePanel/TimeBonus/Value"));
+            Assert.Equal(earned.ToString(), TextAt("BatgirlLevelCompletePanel/TokensWon"));
             Text tokens = Host.Find("BatgirlLevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>();
             Assert.Equal("0", tokens.text);
             Assert.True(WaitFor(() => UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length > 0, 2f));
             Assert.True(WaitFor(() => tokens.text == earned.ToString(), 6f));
             Assert.Empty(UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>());
-            Assert.Equal("200", Host.Find("BatgirlLevelCompletePanel/ScoreNumber").GetComponent<Text>().text);
+            Assert.Equal("200", TextAt("BatgirlLevelCompletePanel/ScoreNumber"));
             Assert.Equal(200, GameTracker.Instance.GetMinigameBestScore(MinigameType.Batgirl));
             Assert.Equal(2, GameTracker.Instance.GetMinigameStats(MinigameType.Batgirl).LevelsUnlocked);
 
             // Saved: a fresh start offers the second puzzle.
-            Boot(dataPath);
+            BootMinigame(Character.Batgirl);
             Assert.Equal(2, GameTracker.Instance.GetMinigameStats(MinigameType.Batgirl).LevelsUnlocked);
             Assert.Contains("BatgirlMinigameSplashDialog: \"Play 1\" \"Play 2\" \"Locked\"", Host.Show());
             Assert.True(Host.Find("Puzzle2").GetComponent<Button>().interactable);
@@ -153,7 +116,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void PieceDroppedFarFromItsSlotGoesBackAndTheHintPlacesOne()
         {
-            Boot();
             StartPuzzle("Puzzle1");
             PuzzlePiece piece = FrontPiece();
             Vector3 trayPosition = piece.transform.position;
@@ -184,7 +146,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void LockedPuzzleRefusesToStart()
         {
-            Boot();
             Assert.True(Host.Find("Puzzle2/Lock").activeSelf);
             Assert.False(Host.Find("Puzzle2").GetComponent<Button>().interactable);
             Assert.False(Host.Click("Puzzle3"));

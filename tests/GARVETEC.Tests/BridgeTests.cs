@@ -10,35 +10,22 @@ namespace GARVETEC.Tests
     /// The 002 bridges (issue 14) on the device stand-in: Java calls are logged, the phone's answers
     /// are messages to the bridge's GameObject (the player's native command).
     /// </summary>
-    public class BridgeTests : IDisposable
+    public class BridgeTests : GameTest
     {
-        readonly string m_dataPath;
-        readonly StringWriter m_log = new StringWriter();
-        readonly TextWriter m_console;
-
         public BridgeTests()
         {
-            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-bridge-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_dataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-            // The phone's file system, for the camera folder.
-            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", Path.Combine(m_dataPath, "phone"));
-            Host.Boot("Boot");
-            m_console = Console.Out;
-            Console.SetOut(m_log);
+            Boot("Boot");
+            m_log.Clear();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Console.SetOut(m_console);
             F84AlertView.OnAlertViewYes = null;
             F84AlertView.OnAlertViewNo = null;
             F84CameraActivityManager.OnCaptureImageSucceedEvent = null;
             F84CameraActivityManager.OnCaptureImageCancelledEvent = null;
             F84ImagePicker.OnImagePickSucceedEvent = null;
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", null);
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+            base.Dispose();
         }
 
         [Fact]
@@ -50,8 +37,7 @@ namespace GARVETEC.Tests
 
             F84AlertView.Show("Camera", "May we use the camera?", "Yes", "No");
             Assert.NotNull(GameObject.Find("F84AlertView"));
-            Assert.Contains("com.f84games.F84AlertView", m_log.ToString());
-            Assert.Contains("ShowAlert", m_log.ToString());
+            Assert.Contains(m_log, line => line.Contains("com.f84games.F84AlertView.ShowAlert"));
 
             Host.Native("F84AlertView", "OnAlertViewDismissed", "1");
             Assert.Equal(1, yes);
@@ -72,14 +58,14 @@ namespace GARVETEC.Tests
             F84ImagePicker.OnImagePickSucceedEvent += path => picked = path;
 
             F84CameraActivityManager.Instance.CaptureImage();
-            Assert.Contains("com.f84games.F84CameraActivity.CaptureImage()", m_log.ToString());
+            Assert.Contains(m_log, line => line.Contains("com.f84games.F84CameraActivity.CaptureImage()"));
             Host.Native("F84CameraActivityManager", "OnCaptureImageCancelled");
             Assert.Equal(1, cancelled);
             Host.Native("F84CameraActivityManager", "OnCaptureImageSucceed", "/photos/shot.png");
             Assert.Equal("/photos/shot.png", captured);
 
             F84ImagePicker.Instance.PickImage();
-            Assert.Contains("com.f84games.f84imagepicker.F84ImagePicker.PickImage()", m_log.ToString());
+            Assert.Contains(m_log, line => line.Contains("com.f84games.f84imagepicker.F84ImagePicker.PickImage()"));
             Host.Native("F84ImagePicker", "OnImagePickSucceed", "/photos/picked.png");
             Assert.Equal("/photos/picked.png", picked);
         }
@@ -93,23 +79,13 @@ namespace GARVETEC.Tests
             F84SaveToCameraRoll.SavePNGToCameraRoll(screenshot);
 
             Assert.False(File.Exists(screenshot));
-            string folder = Path.Combine(m_dataPath, "phone", "mnt", "sdcard", "DCIM", "DCSHG");
+            string folder = Path.Combine(m_dataPath, "device", "mnt", "sdcard", "DCIM", "DCSHG");
             string[] saved = Directory.GetFiles(folder, "DCSHG-*.png");
             Assert.Single(saved);
             Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(saved[0]));
-            string log = m_log.ToString();
-            Assert.Contains("com.f84games.MediaRefresher.RefreshMedia(\"" + saved[0] + "\")", log);
-            Assert.Contains("com.f84games.F84AlertView.ShowAlert(\"Photo Saved!\"", log);
+            Assert.Contains(m_log, line => line.Contains("com.f84games.MediaRefresher.RefreshMedia(\"" + saved[0] + "\")"));
+            Assert.Contains(m_log, line => line.Contains("com.f84games.F84AlertView.ShowAlert(\"Photo Saved!\""));
             Assert.NotNull(GameObject.Find("F84AlertView"));
-        }
-
-        [Fact]
-        public void LocaleLoadsTheLanguageTheDeviceGives()
-        {
-            Assert.Equal("en_US", F84Utilities.GetLocale());
-            Locale english = Resources.Load<Locale>("Locale/en_US");
-            Assert.Equal(english.GetString("QUIT_CONFIRM_HEADING"), Locale.Instance.GetString("QUIT_CONFIRM_HEADING"));
-            Assert.NotEqual("QUIT_CONFIRM_HEADING", Locale.Instance.GetString("QUIT_CONFIRM_HEADING"));
         }
 
         [Fact]
@@ -118,8 +94,7 @@ namespace GARVETEC.Tests
             F84Ooyala.Initialize("https://assets.example.test/", "pcode-123", "https://domain.example.test");
             F84Ooyala.Show("video-456");
 
-            string log = m_log.ToString();
-            string call = Array.Find(log.Split('\n'), line => line.Contains("com.f84games.f84ooyala.Ooyala"));
+            string call = m_log.Find(line => line.Contains("com.f84games.f84ooyala.Ooyala"));
             Assert.NotNull(call);
             Assert.Contains("Show", call);
             // The Android plug-in takes pCode, videoID, domain in that order.

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,40 +9,11 @@ namespace GARVETEC.Tests
     /// The campus buildings (issue 7): Student Center bios, Activity Center and Dorms, each reached
     /// from the campus as the player reaches it.
     /// </summary>
-    public class CampusBuildingsTests : IDisposable
+    public class CampusBuildingsTests : GameTest
     {
-        readonly string m_dataPath;
-
         public CampusBuildingsTests()
         {
-            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-campus-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_dataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-            Host.Boot("HomeScene");
-            Host.Wait(1f);
-        }
-
-        public void Dispose()
-        {
-            Engine.Reset();
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
-        }
-
-        static void EnterBuilding(string campusButton, string scene)
-        {
-            Assert.True(Host.Click(campusButton));
-            Host.Wait(4f);
-            Assert.Equal(scene, Application.loadedLevelName);
-        }
-
-        static Text TextAt(string path)
-        {
-            return Host.Find(path).GetComponent<Text>();
-        }
-
-        static Sprite SpriteAt(string path)
-        {
-            return Host.Find(path).GetComponent<Image>().sprite;
+            Boot("HomeScene", 1f);
         }
 
         /// <summary>The hero splash on the transition canvas (art is a placeholder named after its file).</summary>
@@ -57,15 +26,15 @@ namespace GARVETEC.Tests
         [Fact]
         public void StudentCenterHeroButtonsOpenTheirBio()
         {
-            EnterBuilding("StudentCenterButton", "StudentCenterScene");
+            Enter("StudentCenterButton", "StudentCenterScene");
             Assert.False(Host.Find("PanelManager").transform.FindChild("CharacterInfoDialog").gameObject.activeSelf);
 
             Assert.True(Host.Click("StudentCenterPanel/KatanaButton"));
             CharacterInfo katana = CharacterManager.Instance.GetCharacterInfo(Character.Katana);
-            Assert.Equal(Locale.Instance.GetString(katana.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header").text);
-            Assert.Equal(Locale.Instance.GetString(katana.TraitsStringId).ToUpper(), TextAt("CharacterInfoDialog/Traits").text);
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].BodyTextId), TextAt("CharacterInfoDialog/Description").text);
+            Assert.Equal(Locale.Instance.GetString(katana.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header"));
+            Assert.Equal(Locale.Instance.GetString(katana.TraitsStringId).ToUpper(), TextAt("CharacterInfoDialog/Traits"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].BodyTextId), TextAt("CharacterInfoDialog/Description"));
             Assert.Same(katana.CharacterBioPlateSprite, SpriteAt("CharacterInfoDialog/PlateBackground"));
             Assert.Same(katana.CharacterBioSprite, SpriteAt("CharacterInfoDialog/CharacterImage"));
             Assert.Same(katana.CharacterBioBackgroundSprite, SpriteAt("CharacterInfoDialog/CharacterBackground"));
@@ -81,18 +50,18 @@ namespace GARVETEC.Tests
             // An info button switches the entry; pressing it again goes back to entry 0.
             Sprite selected = SpriteAt("CharacterInfoDialog/InfoButton2");
             Assert.True(Host.Click("CharacterInfoDialog/InfoButton2"));
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].BodyTextId), TextAt("CharacterInfoDialog/Description").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].HeadingTextId), TextAt("CharacterInfoDialog/Subheader"));
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[2].BodyTextId), TextAt("CharacterInfoDialog/Description"));
             Assert.NotSame(selected, SpriteAt("CharacterInfoDialog/InfoButton2"));
             Assert.True(Host.Click("CharacterInfoDialog/InfoButton3"));
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[3].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[3].HeadingTextId), TextAt("CharacterInfoDialog/Subheader"));
             Assert.True(Host.Click("CharacterInfoDialog/InfoButton3"));
-            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader").text);
+            Assert.Equal(Locale.Instance.GetString(katana.BioInfo[0].HeadingTextId), TextAt("CharacterInfoDialog/Subheader"));
 
             // Another hero refills the dialog and the particles.
             Assert.True(Host.Click("StudentCenterPanel/WonderWomanButton"));
             CharacterInfo wonderWoman = CharacterManager.Instance.GetCharacterInfo(Character.WonderWoman);
-            Assert.Equal(Locale.Instance.GetString(wonderWoman.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header").text);
+            Assert.Equal(Locale.Instance.GetString(wonderWoman.CharacterNameId).ToUpper(), TextAt("CharacterInfoDialog/Header"));
             Assert.Same(wonderWoman.BioInfo[1].ButtonIcon, SpriteAt("CharacterInfoDialog/InfoButton1/Icon"));
             Assert.True(particles.transform.FindChild("WonderWomanParticles").gameObject.activeSelf);
             Assert.False(particles.transform.FindChild("KatanaParticles").gameObject.activeSelf);
@@ -101,9 +70,9 @@ namespace GARVETEC.Tests
         [Fact]
         public void ActivityCenterHeroGoesToItsMinigameWithItsSplash()
         {
-            EnterBuilding("ActivityCenterButton", "ActivityCenterScene");
+            Enter("ActivityCenterButton", "ActivityCenterScene");
             foreach (Character c in new[] { Character.Batgirl, Character.Katana, Character.WonderWoman })
-                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("ActivityCenterPanel/" + c + "Button/Name").text);
+                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("ActivityCenterPanel/" + c + "Button/Name"));
 
             CharacterInfo wonderWoman = CharacterManager.Instance.GetCharacterInfo(Character.WonderWoman);
             Assert.True(wonderWoman.MinigameAvailable);
@@ -119,9 +88,9 @@ namespace GARVETEC.Tests
         [Fact]
         public void DormsHeroGoesToTheAvatarCreator()
         {
-            EnterBuilding("DormsButton", "AvatarCreatorCharacterSelectScene");
+            Enter("DormsButton", "AvatarCreatorCharacterSelectScene");
             foreach (Character c in new[] { Character.Batgirl, Character.Katana, Character.WonderWoman })
-                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("DormsPanel/" + c + "Button/Name").text);
+                Assert.Equal(CharacterManager.Instance.GetCharacterInfo(c).CharacterName, TextAt("DormsPanel/" + c + "Button/Name"));
 
             Assert.True(Host.Click("DormsPanel/BatgirlButton"));
             Assert.Equal(Character.Batgirl, GameTracker.Instance.SelectedCharacter);
@@ -135,13 +104,13 @@ namespace GARVETEC.Tests
         [Fact]
         public void BackAndEscapeAskBeforeGoingHome()
         {
-            EnterBuilding("ActivityCenterButton", "ActivityCenterScene");
+            Enter("ActivityCenterButton", "ActivityCenterScene");
 
             // Escape asks; No stays.
             Host.Key("Escape");
             GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading").text);
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_BODY"), TextAt("QuitConfirmPanel/Body").text);
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading"));
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_BODY"), TextAt("QuitConfirmPanel/Body"));
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Host.Wait(1f);
             Assert.False(quitConfirm.activeSelf);
@@ -155,10 +124,10 @@ namespace GARVETEC.Tests
             Assert.Equal("HomeScene", Application.loadedLevelName);
 
             // The Dorms' back button asks the same; No stays.
-            EnterBuilding("DormsButton", "AvatarCreatorCharacterSelectScene");
+            Enter("DormsButton", "AvatarCreatorCharacterSelectScene");
             Assert.True(Host.Click("DormsPanel/BackButton"));
             quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading").text);
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading"));
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Host.Wait(1f);
             Assert.False(quitConfirm.activeSelf);

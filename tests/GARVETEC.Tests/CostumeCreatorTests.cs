@@ -14,37 +14,18 @@ namespace GARVETEC.Tests
     /// The costume creator (issue 12), reached from the Dorms as the player reaches it: categories,
     /// free and locked items, buying with tokens, Done/Edit, Reset, Back and Escape.
     /// </summary>
-    public class CostumeCreatorTests : IDisposable
+    public class CostumeCreatorTests : GameTest
     {
-        readonly string m_dataPath;
-        readonly List<string> m_errors = new List<string>();
-        readonly Action<LogType, string> m_logHandler;
-
         public CostumeCreatorTests()
         {
-            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-costume-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_dataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-            m_logHandler = (type, text) => { if (type == LogType.Error || type == LogType.Exception) m_errors.Add(text); };
-            Engine.Log += m_logHandler;
-            Host.Boot("AvatarCreatorCharacterSelectScene");
-            Host.Wait(1f);
-        }
-
-        public void Dispose()
-        {
-            Engine.Log -= m_logHandler;
-            Engine.Reset();
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
+            Boot("AvatarCreatorCharacterSelectScene", 1f);
         }
 
         /// <summary>Picks the hero in the Dorms and waits for the creator.</summary>
         static void OpenCreator(Character hero, int tokens)
         {
             GameTracker.Instance.NumTokens = tokens;
-            Assert.True(Host.Click("DormsPanel/" + hero + "Button"));
-            Host.Wait(4f);
-            Assert.Equal("AvatarCreatorScene", Application.loadedLevelName);
+            Enter("DormsPanel/" + hero + "Button", "AvatarCreatorScene");
         }
 
         static CostumeCategoryButton CategoryButton(string category)
@@ -108,16 +89,6 @@ namespace GARVETEC.Tests
             return names;
         }
 
-        static string Tokens()
-        {
-            return Host.Find("CostumeCreator/Tokens").GetComponent<Text>().text;
-        }
-
-        static Sprite SceneBackground()
-        {
-            return Host.Find("SceneBackground").GetComponent<Image>().sprite;
-        }
-
         [Fact]
         public void PickAHeroEquipAFreeItemBuyALockedOneAndShowTheRecap()
         {
@@ -129,8 +100,8 @@ namespace GARVETEC.Tests
             Assert.NotSame(katana.DefaultCostume, costume);
             Assert.Equal(DefaultItems(Character.Katana), Equipped());
             Assert.Equal(new[] { "KatanaOutfitClassic" }, Worn("CostumeCreator/Avatar"));
-            Assert.Same(katana.AvatarCreatorBackground, Host.Find("CostumeCreator/HeroBackground").GetComponent<Image>().sprite);
-            Assert.Equal("12", Tokens());
+            Assert.Same(katana.AvatarCreatorBackground, SpriteAt("CostumeCreator/HeroBackground"));
+            Assert.Equal("12", TextAt("CostumeCreator/Tokens"));
 
             // One button per category, labelled from the locale; the first is selected and lists
             // that hero's items, the locked ones with their cost; the arrow follows it.
@@ -167,7 +138,7 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("Content/KatanaOutfitGala"));
             Assert.Null(LockCost("KatanaOutfitGala"));
             Assert.Equal(2, GameTracker.Instance.NumTokens);
-            Assert.Equal("2", Tokens());
+            Assert.Equal("2", TextAt("CostumeCreator/Tokens"));
             Assert.True(GameTracker.Instance.IsCostumeItemUnlocked(CostumeItemManager.Instance.GetCostumeItem("KatanaOutfitGala")));
             Assert.Contains("\"KatanaOutfitGala\"", PlayerPrefs.GetString("saveData"));
             Assert.Equal("KatanaOutfitClassic", costume.GetCostumeItemByCategory("outfit").name);
@@ -195,7 +166,7 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("Content/BatgirlHairPonytail"));
             Assert.Equal("5", LockCost("BatgirlHairPonytail"));
             Assert.Equal(4, GameTracker.Instance.NumTokens);
-            Assert.Equal("4", Tokens());
+            Assert.Equal("4", TextAt("CostumeCreator/Tokens"));
             Assert.DoesNotContain("BatgirlHairPonytail", PlayerPrefs.GetString("saveData"));
             Assert.Null(CostumeCreator.CostumeCreator.Instance.CurrentCostumeDefinition.GetCostumeItemByCategory("hair"));
             Assert.Equal(new[] { "BatgirlOutfitClassic" }, Worn("CostumeCreator/Avatar"));
@@ -218,7 +189,7 @@ namespace GARVETEC.Tests
             OpenCreator(Character.WonderWoman, 20);
             CostumeItem dorms = CostumeItemManager.Instance.GetCostumeItem("MissionDorms");
             CostumeItem rooftop = CostumeItemManager.Instance.GetCostumeItem("MissionRooftop");
-            Assert.Same(dorms.BackgroundImage, SceneBackground());
+            Assert.Same(dorms.BackgroundImage, SpriteAt("SceneBackground"));
 
             Assert.True(Host.Click("Content/WonderWomanHairShort"));
             SelectCategory("accessory");
@@ -228,20 +199,20 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("Content/MissionRooftop"));
             Assert.True(Host.Click("Content/MissionRooftop"));
             Assert.Equal(0, GameTracker.Instance.NumTokens);
-            Assert.Same(rooftop.BackgroundImage, SceneBackground());
+            Assert.Same(rooftop.BackgroundImage, SpriteAt("SceneBackground"));
             List<string> changed = new List<string> { "WonderWomanOutfitClassic", "WonderWomanHairShort", "WonderWomanAccessoryTiara", "MissionRooftop" };
             Assert.Equal(changed, Equipped());
             // A background-only item changes the background and not the costume.
             Assert.True(Host.Click("Content/MissionDorms"));
-            Assert.Same(dorms.BackgroundImage, SceneBackground());
+            Assert.Same(dorms.BackgroundImage, SpriteAt("SceneBackground"));
             Assert.Equal(changed, Equipped());
             Assert.True(Host.Click("Content/MissionRooftop"));
 
             // No keeps the costume.
             Assert.True(Host.Click("CostumeCreator/ResetButton"));
             GameObject confirm = Host.Find("PanelManager/MessageBoxYesNoPanel");
-            Assert.Equal(Locale.Instance.GetString("AVATAR_CREATOR_RESET_CONFIRM_HEADING").ToUpper(), Host.Find("MessageBoxYesNoPanel/Heading").GetComponent<Text>().text);
-            Assert.Equal(Locale.Instance.GetString("AVATAR_CREATOR_RESET_CONFIRM_BODY"), Host.Find("MessageBoxYesNoPanel/Body").GetComponent<Text>().text);
+            Assert.Equal(Locale.Instance.GetString("AVATAR_CREATOR_RESET_CONFIRM_HEADING").ToUpper(), TextAt("MessageBoxYesNoPanel/Heading"));
+            Assert.Equal(Locale.Instance.GetString("AVATAR_CREATOR_RESET_CONFIRM_BODY"), TextAt("MessageBoxYesNoPanel/Body"));
             Assert.True(Host.Click("MessageBoxYesNoPanel/NoButton"));
             Assert.False(confirm.activeSelf);
             Assert.Equal(changed, Equipped());
@@ -253,45 +224,33 @@ namespace GARVETEC.Tests
             Assert.Equal(DefaultItems(Character.WonderWoman), Equipped());
             Assert.NotSame(CharacterManager.Instance.GetCharacterInfo(Character.WonderWoman).DefaultCostume, CostumeCreator.CostumeCreator.Instance.CurrentCostumeDefinition);
             Assert.Equal(new[] { "WonderWomanOutfitClassic" }, Worn("CostumeCreator/Avatar"));
-            Assert.Same(dorms.BackgroundImage, SceneBackground());
+            Assert.Same(dorms.BackgroundImage, SpriteAt("SceneBackground"));
             // What was bought stays bought.
             Assert.True(GameTracker.Instance.IsCostumeItemUnlocked(rooftop));
             Assert.Empty(m_errors);
         }
 
-        // The bridge moves the PNG to the phone's DCIM folder (/storage/emulated/0 or /mnt/sdcard),
-        // which on this machine is a real folder outside the test's data path: the test waits for
-        // the device stand-in to give the camera folder a place of its own.
-        [Fact(Skip = "F84SaveToCameraRoll writes to the machine's /mnt/sdcard until the device stand-in has its own camera folder")]
+        [Fact]
         public void SaveWritesTheFrameAndMovesItToTheCameraRoll()
         {
             OpenCreator(Character.Batgirl, 0);
-            List<string> log = new List<string>();
-            Action<LogType, string> handler = (type, text) => log.Add(text);
-            Engine.Log += handler;
-            try
-            {
-                Assert.True(Host.Click("CostumeCreator/SaveButton"));
-                Host.Wait(0.2f);
-            }
-            finally { Engine.Log -= handler; }
+            m_log.Clear();
+            Assert.True(Host.Click("CostumeCreator/SaveButton"));
+            Host.Wait(0.2f);
 
-            string refresh = log.Find(line => line.Contains("com.f84games.MediaRefresher") && line.Contains("RefreshMedia"));
+            string refresh = m_log.Find(line => line.Contains("com.f84games.MediaRefresher") && line.Contains("RefreshMedia"));
             Assert.NotNull(refresh);
             int start = refresh.IndexOf('"') + 1;
             string moved = refresh.Substring(start, refresh.IndexOf('"', start) - start);
-            try
-            {
-                Assert.False(File.Exists(Path.Combine(m_dataPath, "screenshot.png")));
-                byte[] png = File.ReadAllBytes(moved);
-                Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, new[] { png[0], png[1], png[2], png[3] });
-                Texture2D frame = new Texture2D(2, 2);
-                Assert.True(frame.LoadImage(png));
-                Assert.Equal(Screen.width, frame.width);
-                Assert.Equal(Screen.height, frame.height);
-                Assert.Contains(log, line => line.Contains("com.f84games.F84AlertView") && line.Contains("Photo Saved!"));
-            }
-            finally { File.Delete(moved); }
+            Assert.StartsWith(Path.Combine(m_dataPath, "device"), moved);
+            Assert.False(File.Exists(Path.Combine(m_dataPath, "screenshot.png")));
+            byte[] png = File.ReadAllBytes(moved);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, new[] { png[0], png[1], png[2], png[3] });
+            Texture2D frame = new Texture2D(2, 2);
+            Assert.True(frame.LoadImage(png));
+            Assert.Equal(Screen.width, frame.width);
+            Assert.Equal(Screen.height, frame.height);
+            Assert.Contains(m_log, line => line.Contains("com.f84games.F84AlertView") && line.Contains("Photo Saved!"));
             Assert.Empty(m_errors);
         }
 
@@ -302,8 +261,8 @@ namespace GARVETEC.Tests
 
             Host.Key("Escape");
             GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_DORMS_HEADING"), Host.Find("QuitConfirmPanel/Heading").GetComponent<Text>().text);
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_DORMS_BODY"), Host.Find("QuitConfirmPanel/Body").GetComponent<Text>().text);
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_DORMS_HEADING"), TextAt("QuitConfirmPanel/Heading"));
+            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_DORMS_BODY"), TextAt("QuitConfirmPanel/Body"));
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Host.Wait(1f);
             Assert.False(quitConfirm.activeSelf);

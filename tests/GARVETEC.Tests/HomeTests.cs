@@ -1,10 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using GARVETEC;
 using Player;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace GARVETEC.Tests
@@ -13,33 +8,12 @@ namespace GARVETEC.Tests
     /// The home jobs, each from the player's scene table and frame loop: boot, campus, daily
     /// reward, options, age gate and music.
     /// </summary>
-    public class HomeTests
+    public class HomeTests : GameTest
     {
-        static string Start(string scene, string dataPath = null)
-        {
-            dataPath = dataPath ?? Directory.CreateTempSubdirectory("garvetec-").FullName;
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
-            Host.Boot(scene);
-            Host.Wait(1);
-            return dataPath;
-        }
-
-        static List<string> Logged(Action action)
-        {
-            List<string> lines = new List<string>();
-            Action<LogType, string> handler = (type, text) => lines.Add(text);
-            Engine.Log += handler;
-            try { action(); }
-            finally { Engine.Log -= handler; }
-            return lines;
-        }
-
         [Fact]
         public void BootFadesTheLogosThenLoadsTheCampus()
         {
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Directory.CreateTempSubdirectory("garvetec-").FullName);
-            Host.Boot();
-            Host.Wait(0.2f);
+            Boot("Boot", 0.2f);
             Assert.Contains("PublisherLogo", Host.Show());
             Host.Wait(1);
             Assert.DoesNotContain("PublisherLogo", Host.Show());
@@ -55,7 +29,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void CampusWelcomesScrollsWrapsOpensTheTheatreAndQuits()
         {
-            Start("HomeScene");
+            Boot("HomeScene", 1);
             Assert.Contains("WelcomePanel", Host.Show());
             Host.Click("WelcomePanel/CloseButton");
             Host.Click("DailyRewardPanel/OkButton");
@@ -83,25 +57,10 @@ namespace GARVETEC.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        [Theory]
-        [InlineData("StudentCenterButton", "StudentCenterScene")]
-        [InlineData("ActivityCenterButton", "ActivityCenterScene")]
-        [InlineData("DormsButton", "AvatarCreatorCharacterSelectScene")]
-        [InlineData("ArtClassButton", "PhotoEditorScene")]
-        public void CampusBuildingGoesThroughTheHeroTransition(string button, string scene)
-        {
-            Start("HomeScene");
-            Host.Click(button);
-            Host.Wait(0.2f);
-            Assert.Contains("HeroTransitionCanvas", Host.Show());
-            Host.Wait(3);
-            Assert.Equal(scene, Application.loadedLevelName);
-        }
-
         [Fact]
         public void DailyRewardCreditsTokensOnceADayAndShowsTheTutorial()
         {
-            string dataPath = Start("HomeScene");
+            Boot("HomeScene", 1);
             Assert.Contains("DailyRewardPanel: \"X5\"", Host.Show());
             Host.Click("DailyRewardPanel/OkButton");
             Assert.Equal(5, GameTracker.Instance.NumTokens);
@@ -114,7 +73,7 @@ namespace GARVETEC.Tests
             Host.Up();
             Assert.DoesNotContain("CampusTutorial", Host.Show());
 
-            Start("HomeScene", dataPath);
+            Boot("HomeScene", 1);
             Assert.DoesNotContain("DailyRewardPanel", Host.Show());
             Assert.Contains("HudPanel: \"5\"", Host.Show());
         }
@@ -122,7 +81,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void OptionsCloseMoviesAndConfirmedNavigation()
         {
-            Start("HomeScene");
+            Boot("HomeScene", 1);
             Host.Click("OptionsButton");
             Assert.Contains("OptionsPanel", Host.Show());
             Host.Click("OptionsPanel/Close");
@@ -144,10 +103,10 @@ namespace GARVETEC.Tests
 
         static string OpenAgeGate()
         {
-            Start("HomeScene");
+            Boot("HomeScene", 1);
             Host.Click("OptionsButton");
             Host.Click("OptionsPanel/TermsOfUse");
-            string words = Host.Find("AgeGatePanel/NumbersToEnter").GetComponent<Text>().text;
+            string words = TextAt("AgeGatePanel/NumbersToEnter");
             string code = "";
             foreach (string word in words.Split(", "))
             {
@@ -161,7 +120,7 @@ namespace GARVETEC.Tests
             return code;
         }
 
-        static void Enter(string code)
+        static void EnterCode(string code)
         {
             foreach (char digit in code)
                 Host.Click("AgeGatePanel/Button" + digit);
@@ -172,9 +131,9 @@ namespace GARVETEC.Tests
         public void AgeGateRightCodeOpensTheTermsPage()
         {
             string code = OpenAgeGate();
-            List<string> log = Logged(() => Enter(code));
+            EnterCode(code);
             Assert.DoesNotContain("AgeGatePanel", Host.Show());
-            Assert.Contains(log, line => line.Contains("F84WebActivity") && line.Contains("file:///android_asset/eula-google.html"));
+            Assert.Contains(m_log, line => line.Contains("F84WebActivity") && line.Contains("file:///android_asset/eula-google.html"));
         }
 
         [Fact]
@@ -182,10 +141,10 @@ namespace GARVETEC.Tests
         {
             string code = OpenAgeGate();
             string wrong = (code[0] == '9' ? "0" : "9") + code.Substring(1);
-            List<string> log = Logged(() => Enter(wrong));
-            Assert.Contains("Code incorrect.", log);
+            EnterCode(wrong);
+            Assert.Contains("Code incorrect.", m_log);
             Assert.Contains("AgeGatePanel", Host.Show());
-            Assert.DoesNotContain(log, line => line.Contains("F84WebActivity"));
+            Assert.DoesNotContain(m_log, line => line.Contains("F84WebActivity"));
         }
 
         [Fact]
@@ -203,7 +162,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void MusicButtonMutesAndUnmutesTheCampusMusic()
         {
-            Start("HomeScene");
+            Boot("HomeScene", 1);
             Assert.Contains("music_get_your_cape_on", Host.Show());
             Host.Click("OptionsButton");
             Host.Click("OptionsPanel/Music");

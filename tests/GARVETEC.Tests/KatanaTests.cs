@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GARVETEC.Minigames;
 using GARVETEC.Minigames.Katana;
@@ -15,60 +12,12 @@ namespace GARVETEC.Tests
     /// The shared minigame frame and Katana, played through the host as a person does: clicks on the
     /// panels and swipes across the thrown objects.
     /// </summary>
-    public class KatanaTests : IDisposable
+    public class KatanaTests : GameTest
     {
-        readonly List<string> m_errors = new List<string>();
-        readonly Action<LogType, string> m_onLog;
-        string m_folder;
-
         public KatanaTests()
         {
-            m_onLog = (type, text) => {
-                if (type == LogType.Error || type == LogType.Exception || text.Contains("not found in pool"))
-                    m_errors.Add(text);
-            };
-            Engine.Log += m_onLog;
-        }
-
-        public void Dispose()
-        {
-            Engine.Log -= m_onLog;
-            Engine.Reset();
-            if (m_folder != null && Directory.Exists(m_folder))
-                Directory.Delete(m_folder, true);
-        }
-
-        void Boot()
-        {
-            m_folder = Path.Combine(Path.GetTempPath(), "garvetec-katana-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_folder);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_folder);
-            Host.Boot("KatanaMinigameScene");
-            GameTracker.Instance.SelectedCharacter = Character.Katana;
-            Host.Wait(0.5f);
-        }
-
-        static bool WaitFor(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += Host.FrameTime)
-            {
-                if (condition())
-                    return true;
-                Host.Wait(0);
-            }
-            return condition();
-        }
-
-        /// <summary>Splash, tutorial and countdown, up to the start of play.</summary>
-        static void StartPlay()
-        {
-            Assert.Contains("MinigameSplashDialog", Host.Show());
-            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
-            Assert.Contains("KatanaTutorialPanel", Host.Show());
-            Assert.True(Host.Click("KatanaTutorialPanel/ContinueButton"));
-            Assert.Contains("KatanaMinigameUiPanel", Host.Show());
-            Assert.False(KatanaMinigame.Instance.MinigameStarted);
-            Assert.True(WaitFor(() => KatanaMinigame.Instance.MinigameStarted, 8f));
+            BootMinigame(Character.Katana);
+            StartPlay();
         }
 
         static SliceableObject[] Sliceables()
@@ -77,14 +26,14 @@ namespace GARVETEC.Tests
         }
 
         /// <summary>The first object in the air, once it is high enough to be sliced.</summary>
-        static SliceableObject WaitForThrownObject()
+        internal static SliceableObject WaitForThrownObject()
         {
             SliceableObject found = null;
             Assert.True(WaitFor(() => (found = Sliceables().FirstOrDefault(s => s.transform.position.y > -2.5f)) != null, 10f));
             return found;
         }
 
-        static GameObject Throw(string prefab)
+        internal static GameObject Throw(string prefab)
         {
             ObjectThrowOrigin center = Host.Find("ObjectThrowOrigins/Center").GetComponent<ObjectThrowOrigin>();
             return center.ThrowObject(Resources.Load<GameObject>("Minigames/Katana/Sliceables/" + prefab));
@@ -95,7 +44,7 @@ namespace GARVETEC.Tests
         /// that starts inside a collider does not hit it, so a slash against the motion can pass
         /// over an object between two frames.
         /// </summary>
-        static void SwipeThrough(Component thrown)
+        internal static void SwipeThrough(Component thrown)
         {
             float x = Camera.main.WorldToScreenPoint(thrown.transform.position).x;
             if (thrown.GetComponent<Rigidbody>().velocity.y > 0f)
@@ -107,8 +56,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void KatanaRunEndsOnLevelCompleteWithTokensAndBestScore()
         {
-            Boot();
-            StartPlay();
             Assert.Equal(3, KatanaMinigame.Instance.NumLives);
 
             SwipeThrough(WaitForThrownObject());
@@ -126,16 +73,16 @@ namespace GARVETEC.Tests
             Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, earned);
             Assert.True(GameTracker.Instance.NumTokens >= earned);
             Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
-            Assert.Equal(score.ToString(), Host.Find("LevelCompletePanel/ScoreNumber").GetComponent<Text>().text);
-            Assert.Equal("Level 1", Host.Find("LevelCompletePanel/Level").GetComponent<Text>().text);
+            Assert.Equal(score.ToString(), TextAt("LevelCompletePanel/ScoreNumber"));
+            Assert.Equal("Level 1", TextAt("LevelCompletePanel/Level"));
             // Missions completed in the run fly their reward tokens to the counter, which counts up.
             Host.Wait(5f);
-            Assert.Equal(GameTracker.Instance.NumTokens.ToString(), Host.Find("LevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>().text);
+            Assert.Equal(GameTracker.Instance.NumTokens.ToString(), TextAt("LevelCompletePanel/TokensWidget/Tokens"));
             int tokens = GameTracker.Instance.NumTokens;
             Assert.Empty(m_errors);
 
             // Saved: a fresh start of the engine reads the same best score and tokens.
-            Host.Boot("KatanaMinigameScene");
+            Boot("KatanaMinigameScene");
             Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
             Assert.Equal(tokens, GameTracker.Instance.NumTokens);
             Assert.Empty(m_errors);
@@ -144,8 +91,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void PauseMenuFreezesAndResumesThrownObjects()
         {
-            Boot();
-            StartPlay();
             SliceableObject thrown = WaitForThrownObject();
 
             Assert.True(Host.Click("KatanaMinigameUiPanel/PauseButton"));
@@ -168,9 +113,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void QuitConfirmCancelResumesAndYesLeavesForTheActivityCenter()
         {
-            Boot();
-            StartPlay();
-
             Assert.True(Host.Click("KatanaMinigameUiPanel/BackButton"));
             Assert.Contains("QuitConfirmPanel", Host.Show());
             Assert.True(KatanaMinigame.Instance.Paused);
@@ -189,8 +131,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void SlicingABombEndsTheRun()
         {
-            Boot();
-            StartPlay();
             GameObject bomb = Throw("Bomb");
             Assert.True(WaitFor(() => bomb.transform.position.y > -2.5f, 2f));
 
@@ -206,9 +146,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void PopupsMeterBlastAndSplittingOrb()
         {
-            Boot();
-            StartPlay();
-
             // A hit on a tough orb that is not sliced through scores per hit with a pooled popup.
             GameObject tough = Throw("OrbTough");
             Assert.True(WaitFor(() => tough.transform.position.y > -2.5f, 2f));

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GARVETEC.Achievements;
 using GARVETEC.CostumeCreator;
@@ -21,84 +19,16 @@ namespace GARVETEC.Tests
     /// announced during play, paid once at the end of the run, listed by the results dialog, and
     /// kept in the save across a restart of the engine.
     /// </summary>
-    public class MissionTests : IDisposable
+    public class MissionTests : GameTest
     {
-        readonly List<string> m_errors = new List<string>();
-        readonly Action<LogType, string> m_onLog;
-        readonly string m_dataPath;
-
-        public MissionTests()
-        {
-            m_onLog = (type, text) => {
-                if (type == LogType.Error || type == LogType.Exception)
-                    m_errors.Add(text);
-            };
-            Engine.Log += m_onLog;
-            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-missions-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_dataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-        }
-
-        public void Dispose()
-        {
-            Engine.Log -= m_onLog;
-            Engine.Reset();
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
-        }
-
-        /// <summary>A start of the engine on the Katana scene; the save folder stays the same.</summary>
-        static void BootKatana()
-        {
-            Host.Boot("KatanaMinigameScene");
-            GameTracker.Instance.SelectedCharacter = Character.Katana;
-            Host.Wait(0.5f);
-        }
-
-        static bool WaitFor(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += Host.FrameTime)
-            {
-                if (condition())
-                    return true;
-                Host.Wait(0);
-            }
-            return condition();
-        }
-
-        static void StartPlay()
-        {
-            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
-            Assert.True(Host.Click("KatanaTutorialPanel/ContinueButton"));
-            Assert.True(WaitFor(() => KatanaMinigame.Instance.MinigameStarted, 8f));
-        }
-
-        static SliceableObject WaitForThrownObject()
-        {
-            SliceableObject found = null;
-            Assert.True(WaitFor(() => (found = UnityEngine.Object.FindObjectsOfType<SliceableObject>()
-                .FirstOrDefault(s => s.transform.position.y > -2.5f)) != null, 10f));
-            return found;
-        }
-
-        /// <summary>A swipe over the whole screen through the object's column, the way it moves.</summary>
-        static void SwipeThrough(Component thrown)
-        {
-            float x = Camera.main.WorldToScreenPoint(thrown.transform.position).x;
-            if (thrown.GetComponent<Rigidbody>().velocity.y > 0f)
-                Host.Swipe(x, 20, x, Screen.height - 20);
-            else
-                Host.Swipe(x, Screen.height - 20, x, 20);
-        }
-
         /// <summary>Slices thrown objects until the score reaches the given value.</summary>
         static void SliceUntilScore(int score, string extraPrefab = null)
         {
             for (int i = 0; i < 30 && KatanaMinigame.Instance.Score < score; ++i)
             {
                 if (extraPrefab != null)
-                    Host.Find("ObjectThrowOrigins/Center").GetComponent<ObjectThrowOrigin>()
-                        .ThrowObject(Resources.Load<GameObject>("Minigames/Katana/Sliceables/" + extraPrefab));
-                SwipeThrough(WaitForThrownObject());
+                    KatanaTests.Throw(extraPrefab);
+                KatanaTests.SwipeThrough(KatanaTests.WaitForThrownObject());
             }
             Assert.True(KatanaMinigame.Instance.Score >= score);
         }
@@ -144,15 +74,10 @@ namespace GARVETEC.Tests
             return entry.transform.FindChild("Completed").gameObject.activeSelf;
         }
 
-        static string TokensShown()
-        {
-            return Host.Find("LevelCompletePanel/TokensWidget/Tokens").GetComponent<Text>().text;
-        }
-
         [Fact]
         public void KatanaRunCompletesAMissionPaysItOnceAndKeepsItAfterARestart()
         {
-            BootKatana();
+            BootMinigame(Character.Katana);
             // The first four Katana missions by sort order become active at the start.
             Assert.Equal(new[] { "katanaScore100", "katanaSwipe25", "katanaCombo6", "katanaCriticalHit1" }, ActiveKatanaMissions());
             Assert.Equal(0, GameTracker.Instance.NumTokens);
@@ -191,15 +116,15 @@ namespace GARVETEC.Tests
             Assert.Equal("100/100", EntryText(entry, "Description"));
             Assert.Equal("+5", EntryText(entry, "Reward"));
             Assert.False(EntryCompletedShown(entry));
-            Assert.Equal((tokens - rewards).ToString(), TokensShown());
+            Assert.Equal((tokens - rewards).ToString(), TextAt("LevelCompletePanel/TokensWidget/Tokens"));
             Assert.True(WaitFor(() => UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length > 0, 3f));
-            Assert.True(WaitFor(() => TokensShown() == tokens.ToString() && UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length == 0, 6f));
+            Assert.True(WaitFor(() => TextAt("LevelCompletePanel/TokensWidget/Tokens") == tokens.ToString() && UnityEngine.Object.FindObjectsOfType<HorizontalArcLerp>().Length == 0, 6f));
             Assert.True(EntryCompletedShown(entry));
             Assert.Contains("\"Completed\"", Host.Show());
             Assert.Equal(tokens, GameTracker.Instance.NumTokens);
 
             // Restart: a new engine on the same save folder.
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.True(Status("katanaScore100").Completed);
             Assert.Equal(100f, AchievementManager.Instance.GetValue("katanaScore100"));
             Assert.Equal(tokens, GameTracker.Instance.NumTokens);
@@ -219,9 +144,9 @@ namespace GARVETEC.Tests
         [Fact]
         public void RunShortOfTheGoalLeavesTheMissionActive()
         {
-            BootKatana();
+            BootMinigame(Character.Katana);
             StartPlay();
-            SwipeThrough(WaitForThrownObject());
+            KatanaTests.SwipeThrough(KatanaTests.WaitForThrownObject());
             Assert.Equal(50, KatanaMinigame.Instance.Score);
 
             WaitForLevelComplete();
@@ -238,7 +163,7 @@ namespace GARVETEC.Tests
             Assert.False(EntryCompletedShown(entry));
 
             // Still active on the next start, with its progress.
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.True(Status("katanaScore100").Active);
             Assert.False(Status("katanaScore100").Completed);
             Assert.Equal(50f, AchievementManager.Instance.GetValue("katanaScore100"));
@@ -250,7 +175,7 @@ namespace GARVETEC.Tests
         public void RewardItemIsGrantedOnceAndPaidForByTheMissionTokens()
         {
             // The first four Katana missions are done: the next start offers the next four.
-            BootKatana();
+            BootMinigame(Character.Katana);
             foreach (string name in new[] { "katanaScore100", "katanaSwipe25", "katanaCombo6", "katanaCriticalHit1" })
             {
                 Status(name).Active = true;
@@ -258,7 +183,7 @@ namespace GARVETEC.Tests
             }
             GameTracker.Instance.NumTokens = 0;
             Host.Wait(0);
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.Equal(new[] { "katanaScore500", "katanaSwipe50", "katanaSwipeRare", "katanaBlast10" }, ActiveKatanaMissions());
 
             Mission score500 = MissionManager.Instance.GetMission("katanaScore500");
@@ -276,7 +201,7 @@ namespace GARVETEC.Tests
             Assert.Equal(KatanaMinigame.Instance.LastAmountOfTokensEarned + RewardsOfMissionsCompletedThisRun() - rooftop.TokenCost, tokens);
 
             // Kept after a restart; the next run grants nothing again and charges nothing.
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.True(GameTracker.Instance.IsCostumeItemUnlocked(rooftop));
             Assert.Equal(tokens, GameTracker.Instance.NumTokens);
             StartPlay();
@@ -288,7 +213,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void CompletedMissionsRaiseTheBladeAndShieldTierOnTheNextRun()
         {
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.Equal(1, KatanaMinigame.Instance.ItemLevel);
             Assert.Equal(3, KatanaMinigame.Instance.MaxLives);
             foreach (Mission mission in MissionManager.Instance.GetMissionsForMinigameType(MinigameType.Katana).Take(5))
@@ -297,12 +222,11 @@ namespace GARVETEC.Tests
                 Status(mission.name).Completed = true;
             Host.Wait(0);
 
-            BootKatana();
+            BootMinigame(Character.Katana);
             Assert.Equal(2, KatanaMinigame.Instance.ItemLevel);
             Assert.Equal(4, KatanaMinigame.Instance.MaxLives);
 
-            Host.Boot("WonderWomanMinigameScene");
-            Host.Wait(0.5f);
+            Boot("WonderWomanMinigameScene", 0.5f);
             Assert.Equal(2, WonderWomanMinigame.Instance.ItemLevel);
             Assert.Empty(m_errors);
         }
@@ -310,7 +234,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void SaveRoundTripThroughGameTracker()
         {
-            Host.Boot("HomeScene");
+            Boot("HomeScene");
             GameTracker tracker = GameTracker.Instance;
             PhotoAsset frame = Resources.Load<PhotoAsset>("PhotoAssets/Frames/FrameStars");
             tracker.NumTokens = 100;

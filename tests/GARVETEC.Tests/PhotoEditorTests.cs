@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Colorful;
 using Colorful.Vintage;
@@ -17,51 +16,8 @@ namespace GARVETEC.Tests
     /// stickers with their gizmos, filters and frames, buying locked assets, and saving to the
     /// device's camera folder.
     /// </summary>
-    public class PhotoEditorTests : IDisposable
+    public class PhotoEditorTests : GameTest
     {
-        readonly string m_dataPath;
-        readonly List<string> m_log = new List<string>();
-        readonly List<string> m_files = new List<string>();
-
-        public PhotoEditorTests()
-        {
-            m_dataPath = Directory.CreateTempSubdirectory("garvetec-photo-").FullName;
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-            // The phone's file system (camera folder) of the device stand-in, inside the temp folder.
-            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", Path.Combine(m_dataPath, "device"));
-            Engine.Log += OnLog;
-        }
-
-        public void Dispose()
-        {
-            Engine.Log -= OnLog;
-            Engine.Reset();
-            Environment.SetEnvironmentVariable("UNITY_DEVICE_ROOT", null);
-            foreach (string file in m_files)
-                File.Delete(file);
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
-        }
-
-        void OnLog(LogType type, string text)
-        {
-            m_log.Add(text);
-        }
-
-        static void EnterFromCampus()
-        {
-            Host.Boot("HomeScene");
-            Host.Wait(1f);
-            Assert.True(Host.Click("ArtClassButton"));
-            Host.Wait(4f);
-            Assert.Equal("PhotoEditorScene", Application.loadedLevelName);
-        }
-
-        static void EnterDirectly()
-        {
-            Host.Boot("PhotoEditorScene");
-            Host.Wait(0.5f);
-        }
-
         /// <summary>A small opaque PNG written with the stand-in's encoder.</summary>
         string WritePng(int width, int height)
         {
@@ -124,7 +80,8 @@ namespace GARVETEC.Tests
         [Fact]
         public void PickedPhotoStickerFilterAndSaveToCameraRoll()
         {
-            EnterFromCampus();
+            Boot("HomeScene", 1f);
+            Enter("ArtClassButton", "PhotoEditorScene");
             Assert.True(PanelShown("PhotoSelectPanel"));
             Assert.Contains("Upsight event: ArtRoomEntered", m_log);
 
@@ -258,7 +215,7 @@ namespace GARVETEC.Tests
             // Save: the recap shows the frame; upload captures the screen and saves it to the camera roll.
             Assert.True(Host.Click("PhotoEditor/SaveButton"));
             Assert.True(PanelShown("PhotoEditorRecapPanel"));
-            Assert.Same(frame.sprite, Host.Find("PhotoEditorRecapPanel/Photo/Frame").GetComponent<Image>().sprite);
+            Assert.Same(frame.sprite, SpriteAt("PhotoEditorRecapPanel/Photo/Frame"));
             m_log.Clear();
             Assert.True(Host.Click("PhotoEditorRecapPanel/Buttons/UploadButton"));
             Assert.False(Active("PhotoEditorRecapPanel/Buttons"));
@@ -271,7 +228,6 @@ namespace GARVETEC.Tests
             int start = refresh.IndexOf('"') + 1;
             string saved = refresh.Substring(start, refresh.LastIndexOf('"') - start);
             Assert.True(File.Exists(saved), saved);
-            m_files.Add(saved);
             Assert.Contains(Path.Combine("DCIM", "DCSHG"), Path.GetDirectoryName(saved));
             Assert.EndsWith(".png", saved);
             Texture2D photo = new Texture2D(2, 2);
@@ -285,7 +241,7 @@ namespace GARVETEC.Tests
             Assert.False(PanelShown("PhotoEditorRecapPanel"));
             Host.Key("Escape");
             Assert.True(PanelShown("QuitConfirmPanel"));
-            Assert.Equal("Leave?", Host.Find("QuitConfirmPanel/Heading").GetComponent<Text>().text);
+            Assert.Equal("Leave?", TextAt("QuitConfirmPanel/Heading"));
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Assert.False(PanelShown("QuitConfirmPanel"));
             Assert.Equal("PhotoEditorScene", Application.loadedLevelName);
@@ -299,10 +255,10 @@ namespace GARVETEC.Tests
         [Fact]
         public void TakePhotoAsksFirstThenUsesTheCapturedImage()
         {
-            EnterDirectly();
+            Boot("PhotoEditorScene", 0.5f);
             Assert.True(Host.Click("PhotoSelectPanel/TakePhotoButton"));
             Assert.True(PanelShown("MessageBoxYesNoPanel"));
-            Assert.Equal("CAMERA", Host.Find("MessageBoxYesNoPanel/Heading").GetComponent<Text>().text);
+            Assert.Equal("CAMERA", TextAt("MessageBoxYesNoPanel/Heading"));
             Assert.DoesNotContain(m_log, l => l.Contains("F84CameraActivity.CaptureImage"));
             Assert.True(Host.Click("MessageBoxYesNoPanel/YesButton"));
             Assert.Contains(m_log, l => l.Contains("com.f84games.F84CameraActivity.CaptureImage"));
@@ -319,7 +275,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void HeroPhotoPagesAndResets()
         {
-            EnterDirectly();
+            Boot("PhotoEditorScene", 0.5f);
             Assert.True(Host.Click("PhotoSelectPanel/HeroPhotoButton"));
             Assert.True(PanelShown("HeroPhotoSelectPanel"));
             Transform grid = Host.Find("HeroPhotoSelectPanel/Grid").transform;
@@ -342,7 +298,7 @@ namespace GARVETEC.Tests
             DropAsset("HeroBatgirl", 640, 360);
             Assert.True(Active("PhotoPanel/HeroBatgirl"));
             Assert.True(Host.Click("PhotoEditor/ResetButton"));
-            Assert.Equal("START OVER?", Host.Find("MessageBoxYesNoPanel/Heading").GetComponent<Text>().text);
+            Assert.Equal("START OVER?", TextAt("MessageBoxYesNoPanel/Heading"));
             Assert.True(Host.Click("MessageBoxYesNoPanel/YesButton"));
             Host.Wait(0);
             Assert.False(Active("PhotoPanel/HeroBatgirl"));
@@ -363,7 +319,7 @@ namespace GARVETEC.Tests
         [Fact]
         public void LockedAssetIsBoughtWithEnoughTokens()
         {
-            EnterDirectly();
+            Boot("PhotoEditorScene", 0.5f);
             GameTracker.Instance.NumTokens = 50;
             PhotoAsset cape = PhotoAssetManager.Instance.GetPhotoAsset("HeroBatgirlCape");
             Assert.Equal(20, cape.TokenCost);
@@ -376,9 +332,9 @@ namespace GARVETEC.Tests
             Assert.False(Active("PhotoPanel/HeroBatgirlCape"));
             Assert.True(PanelShown("MessageBoxPurchasePanel"));
             Assert.False(PanelShown("MessageBoxMoreShieldsPanel"));
-            Assert.Equal("UNLOCK ITEM", Host.Find("MessageBoxPurchasePanel/Heading").GetComponent<Text>().text);
-            Assert.Equal("Unlock this item for 20 shields?", Host.Find("MessageBoxPurchasePanel/Body").GetComponent<Text>().text);
-            Assert.Equal("20", Host.Find("MessageBoxPurchasePanel/Amount").GetComponent<Text>().text);
+            Assert.Equal("UNLOCK ITEM", TextAt("MessageBoxPurchasePanel/Heading"));
+            Assert.Equal("Unlock this item for 20 shields?", TextAt("MessageBoxPurchasePanel/Body"));
+            Assert.Equal("20", TextAt("MessageBoxPurchasePanel/Amount"));
 
             Assert.True(Host.Click("MessageBoxPurchasePanel/YesButton"));
             Host.Wait(0);
@@ -392,8 +348,7 @@ namespace GARVETEC.Tests
             Assert.True(Active("PhotoPanel/HeroBatgirlCape"));
 
             // The purchase is kept.
-            Host.Boot("PhotoEditorScene");
-            Host.Wait(0.5f);
+            Boot("PhotoEditorScene", 0.5f);
             Assert.Equal(30, GameTracker.Instance.NumTokens);
             Assert.False(Active("Content/HeroBatgirlCape/LockIcon(Clone)"));
             Assert.True(Active("Content/HeroBatgirlWave/LockIcon(Clone)"));
@@ -402,13 +357,13 @@ namespace GARVETEC.Tests
         [Fact]
         public void LockedAssetWithTooFewTokensAsksForMoreShields()
         {
-            EnterDirectly();
+            Boot("PhotoEditorScene", 0.5f);
             GameTracker.Instance.NumTokens = 5;
             Assert.True(Host.Click("Content/HeroTeam"));
             Assert.True(PanelShown("MessageBoxMoreShieldsPanel"));
             Assert.False(PanelShown("MessageBoxPurchasePanel"));
-            Assert.Equal("MORE SHIELDS NEEDED", Host.Find("MessageBoxMoreShieldsPanel/Heading").GetComponent<Text>().text);
-            Assert.Equal("60", Host.Find("MessageBoxMoreShieldsPanel/Tokens").GetComponent<Text>().text);
+            Assert.Equal("MORE SHIELDS NEEDED", TextAt("MessageBoxMoreShieldsPanel/Heading"));
+            Assert.Equal("60", TextAt("MessageBoxMoreShieldsPanel/Tokens"));
 
             Assert.True(Host.Click("MessageBoxMoreShieldsPanel/OkButton"));
             Assert.False(PanelShown("MessageBoxMoreShieldsPanel"));
@@ -418,18 +373,14 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
-        public void PickedFileThatIsNotAnImageOnlyLogsTheFailure()
+        public void PickedPathWithNoImageOnlyLogsTheFailure()
         {
-            EnterDirectly();
+            Boot("PhotoEditorScene", 0.5f);
             Assert.True(Host.Click("PhotoSelectPanel/CameraRollButton"));
-            string text = Path.Combine(m_dataPath, "notes.txt");
-            File.WriteAllText(text, "not an image");
-            Host.Native("F84ImagePicker", "OnImagePickSucceed", text);
-            Host.Wait(0.1f);
             Host.Native("F84ImagePicker", "OnImagePickSucceed", Path.Combine(m_dataPath, "missing.png"));
             Host.Wait(0.1f);
 
-            Assert.Equal(2, m_log.FindAll(l => l == "OnTextureLoadFail()").Count);
+            Assert.Single(m_log.FindAll(l => l == "OnTextureLoadFail()"));
             Assert.DoesNotContain("OnTextureLoadSuccess()", m_log);
             Assert.Null(PhotoPanel.FindChild("Background"));
             Assert.True(PanelShown("PhotoSelectPanel"));

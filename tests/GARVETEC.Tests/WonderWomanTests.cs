@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GARVETEC.Minigames;
 using GARVETEC.Minigames.WonderWoman;
@@ -15,60 +14,21 @@ namespace GARVETEC.Tests
     /// The Wonder Woman minigame (issue 9), played through the host: the mouse is pressed and
     /// dragged around her to turn the shield toward or away from the incoming projectiles.
     /// </summary>
-    public class WonderWomanTests : IDisposable
+    public class WonderWomanTests : GameTest
     {
-        readonly List<string> m_errors = new List<string>();
-        readonly Action<LogType, string> m_onLog;
-        readonly string m_dataPath;
         readonly List<WonderWomanProjectile> m_blocked = new List<WonderWomanProjectile>();
 
         public WonderWomanTests()
         {
-            m_onLog = (type, text) => {
-                if (type == LogType.Error || type == LogType.Exception)
-                    m_errors.Add(text);
-            };
-            Engine.Log += m_onLog;
-            WonderWomanProjectile.Block += OnBlock;
-            m_dataPath = Path.Combine(Path.GetTempPath(), "garvetec-ww-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(m_dataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", m_dataPath);
-            Host.Boot("WonderWomanMinigameScene");
-            GameTracker.Instance.SelectedCharacter = Character.WonderWoman;
-            Host.Wait(0.5f);
+            WonderWomanProjectile.Block += m_blocked.Add;
+            BootMinigame(Character.WonderWoman);
+            StartPlay();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            Engine.Log -= m_onLog;
-            WonderWomanProjectile.Block -= OnBlock;
-            Engine.Reset();
-            try { Directory.Delete(m_dataPath, true); } catch (IOException) { }
-        }
-
-        void OnBlock(WonderWomanProjectile projectile)
-        {
-            m_blocked.Add(projectile);
-        }
-
-        static bool WaitFor(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += Host.FrameTime)
-            {
-                if (condition())
-                    return true;
-                Host.Wait(0);
-            }
-            return condition();
-        }
-
-        /// <summary>Splash, tutorial and countdown, up to the start of play.</summary>
-        static void StartPlay()
-        {
-            Assert.True(Host.Click("MinigameSplashDialog/ContinueButton"));
-            Assert.True(Host.Click("WonderWomanTutorialPanel/ContinueButton"));
-            Assert.Contains("WonderWomanMinigameUiPanel", Host.Show());
-            Assert.True(WaitFor(() => WonderWomanMinigame.Instance.MinigameStarted, 8f));
+            WonderWomanProjectile.Block -= m_blocked.Add;
+            base.Dispose();
         }
 
         static GameObject s_healthDisplay;
@@ -129,7 +89,6 @@ namespace GARVETEC.Tests
         [Fact]
         public void DeflectScoresAMissCostsALifeAndTheLastLifeEndsOnLevelComplete()
         {
-            StartPlay();
             Assert.Equal(3, LivesShown());
             Assert.Equal(0, WonderWomanMinigame.Instance.Score);
 
@@ -160,16 +119,15 @@ namespace GARVETEC.Tests
             Assert.True(score >= m_blocked[0].BaseBlockScore);
             Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, WonderWomanMinigame.Instance.LastAmountOfTokensEarned);
             Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.WonderWoman));
-            Assert.Equal(score.ToString(), Host.Find("LevelCompletePanel/ScoreNumber").GetComponent<Text>().text);
-            Assert.Equal("Level 1", Host.Find("LevelCompletePanel/Level").GetComponent<Text>().text);
-            Assert.Equal(Locale.Instance.GetString("WONDER_WOMAN_SHIELD_1"), Host.Find("LevelCompletePanel/ItemName").GetComponent<Text>().text);
+            Assert.Equal(score.ToString(), TextAt("LevelCompletePanel/ScoreNumber"));
+            Assert.Equal("Level 1", TextAt("LevelCompletePanel/Level"));
+            Assert.Equal(Locale.Instance.GetString("WONDER_WOMAN_SHIELD_1"), TextAt("LevelCompletePanel/ItemName"));
             Assert.Empty(m_errors);
         }
 
         [Fact]
         public void ShieldTurnsTowardTheMouseOnlyWhilePressedOnHerOrTheCatcher()
         {
-            StartPlay();
             // The shield starts above her, at its distance from her center.
             AssertShieldAt(0f, 1.5f, 0f);
 

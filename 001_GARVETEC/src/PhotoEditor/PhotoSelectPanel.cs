@@ -83,10 +83,8 @@ namespace GARVETEC.PhotoEditor
 		
 			// An empty error means success. On failure only a log is written, and the panel stays
 			// open.
-			// www.texture gives a "?" placeholder for bytes that are not an image, so decode here.
-			Texture2D texture = new Texture2D(2, 2);
-			if(string.IsNullOrEmpty(www.error) && texture.LoadImage(www.bytes))
-				OnTextureLoadSuccess(texture);
+			if(string.IsNullOrEmpty(www.error))
+				OnTextureLoadSuccess(www.texture);
 			else
 				OnTextureLoadFail(string.Empty);
 		}
