@@ -85,14 +85,14 @@ namespace Player
         public static bool Drag(string path, float dx, float dy)
         {
             GameObject go = Find(path);
-            HostPointer.Down(go);
+            bool pressed = HostPointer.Down(go);
             Vector3 start = s_mouse;
             for (int i = 1; i <= 10; ++i)
                 Move(start.x + dx * i / 10f, start.y + dy * i / 10f);
-            bool done = HostPointer.Drag(go, new Vector2(dx, dy));
+            bool dragged = HostPointer.Drag(go, new Vector2(dx, dy));
             HostPointer.Up(go);
             Wait(0);
-            return done;
+            return pressed || dragged;
         }
 
         public static void Key(string keyCode)
