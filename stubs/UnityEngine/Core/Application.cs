@@ -6,19 +6,13 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     public sealed class Application
     {
         internal static string s_loadedLevelName = "";
-        internal static int s_loadedLevel;   // index of the loaded scene (first appearance order)
 
         // The game ships for phones.
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }

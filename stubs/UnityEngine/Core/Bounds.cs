@@ -1,22 +1,12 @@
-// Part of the stand-in for the Unity engine (UnityEngine.Bounds).
-using System;
-
+// Part of the stand-in for the Unity engine (UnityEngine.Bounds): only the size is read.
 namespace UnityEngine
 {
-    [Serializable]
     public struct Bounds
     {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] Vector3 m_Extents;
+        Vector3 m_Size;
 
-        public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
+        public Bounds(Vector3 center, Vector3 size) { m_Size = size; }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 min { get { return m_Center - m_Extents; } }
-        public Vector3 max { get { return m_Center + m_Extents; } }
-
-        public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
+        public Vector3 size { get { return m_Size; } }
     }
 }

@@ -11,23 +11,20 @@ namespace UnityEngine
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 
             GameObject go = original as GameObject;
-            Component component = original as Component;
-            if (go != null || component != null)
+            if (go != null)
             {
-                GameObject source = go ?? component.m_gameObject;
-                Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-                GameObject clone = CloneGameObject(source, source.name + "(Clone)", map);
+                GameObject clone = CloneGameObject(go, go.name + "(Clone)");
                 if (place)
                 {
                     clone.m_transform.position = position;
                     clone.m_transform.rotation = rotation;
                 }
                 if (clone.m_activeSelf) Engine.Activate(clone);
-                return go != null ? clone : map[component];
+                return clone;
             }
 
-            // An asset (ScriptableObject, Material, ...): a new instance with the serialized fields.
-            Object copy = (Object)Serialization.NewInstance(original.GetType());
+            // An asset (the game copies CostumeDefinitions): a new instance with the serialized fields.
+            Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
             Dictionary<Object, Object> self = new Dictionary<Object, Object>();
             self[original] = copy;
             Serialization.CopyFields(original, copy, self);
@@ -40,11 +37,7 @@ namespace UnityEngine
         // A scene copy of the tree, not yet activated (no Awake/OnEnable).
         internal static GameObject CloneGameObject(GameObject source, string name)
         {
-            return CloneGameObject(source, name, new Dictionary<Object, Object>());
-        }
-
-        static GameObject CloneGameObject(GameObject source, string name, Dictionary<Object, Object> map)
-        {
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
             GameObject clone = CloneNode(source, null, map, pairs);
             clone.name = name;

@@ -6,7 +6,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -24,15 +23,7 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
-            string line;
-            switch (type)
-            {
-                case LogType.Warning: line = "Warning: " + text; break;
-                case LogType.Error: line = "Error: " + text; break;
-                case LogType.Exception: line = "Exception: " + text; break;
-                default: line = text; break;
-            }
-            Console.Out.WriteLine(line);
+            Console.Out.WriteLine(type == LogType.Warning ? "Warning: " + text : type == LogType.Error ? "Error: " + text : text);
             Engine.RaiseLog(type, text);
         }
     }

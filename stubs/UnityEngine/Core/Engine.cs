@@ -2,8 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -18,8 +16,7 @@ namespace UnityEngine
             public float due;
             public int frame;
             public Action action;
-            public MonoBehaviour owner;
-            public string method;
+            public MonoBehaviour owner;     // for Invoke: cancelled with it
         }
 
         sealed class PendingLoad
@@ -30,14 +27,12 @@ namespace UnityEngine
 
         static readonly List<GameObject> s_gameObjects = new List<GameObject>();
         static readonly List<Component> s_components = new List<Component>();
-        static readonly List<ScriptableObject> s_scriptableObjects = new List<ScriptableObject>();
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<Timer> s_timers = new List<Timer>();
         static readonly List<PendingLoad> s_pendingLoads = new List<PendingLoad>();
         static readonly Dictionary<string, int> s_levelIndices = new Dictionary<string, int>();
         static bool s_quitSent;
-        static string s_resourcesPath;
 
         /// <summary>Set by the host: scene name -> Resources paths of the scene's root prefabs.</summary>
         public static Func<string, string[]> SceneContent;
@@ -48,22 +43,9 @@ namespace UnityEngine
         /// <summary>Every Debug.Log/LogWarning/LogError (and logged exception), with its text.</summary>
         public static event Action<LogType, string> Log;
 
-        /// <summary>The folder Resources.Load reads (default: Resources/ beside the program).</summary>
-        public static string ResourcesPath
-        {
-            get { return s_resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
-            set { s_resourcesPath = value; }
-        }
-
-        static Engine()
-        {
-            Time.Reset();
-        }
-
         internal static void RaiseLog(LogType type, string text)
         {
-            Action<LogType, string> handler = Log;
-            if (handler != null) handler(type, text);
+            Log?.Invoke(type, text);
         }
 
         #region Host entries
@@ -75,12 +57,11 @@ namespace UnityEngine
             ProcessDestroyQueue();
         }
 
-        /// <summary>Runs one frame of that many (unscaled) seconds.</summary>
+        /// <summary>Runs one frame of that many seconds.</summary>
         public static void Step(float seconds)
         {
             Time.Advance(seconds);
             Input.BeginFrame();
-            float dt = Time.deltaTime;
 
             // Start for behaviours enabled since the last frame.
             foreach (Component c in s_components.ToArray())
@@ -91,16 +72,16 @@ namespace UnityEngine
             }
 
             SendToStarted("FixedUpdate");
-            Guarded(() => Physics.Simulate(dt));
-            Guarded(() => Physics2D.Simulate(dt));
+            Guarded(() => Physics.Simulate(seconds));
+            Guarded(() => Physics2D.Simulate(seconds));
             Guarded(MouseMessages.Process);
             SendToStarted("Update");
-            RunCoroutines();
+            RunCoroutines(false);
             RunTimers();
             SendToStarted("LateUpdate");
 
             // End of frame.
-            RunEndOfFrameCoroutines();
+            RunCoroutines(true);
             ProcessDestroyQueue();
             while (s_pendingLoads.Count > 0)
             {
@@ -133,40 +114,24 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the phone does when the app is left or resumed.</summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (Component c in s_components.ToArray())
-            {
-                if (!c.m_destroyed && c is MonoBehaviour && c.m_gameObject.IsLive) Messages.Send(c, "OnApplicationPause", paused, true);
-            }
-        }
-
         /// <summary>
         /// Destroys every object (DontDestroyOnLoad ones too, with OnDisable/OnDestroy), drops
         /// coroutines, timers, pending loads, the Resources cache and the PlayerPrefs cache (the file
-        /// stays), and resets Time and Input. SceneContent, ResourcesPath and Log handlers are kept.
+        /// stays), and resets Time and Input. SceneContent and Log handlers are kept.
         /// </summary>
         public static void Reset()
         {
-            s_pendingLoads.Clear();
-            s_coroutines.Clear();
-            s_timers.Clear();
+            // Objects made while others are destroyed (a singleton asked for in OnDestroy) go in a later pass.
             for (int pass = 0; pass < 5; pass++)
             {
                 List<GameObject> roots = Roots(true);
-                if (roots.Count == 0 && s_destroyQueue.Count == 0) break;
+                if (roots.Count == 0) break;
                 foreach (GameObject root in roots) DestroyNow(root);
-                s_destroyQueue.Clear();
-                s_coroutines.Clear();
-                s_timers.Clear();
             }
             foreach (GameObject go in s_gameObjects) MarkDestroyed(go);
             foreach (Component c in s_components) c.m_destroyed = true;
-            foreach (ScriptableObject so in s_scriptableObjects) so.m_destroyed = true;
             s_gameObjects.Clear();
             s_components.Clear();
-            s_scriptableObjects.Clear();
             s_destroyQueue.Clear();
             s_coroutines.Clear();
             s_timers.Clear();
@@ -177,7 +142,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Application.s_loadedLevelName = "";
-            Application.s_loadedLevel = 0;
             QuitRequested = false;
             s_quitSent = false;
         }
@@ -197,22 +161,8 @@ namespace UnityEngine
 
         internal static void ScriptableObjectCreated(ScriptableObject so)
         {
-            s_scriptableObjects.Add(so);
             Messages.Send(so, "Awake");
             Messages.Send(so, "OnEnable");
-        }
-
-        internal static void RegisterScriptableObject(ScriptableObject so) { ScriptableObjectCreated(so); }
-
-        // Live scene objects, in creation order.
-        internal static List<GameObject> SceneObjects()
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in s_gameObjects)
-            {
-                if (!go.m_destroyed) list.Add(go);
-            }
-            return list;
         }
 
         static List<GameObject> Roots(bool includeKept)
@@ -227,30 +177,21 @@ namespace UnityEngine
             return list;
         }
 
-        // Scene objects of that type: GameObjects and components on active objects, and live
-        // ScriptableObjects. Prefab templates loaded by Resources are not part of the scene.
+        // Scene objects of that type (GameObject or a component type) on active objects. Prefab
+        // templates loaded by Resources are not part of the scene.
         internal static IEnumerable<Object> FindObjects(Type type)
         {
-            if (type.IsAssignableFrom(typeof(GameObject)))
+            if (type == typeof(GameObject))
             {
                 foreach (GameObject go in s_gameObjects.ToArray())
                 {
                     if (!go.m_destroyed && go.activeInHierarchy) yield return go;
                 }
+                yield break;
             }
-            if (typeof(Component).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(Component)))
+            foreach (Component c in s_components.ToArray())
             {
-                foreach (Component c in s_components.ToArray())
-                {
-                    if (!c.m_destroyed && type.IsInstanceOfType(c) && c.m_gameObject.activeInHierarchy) yield return c;
-                }
-            }
-            if (typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAssignableFrom(typeof(ScriptableObject)))
-            {
-                foreach (ScriptableObject so in s_scriptableObjects.ToArray())
-                {
-                    if (!so.m_destroyed && type.IsInstanceOfType(so)) yield return so;
-                }
+                if (!c.m_destroyed && type.IsInstanceOfType(c) && c.m_gameObject.activeInHierarchy) yield return c;
             }
         }
 
@@ -258,7 +199,6 @@ namespace UnityEngine
         {
             s_gameObjects.RemoveAll(go => go.m_destroyed);
             s_components.RemoveAll(c => c.m_destroyed);
-            s_scriptableObjects.RemoveAll(so => so.m_destroyed);
             s_coroutines.RemoveAll(co => co.m_done);
         }
 
@@ -363,19 +303,9 @@ namespace UnityEngine
         internal static void QueueDestroy(Object obj)
         {
             GameObject go = obj as GameObject;
-            if (go != null)
+            if (go != null && go.m_isAsset)
             {
-                if (go.m_isAsset)
-                {
-                    Debug.LogError("Destroying assets is not permitted to avoid data loss.");
-                    return;
-                }
-                if (go.m_destroyQueued) return;
-                go.m_destroyQueued = true;
-            }
-            if (obj is Transform)
-            {
-                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
+                Debug.LogError("Destroying assets is not permitted to avoid data loss.");
                 return;
             }
             if (!s_destroyQueue.Contains(obj)) s_destroyQueue.Add(obj);
@@ -392,7 +322,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void DestroyNow(Object obj)
+        static void DestroyNow(Object obj)
         {
             if (obj == null || obj.m_destroyed) return;
             GameObject go = obj as GameObject;
@@ -415,13 +345,8 @@ namespace UnityEngine
                 if (comp is Transform) return;
                 SendDestroyMessages(comp);
                 comp.m_destroyed = true;
-                if (comp.m_gameObject != null) comp.m_gameObject.m_components.Remove(comp);
+                comp.m_gameObject.m_components.Remove(comp);
                 return;
-            }
-            if (obj is ScriptableObject)
-            {
-                Messages.Send(obj, "OnDisable");
-                Messages.Send(obj, "OnDestroy");
             }
             obj.m_destroyed = true;
         }
@@ -433,7 +358,7 @@ namespace UnityEngine
             if (mb != null)
             {
                 StopAllCoroutines(mb);
-                CancelInvoke(mb, null);
+                s_timers.RemoveAll(t => ReferenceEquals(t.owner, mb));
             }
             if (c.m_enableSent)
             {
@@ -463,7 +388,7 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopAllCoroutines(MonoBehaviour owner)
+        static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_coroutines)
             {
@@ -491,12 +416,6 @@ namespace UnityEngine
             }
             object current = co.m_routine.Current;
             co.m_yieldFrame = Time.frameCount;
-            IEnumerator nested = current as IEnumerator;
-            if (nested != null)
-            {
-                co.m_wait = StartCoroutine(co.m_owner, nested);
-                return;
-            }
             WaitForSeconds wait = current as WaitForSeconds;
             if (wait != null) co.m_resumeTime = Time.time + wait.m_Seconds;
             co.m_wait = current;
@@ -507,52 +426,36 @@ namespace UnityEngine
             return !co.m_owner.m_destroyed && co.m_owner.m_gameObject != null && co.m_owner.m_gameObject.IsLive;
         }
 
+        // The game yields WaitForSeconds, WaitForEndOfFrame, an AsyncOperation and a WWW (read at
+        // once, so it resumes the next frame, as anything else does).
         static bool Ready(Coroutine co)
         {
-            object w = co.m_wait;
-            if (w == null) return co.m_yieldFrame < Time.frameCount;
-            if (w is WaitForSeconds) return Time.time + 1E-04f >= co.m_resumeTime;
-            Coroutine other = w as Coroutine;
-            if (other != null) return other.m_done;
-            AsyncOperation op = w as AsyncOperation;
+            if (co.m_wait is WaitForSeconds) return Time.time + 1E-04f >= co.m_resumeTime;
+            AsyncOperation op = co.m_wait as AsyncOperation;
             if (op != null) return op.isDone;
-            // Anything else with an isDone property (WWW) waits for it; other values wait one frame.
-            PropertyInfo p = w.GetType().GetProperty("isDone", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (p != null && p.PropertyType == typeof(bool) && co.m_yieldFrame < Time.frameCount) return (bool)p.GetValue(w, null);
             return co.m_yieldFrame < Time.frameCount;
         }
 
-        static void RunCoroutines()
+        // The routines waiting for the end of the frame run apart, after LateUpdate.
+        static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in s_coroutines.ToArray())
             {
-                if (co.m_done) continue;
-                if (!OwnerLive(co)) { co.m_done = true; continue; }
-                if (co.m_wait is WaitForEndOfFrame) continue;
-                if (Ready(co)) Advance(co);
-            }
-            s_coroutines.RemoveAll(co => co.m_done);
-        }
-
-        static void RunEndOfFrameCoroutines()
-        {
-            foreach (Coroutine co in s_coroutines.ToArray())
-            {
-                if (co.m_done || !(co.m_wait is WaitForEndOfFrame)) continue;
-                if (!OwnerLive(co)) { co.m_done = true; continue; }
-                Advance(co);
+                if (co.m_done || (co.m_wait is WaitForEndOfFrame) != endOfFrame) continue;
+                if (!OwnerLive(co)) co.m_done = true;
+                else if (endOfFrame || Ready(co)) Advance(co);
             }
             s_coroutines.RemoveAll(co => co.m_done);
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_timers.Add(new Timer { due = Time.time + time, frame = Time.frameCount, owner = owner, method = method });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && t.method != null && (method == null || t.method == method));
+            Action call = () =>
+            {
+                if (!Messages.Send(owner, method))
+                    Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + method + " couldn't be called.");
+            };
+            s_timers.Add(new Timer { due = Time.time + time, frame = Time.frameCount, action = call, owner = owner });
         }
 
         static void RunTimers()
@@ -560,14 +463,7 @@ namespace UnityEngine
             foreach (Timer t in s_timers.ToArray())
             {
                 if (t.frame >= Time.frameCount || Time.time + 1E-04f < t.due) continue;
-                if (!s_timers.Remove(t)) continue;
-                if (t.owner != null)
-                {
-                    if (t.owner.m_destroyed) continue;
-                    if (!Messages.Send(t.owner, t.method))
-                        Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
-                    continue;
-                }
+                if (!s_timers.Remove(t) || (t.owner != null && t.owner.m_destroyed)) continue;
                 try
                 {
                     t.action();
@@ -609,7 +505,6 @@ namespace UnityEngine
                 s_levelIndices[scene] = index;
             }
             Application.s_loadedLevelName = scene;
-            Application.s_loadedLevel = index;
 
             // Every root exists before the first Awake, as in a loaded scene.
             List<GameObject> created = new List<GameObject>();

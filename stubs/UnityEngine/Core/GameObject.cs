@@ -1,7 +1,6 @@
 // Part of the stand-in for the Unity engine (UnityEngine.GameObject): components, activation, Find, tags and layers.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,7 +11,6 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_isAsset;            // an inert template loaded by Resources: no messages, not in the scene
         internal bool m_dontDestroyOnLoad;
-        internal bool m_destroyQueued;
         string m_tag = "Untagged";
         int m_layer;
 
@@ -36,7 +34,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -73,26 +70,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        internal Component AddComponent(Type componentType)
-        {
-            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
-            {
-                Debug.LogError("AddComponent asking for invalid type " + componentType);
-                return null;
-            }
-            if (componentType == typeof(Transform)) return m_transform;
-            if (componentType == typeof(RectTransform))
-            {
-                return EnsureRectTransform();
-            }
-            AddRequiredComponents(componentType);
-            Component c = CreateComponent(componentType);
+            // UI components live on RectTransforms, as in Unity.
+            if (typeof(T).Namespace == "UnityEngine.UI") EnsureRectTransform();
+            Component c = CreateComponent(typeof(T));
             Serialization.Materialize(c);
             if (IsLive) Engine.ActivateComponent(c);
-            return c;
+            return (T)c;
         }
 
         // Creates and attaches a component without any message (used by AddComponent and the loaders).
@@ -103,22 +86,6 @@ namespace UnityEngine
             m_components.Add(c);
             if (!m_isAsset) Engine.RegisterComponent(c);
             return c;
-        }
-
-        void AddRequiredComponents(Type componentType)
-        {
-            // UI components live on RectTransforms, as in Unity.
-            if (componentType.Namespace == "UnityEngine.UI") EnsureRectTransform();
-            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                {
-                    if (req == null) continue;
-                    if (req == typeof(RectTransform)) { EnsureRectTransform(); continue; }
-                    if (req.IsAbstract || GetComponentOfType(req) != null) continue;
-                    AddComponent(req);
-                }
-            }
         }
 
         // Replaces a plain Transform by a RectTransform that keeps its place in the hierarchy.
@@ -262,35 +229,21 @@ namespace UnityEngine
 
         #region Find
 
+        // The first active object of that name (the game passes plain names).
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
-            string[] parts = name.TrimStart('/').Split('/');
-            bool rooted = name.StartsWith("/");
-            foreach (GameObject go in Engine.SceneObjects())
+            foreach (GameObject go in FindObjectsOfType<GameObject>())
             {
-                if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
-                if (MatchesPath(go, parts, rooted)) return go;
+                if (go.name == name) return go;
             }
             return null;
         }
 
-        static bool MatchesPath(GameObject go, string[] parts, bool rooted)
-        {
-            Transform t = go.m_transform;
-            for (int i = parts.Length - 1; i >= 0; i--)
-            {
-                if (t == null || t.m_gameObject.name != parts[i]) return false;
-                t = t.m_parent;
-            }
-            return !rooted || t == null;
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.SceneObjects())
+            foreach (GameObject go in FindObjectsOfType<GameObject>())
             {
-                if (go.activeInHierarchy && go.m_tag == tag) return go;
+                if (go.m_tag == tag) return go;
             }
             return null;
         }

@@ -8,13 +8,11 @@ namespace UnityEngine
     {
         [SerializeField] int m_Mask;
 
-        // Index = layer number. Unity's built-in layers plus the game's own (Particles, Throwable).
-        static readonly string[] s_names = new string[32]
+        // Index = layer number (up to the last named one). Unity's built-in layers plus the game's own
+        // (Particles, Throwable).
+        static readonly string[] s_names =
         {
-            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-            "Particles", "Throwable", "", "", "", "", "", "",
-            "", "", "", "", "", "", "", "",
-            "", "", "", "", "", "", "", ""
+            "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Particles", "Throwable"
         };
 
         internal LayerMask(int mask) { m_Mask = mask; }

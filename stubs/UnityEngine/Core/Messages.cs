@@ -53,11 +53,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool Has(Object target, string name)
-        {
-            return Find(target.GetType(), name, false, null) != null;
-        }
-
         // Sends the message; true if the target has the method. Exceptions are logged as Unity
         // does and do not reach the caller.
         internal static bool Send(Object target, string name) { return Send(target, name, null, false); }

@@ -1,15 +1,12 @@
-// Part of the stand-in for the Unity engine (UnityEngine.MonoBehaviour): coroutines, Invoke, print.
+// Part of the stand-in for the Unity engine (UnityEngine.MonoBehaviour): coroutines, Invoke.
 using System.Collections;
 
 namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        public MonoBehaviour() { }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) return null;
             if (m_gameObject == null || !m_gameObject.IsLive)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");

@@ -6,16 +6,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_nextId = 1;
-
         string m_name = "";
         internal bool m_destroyed;
-        internal readonly int m_instanceId;
-
-        public Object()
-        {
-            m_instanceId = s_nextId++;
-        }
 
         public string name
         {
@@ -38,7 +30,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static implicit operator bool(Object exists) { return !IsNull(exists); }
 
         public override bool Equals(object other)
         {
@@ -47,7 +38,7 @@ namespace UnityEngine
             return this == o;
         }
 
-        public override int GetHashCode() { return m_instanceId; }
+        public override int GetHashCode() { return base.GetHashCode(); }
 
         public override string ToString()
         {
@@ -78,12 +69,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            if (IsNull(target)) return;
             GameObject go = target as GameObject;
-            Component c = target as Component;
-            if (c != null) go = c.gameObject;
-            if (go == null) return;
-            go.transform.root.gameObject.m_dontDestroyOnLoad = true;
+            if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object

@@ -18,7 +18,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return ToEuler(this); }
-            set { this = Euler(value); }
         }
 
         static Quaternion AngleAxis(float angle, Vector3 axis)
@@ -83,13 +82,8 @@ namespace UnityEngine
         {
             if (forward.sqrMagnitude < 1E-10f) return identity;
             Vector3 f = forward.normalized;
-            Vector3 r = Vector3.Cross(upwards, f);
-            if (r.sqrMagnitude < 1E-10f)
-            {
-                // up is parallel to forward: pick any perpendicular axis
-                r = Vector3.Cross(Math.Abs(f.y) < 0.9f ? Vector3.up : Vector3.right, f);
-            }
-            r = r.normalized;
+            // The game's forward lies in the XY plane and its up is Vector3.back, so they are never parallel.
+            Vector3 r = Vector3.Cross(upwards, f).normalized;
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
@@ -154,13 +148,5 @@ namespace UnityEngine
                 (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
         }
 
-        public override bool Equals(object other)
-        {
-            if (!(other is Quaternion)) return false;
-            Quaternion q = (Quaternion)other;
-            return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 }

@@ -1,34 +1,25 @@
 // Part of the stand-in for the Unity engine (UnityEngine.Rect).
-using System;
-
 namespace UnityEngine
 {
-    [Serializable]
     public struct Rect
     {
-        [SerializeField] float m_XMin;
-        [SerializeField] float m_YMin;
-        [SerializeField] float m_Width;
-        [SerializeField] float m_Height;
+        float m_XMin;
+        float m_YMin;
+        float m_Width;
+        float m_Height;
 
         public Rect(float x, float y, float width, float height) { m_XMin = x; m_YMin = y; m_Width = width; m_Height = height; }
 
-        public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
+        public float x { get { return m_XMin; } }
+        public float y { get { return m_YMin; } }
+        public float width { get { return m_Width; } }
+        public float height { get { return m_Height; } }
 
-        public float xMin { get { return m_XMin; } set { float old = xMax; m_XMin = value; m_Width = old - m_XMin; } }
-        public float yMin { get { return m_YMin; } set { float old = yMax; m_YMin = value; m_Height = old - m_YMin; } }
-        public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
-        public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
+        public float xMin { get { return m_XMin; } }
+        public float yMin { get { return m_YMin; } }
+        public float xMax { get { return m_Width + m_XMin; } }
+        public float yMax { get { return m_Height + m_YMin; } }
 
         public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 }

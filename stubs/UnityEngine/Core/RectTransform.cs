@@ -9,11 +9,11 @@ namespace UnityEngine
             Vertical = 1
         }
 
-        internal Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_anchoredPosition = Vector2.zero;
-        internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
-        internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
+        Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
+        Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
+        Vector2 m_anchoredPosition = Vector2.zero;
+        Vector2 m_sizeDelta = new Vector2(100f, 100f);
+        Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
@@ -94,11 +94,8 @@ namespace UnityEngine
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             Rect pr = ParentRect();
-            int i = (int)axis;
-            float parentSize = i == 0 ? pr.width : pr.height;
-            Vector2 sd = m_sizeDelta;
-            sd[i] = size - parentSize * (m_anchorMax[i] - m_anchorMin[i]);
-            m_sizeDelta = sd;
+            if (axis == Axis.Horizontal) m_sizeDelta.x = size - pr.width * (m_anchorMax.x - m_anchorMin.x);
+            else m_sizeDelta.y = size - pr.height * (m_anchorMax.y - m_anchorMin.y);
         }
 
         internal override void CopyLocalFrom(Transform other)

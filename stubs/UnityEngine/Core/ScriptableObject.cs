@@ -5,18 +5,11 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public ScriptableObject() { }
-
         public static ScriptableObject CreateInstance(Type type)
         {
-            if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                Debug.LogError("Instance of " + type + " couldn't be created because it is not a ScriptableObject.");
-                return null;
-            }
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             Serialization.Materialize(so);
-            Engine.RegisterScriptableObject(so);
+            Engine.ScriptableObjectCreated(so);
             return so;
         }
 

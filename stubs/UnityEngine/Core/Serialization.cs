@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -16,7 +15,7 @@ namespace UnityEngine
 
         // Serialized fields, base class first: public or [SerializeField], not static, readonly,
         // const or [NonSerialized], of a type Unity serializes.
-        internal static FieldInfo[] GetFields(Type type)
+        static FieldInfo[] GetFields(Type type)
         {
             FieldInfo[] result;
             if (s_fields.TryGetValue(type, out result)) return result;
@@ -38,7 +37,7 @@ namespace UnityEngine
             return result;
         }
 
-        internal static bool IsSerializableType(Type t)
+        static bool IsSerializableType(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
             if (typeof(Object).IsAssignableFrom(t)) return true;
@@ -64,21 +63,8 @@ namespace UnityEngine
             return IsSerializableType(t);
         }
 
-        internal static object NewInstance(Type t)
-        {
-            if (t.IsValueType) return Activator.CreateInstance(t);
-            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
-                return Activator.CreateInstance(t, true);
-            return RuntimeHelpers.GetUninitializedObject(t);
-        }
-
         // Copies the serialized fields of src into dst; references to objects in map are remapped.
-        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
-        {
-            CopyFields(src, dst, map, 0);
-        }
-
-        static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
+        internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth = 0)
         {
             foreach (FieldInfo f in GetFields(src.GetType()))
             {
@@ -93,7 +79,7 @@ namespace UnityEngine
             if (o != null)
             {
                 Object mapped;
-                if (map != null && map.TryGetValue(o, out mapped)) return mapped;
+                if (map.TryGetValue(o, out mapped)) return mapped;
                 return o;
             }
             Type t = value.GetType();
@@ -114,7 +100,7 @@ namespace UnityEngine
             if (IsPlainSerializable(t))
             {
                 if (depth >= MaxDepth) return null;
-                object copy = NewInstance(t);
+                object copy = Activator.CreateInstance(t, true);
                 CopyFields(value, copy, map, depth + 1);
                 return copy;
             }
@@ -123,12 +109,7 @@ namespace UnityEngine
 
         // Unity's serializer never leaves a serialized string, array, list or [Serializable]
         // class field null: fills them with "", empty collections and new instances.
-        internal static void Materialize(object obj)
-        {
-            Materialize(obj, 0);
-        }
-
-        internal static void Materialize(object obj, int depth)
+        internal static void Materialize(object obj, int depth = 0)
         {
             if (obj == null || depth >= MaxDepth) return;
             foreach (FieldInfo f in GetFields(obj.GetType()))
@@ -142,7 +123,7 @@ namespace UnityEngine
                     else if (IsList(ft)) f.SetValue(obj, Activator.CreateInstance(ft));
                     else if (IsPlainSerializable(ft) && !ft.IsValueType && depth + 1 < MaxDepth)
                     {
-                        object inst = NewInstance(ft);
+                        object inst = Activator.CreateInstance(ft, true);
                         Materialize(inst, depth + 1);
                         f.SetValue(obj, inst);
                     }

@@ -95,7 +95,7 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_parent; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
         public Transform root
@@ -112,9 +112,8 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return m_children[index]; }
 
-        public void SetParent(Transform parent) { SetParent(parent, true); }
-
-        internal void SetParent(Transform parent, bool worldPositionStays)
+        // The world position, rotation and scale stay.
+        public void SetParent(Transform parent)
         {
             if (ReferenceEquals(parent, m_parent)) return;
             for (Transform t = parent; t != null; t = t.m_parent)
@@ -135,20 +134,17 @@ namespace UnityEngine
             m_parent = parent;
             if (parent != null) parent.m_children.Add(this);
 
-            if (worldPositionStays)
+            rotation = worldRot;
+            if (parent != null)
             {
-                rotation = worldRot;
-                if (parent != null)
-                {
-                    Vector3 ps = parent.lossyScale;
-                    m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
-                }
-                else
-                {
-                    m_localScale = worldScale;
-                }
-                position = worldPos;
+                Vector3 ps = parent.lossyScale;
+                m_localScale = new Vector3(Div(worldScale.x, ps.x), Div(worldScale.y, ps.y), Div(worldScale.z, ps.z));
             }
+            else
+            {
+                m_localScale = worldScale;
+            }
+            position = worldPos;
 
             bool nowActive = go.activeInHierarchy;
             if (!go.m_isAsset && !go.m_destroyed)

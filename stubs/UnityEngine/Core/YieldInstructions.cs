@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
-        public WaitForEndOfFrame() { }
     }
 
     // Done when the work it stands for has run (a scene load at the end of a frame, or at once).

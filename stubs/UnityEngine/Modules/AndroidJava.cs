@@ -14,20 +14,9 @@ namespace UnityEngine
     {
         private readonly string m_className;
 
-        public AndroidJavaObject(string className, params object[] args)
+        internal AndroidJavaObject(string className)
         {
             m_className = className;
-            Log("new", args);
-        }
-
-        internal AndroidJavaObject(string className, bool quiet)
-        {
-            m_className = className;
-        }
-
-        public void Call(string methodName, params object[] args)
-        {
-            Log(methodName, args);
         }
 
         public void CallStatic(string methodName, params object[] args)
@@ -40,7 +29,7 @@ namespace UnityEngine
             Log(fieldName, null);
             if (typeof(T) == typeof(AndroidJavaObject))
             {
-                return (T)(object)new AndroidJavaObject(m_className + "." + fieldName, true);
+                return (T)(object)new AndroidJavaObject(m_className + "." + fieldName);
             }
             return default(T);
         }
@@ -84,7 +73,7 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, true)
+        public AndroidJavaClass(string className) : base(className)
         {
         }
     }

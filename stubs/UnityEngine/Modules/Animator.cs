@@ -37,7 +37,7 @@ namespace UnityEngine
             public float timeLeft;
         }
 
-        internal const string EntryTrigger = "Entry";
+        private const string EntryTrigger = "Entry";
 
         [SerializeField] private List<AnimatorTrigger> m_triggers = new List<AnimatorTrigger>();
 
@@ -164,17 +164,13 @@ namespace UnityEngine
         private void Send(AnimationEvent e)
         {
             bool received = false;
-            foreach (MonoBehaviour mb in ModuleMessages.ComponentsOn<MonoBehaviour>(gameObject))
+            foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>())
             {
-                if (mb != null && ModuleMessages.HasTextMethod(mb.GetType(), e.method))
-                {
-                    received = true;
-                    ModuleMessages.CallWithText(mb, e.method, e.argument);
-                }
+                received |= TextCalls.Call(mb, e.method, e.argument);
             }
-            if (!received && ModuleMessages.HasTextMethod(typeof(GameObject), e.method))
+            if (!received)
             {
-                ModuleMessages.CallWithText(gameObject, e.method, e.argument);
+                TextCalls.Call(gameObject, e.method, e.argument);
             }
         }
     }

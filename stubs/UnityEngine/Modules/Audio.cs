@@ -12,15 +12,15 @@ namespace UnityEngine
         {
         }
 
-        public float length
+        internal float Length
         {
             get { return m_Length; }
         }
     }
 
     /// <summary>
-    /// Holds what would be playing. isPlaying is true from Play (or PlayOneShot) until Stop, or until the
-    /// clip's length has passed when it does not loop.
+    /// Holds what would be playing. isPlaying is true from Play until Stop, or until the clip's length has
+    /// passed when it does not loop.
     /// </summary>
     public sealed class AudioSource : Behaviour
     {
@@ -28,10 +28,8 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_Mute;
-        private bool m_mainPlaying;
-        private int m_mainPlay;
-        private int m_oneShots;
-        private int m_stops;
+        private bool m_playing;
+        private int m_plays;
 
         private AudioSource()
         {
@@ -46,7 +44,7 @@ namespace UnityEngine
         public float volume
         {
             get { return m_Volume; }
-            set { m_Volume = Math.Max(0f, Math.Min(1f, value)); }
+            set { m_Volume = Mathf.Clamp01(value); }
         }
 
         public bool loop
@@ -63,55 +61,30 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return (m_mainPlaying || m_oneShots > 0) && enabled && gameObject.activeInHierarchy; }
+            get { return m_playing && enabled && gameObject.activeInHierarchy; }
         }
 
         /// <summary>Starts the clip over; without a clip nothing plays.</summary>
         public void Play()
         {
-            int play = ++m_mainPlay;
-            m_mainPlaying = m_Clip != null;
-            if (m_mainPlaying && !m_Loop)
+            int play = ++m_plays;
+            m_playing = m_Clip != null;
+            if (m_playing && !m_Loop)
             {
-                Engine.After(Math.Max(0f, m_Clip.length), () =>
+                Engine.After(Math.Max(0f, m_Clip.Length), () =>
                 {
-                    if (m_mainPlay == play)
+                    if (m_plays == play)
                     {
-                        m_mainPlaying = false;
+                        m_playing = false;
                     }
                 });
             }
         }
 
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            int stops = m_stops;
-            m_oneShots++;
-            Engine.After(Math.Max(0f, clip.length), () =>
-            {
-                if (m_stops == stops)
-                {
-                    m_oneShots--;
-                }
-            });
-        }
-
-        /// <summary>Stops the clip and the one-shots.</summary>
         public void Stop()
         {
-            m_mainPlay++;
-            m_mainPlaying = false;
-            m_stops++;
-            m_oneShots = 0;
+            m_plays++;
+            m_playing = false;
         }
     }
 }

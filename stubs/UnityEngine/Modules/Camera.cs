@@ -1,6 +1,4 @@
 // Part of the stand-in for the Unity engine: Camera, orthographic only (screen, viewport and world conversions).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>
@@ -19,28 +17,14 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>The first enabled camera tagged MainCamera, else the first enabled camera on an active object.</summary>
+        /// <summary>The enabled camera tagged MainCamera, or null.</summary>
         public static Camera main
         {
             get
             {
                 GameObject tagged = GameObject.FindGameObjectWithTag("MainCamera");
-                if (tagged != null)
-                {
-                    Camera c = tagged.GetComponent<Camera>();
-                    if (c != null && c.enabled)
-                    {
-                        return c;
-                    }
-                }
-                foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                {
-                    if (c != null && c.enabled && c.gameObject.activeInHierarchy)
-                    {
-                        return c;
-                    }
-                }
-                return null;
+                Camera c = tagged != null ? tagged.GetComponent<Camera>() : null;
+                return c != null && c.enabled ? c : null;
             }
         }
 
@@ -87,7 +71,7 @@ namespace UnityEngine
         {
             float h = m_OrthographicSize;
             float w = h * Aspect;
-            Vector3 local = SpaceMath.Conjugate(transform.rotation) * (position - transform.position);
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             return new Vector3(
                 w != 0f ? local.x / (2f * w) + 0.5f : 0.5f,
                 h != 0f ? local.y / (2f * h) + 0.5f : 0.5f,

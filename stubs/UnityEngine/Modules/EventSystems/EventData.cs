@@ -35,26 +35,13 @@ namespace UnityEngine.EventSystems
         void OnEndDrag(PointerEventData eventData);
     }
 
-    public abstract class AbstractEventData
-    {
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        internal BaseEventData()
-        {
-        }
-    }
-
-    /// <summary>Screen positions (UI space = screen space in the stand-in).</summary>
-    public class PointerEventData : BaseEventData
+    /// <summary>The pointer's move since the last event, in screen pixels (UI space = screen space in the stand-in).</summary>
+    public class PointerEventData
     {
         internal PointerEventData()
         {
         }
 
-        public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
     }
 }

@@ -35,7 +35,7 @@ namespace UnityEngine.EventSystems
             GameObject clickTarget = HandlerObject<IPointerClickHandler>(target);
             if (clickTarget != null && clickTarget == pressed)
             {
-                PointerEventData data = NewData(target);
+                var data = new PointerEventData();
                 acted |= Execute<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(data));
             }
             return acted;
@@ -48,7 +48,7 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            PointerEventData data = NewData(target);
+            var data = new PointerEventData();
             GameObject downTarget = HandlerObject<IPointerDownHandler>(target);
             bool acted = false;
             if (downTarget != null)
@@ -76,7 +76,7 @@ namespace UnityEngine.EventSystems
                     return false;
                 }
             }
-            PointerEventData data = NewData(target != null ? target : upTarget);
+            var data = new PointerEventData();
             return Execute<IPointerUpHandler>(upTarget, h => h.OnPointerUp(data));
         }
 
@@ -92,11 +92,8 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            PointerEventData data = NewData(target);
-            Vector2 start = data.position;
-            Vector2 end = new Vector2(start.x + delta.x, start.y + delta.y);
+            var data = new PointerEventData();
             bool acted = Execute<IBeginDragHandler>(dragTarget, h => h.OnBeginDrag(data));
-            data.position = end;
             data.delta = delta;
             acted |= Execute<IDragHandler>(dragTarget, h => h.OnDrag(data));
             data.delta = new Vector2(0f, 0f);
@@ -104,18 +101,8 @@ namespace UnityEngine.EventSystems
             return acted;
         }
 
-        private static PointerEventData NewData(GameObject target)
-        {
-            Vector3 p = target.transform.position;
-            var data = new PointerEventData();
-            data.position = new Vector2(p.x, p.y);
-            data.pressPosition = data.position;
-            data.delta = new Vector2(0f, 0f);
-            return data;
-        }
-
-        /// <summary>Active, and no CanvasGroup above it (up to one that ignores its parents) blocks raycasts.</summary>
-        internal static bool Reachable(GameObject target)
+        /// <summary>Active, and no CanvasGroup above it blocks raycasts.</summary>
+        private static bool Reachable(GameObject target)
         {
             if (target == null || !target.activeInHierarchy)
             {
@@ -124,17 +111,9 @@ namespace UnityEngine.EventSystems
             for (Transform t = target.transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group == null)
-                {
-                    continue;
-                }
-                if (!group.blocksRaycasts)
+                if (group != null && !group.blocksRaycasts)
                 {
                     return false;
-                }
-                if (group.ignoreParentGroups)
-                {
-                    break;
                 }
             }
             return true;
@@ -155,7 +134,7 @@ namespace UnityEngine.EventSystems
         private static List<Component> Handlers<T>(GameObject go) where T : class, IEventSystemHandler
         {
             var result = new List<Component>();
-            foreach (Component c in ModuleMessages.ComponentsOn<Component>(go))
+            foreach (Component c in go.GetComponents<Component>())
             {
                 if (!(c is T))
                 {

@@ -9,7 +9,7 @@ namespace UnityEngine.Events
     /// <summary>
     /// A listener stored in data: the named method on the target (a component, or for a GameObject the
     /// first MonoBehaviour on it that has the method, else the GameObject itself), with an optional
-    /// argument for a method that takes a string, int, float or bool.
+    /// argument for a method that takes a string, bool or enum.
     /// </summary>
     [Serializable]
     public class PersistentCall
@@ -24,25 +24,18 @@ namespace UnityEngine.Events
             {
                 return;
             }
-            object receiver = target;
             var go = target as GameObject;
             if (go != null)
             {
-                receiver = null;
-                foreach (MonoBehaviour mb in ModuleMessages.ComponentsOn<MonoBehaviour>(go))
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
                 {
-                    if (mb != null && ModuleMessages.HasTextMethod(mb.GetType(), method))
+                    if (TextCalls.Call(mb, method, argument))
                     {
-                        receiver = mb;
-                        break;
+                        return;
                     }
                 }
-                if (receiver == null)
-                {
-                    receiver = go;
-                }
             }
-            if (!ModuleMessages.CallWithText(receiver, method, argument))
+            if (!TextCalls.Call(target, method, argument))
             {
                 Debug.LogWarning("UnityEvent: no method " + method + " on " + target.name);
             }
@@ -50,15 +43,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public abstract class UnityEventBase
-    {
-        protected UnityEventBase()
-        {
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         [SerializeField] protected List<PersistentCall> m_calls = new List<PersistentCall>();
         private readonly List<UnityAction> m_runtimeCalls = new List<UnityAction>();
@@ -70,17 +55,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             m_runtimeCalls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            m_runtimeCalls.Remove(call);
-        }
-
-        /// <summary>Removes the runtime listeners only; the persistent ones stay, as in Unity.</summary>
-        public void RemoveAllListeners()
-        {
-            m_runtimeCalls.Clear();
         }
 
         /// <summary>Persistent listeners first, then the runtime ones, as Unity does.</summary>

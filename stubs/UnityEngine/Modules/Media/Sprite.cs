@@ -4,22 +4,18 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         [SerializeField] private Rect m_Rect = new Rect(0f, 0f, 100f, 100f);
-        [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        [SerializeField] private float m_PixelsPerUnit = 100f;
         [SerializeField] private Texture2D m_Texture;
 
         private Sprite()
         {
         }
 
-        /// <summary>`pivot` is relative to the rect (0..1), as Unity takes it.</summary>
+        /// <summary>The pivot is not kept: nothing is drawn.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             var sprite = new Sprite();
             sprite.m_Texture = texture;
             sprite.m_Rect = rect;
-            sprite.m_Pivot = pivot;
-            sprite.m_PixelsPerUnit = 100f;
             return sprite;
         }
 
@@ -27,12 +23,6 @@ namespace UnityEngine
         public Rect rect
         {
             get { return m_Rect; }
-        }
-
-        /// <summary>Pixels per world unit (Image.SetNativeSize divides by it over the canvas's 100).</summary>
-        internal float PixelsPerUnit
-        {
-            get { return m_PixelsPerUnit > 0f ? m_PixelsPerUnit : 100f; }
         }
 
         /// <summary>A placeholder sprite gets a blank texture of its size, named after it, on first use.</summary>

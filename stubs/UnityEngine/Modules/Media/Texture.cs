@@ -7,9 +7,6 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
         ARGB32 = 5,
     }
 
@@ -22,27 +19,23 @@ namespace UnityEngine
         {
         }
 
-        public virtual int width
+        public int width
         {
             get { return m_Width; }
-            set { throw new Exception("not implemented"); }
         }
 
-        public virtual int height
+        public int height
         {
             get { return m_Height; }
-            set { throw new Exception("not implemented"); }
         }
     }
 
     /// <summary>
     /// Keeps its pixels: rows from the bottom up, as Unity's GetPixels/SetPixels order them. A placeholder
-    /// (created from a name only) is 100x100 and transparent black. Out-of-range coordinates repeat, as the
-    /// default wrap mode does.
+    /// (created from a name only) is 100x100 and transparent black.
     /// </summary>
     public sealed class Texture2D : Texture
     {
-        [SerializeField] private TextureFormat m_Format = TextureFormat.ARGB32;
         private Color[] m_pixels;
 
         private Texture2D()
@@ -57,7 +50,6 @@ namespace UnityEngine
         {
             m_Width = Math.Max(0, width);
             m_Height = Math.Max(0, height);
-            m_Format = format;
         }
 
         private Color[] Pixels
@@ -88,22 +80,7 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y)
         {
-            if (m_Width == 0 || m_Height == 0)
-            {
-                return new Color(0f, 0f, 0f, 0f);
-            }
-            x = ((x % m_Width) + m_Width) % m_Width;
-            y = ((y % m_Height) + m_Height) % m_Height;
             return Pixels[y * m_Width + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
-            {
-                return;
-            }
-            Pixels[y * m_Width + x] = color;
         }
 
         /// <summary>Pixels are used as they are set; there is no GPU copy to update.</summary>
@@ -196,31 +173,22 @@ namespace UnityEngine
 
         private static byte ToByte(float v)
         {
-            return (byte)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255f);
+            return (byte)Math.Round(Mathf.Clamp01(v) * 255f);
         }
     }
 
-    /// <summary>A camera feed that shows nothing: its frame is opaque black.</summary>
+    /// <summary>A camera feed; none is ever opened (the phone's camera activity takes the photo), so it has nothing to show.</summary>
     public sealed class WebCamTexture : Texture
     {
         private WebCamTexture()
         {
-            m_Width = 640;
-            m_Height = 480;
         }
 
         public Color[] GetPixels()
         {
-            var px = new Color[m_Width * m_Height];
-            var black = new Color(0f, 0f, 0f, 1f);
-            for (int i = 0; i < px.Length; i++)
-            {
-                px[i] = black;
-            }
-            return px;
+            return new Color[m_Width * m_Height];
         }
 
-        /// <summary>There is no device to release.</summary>
         public void Stop()
         {
         }

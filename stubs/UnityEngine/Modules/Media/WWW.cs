@@ -9,7 +9,7 @@ namespace UnityEngine
     /// cannot be read. `texture` decodes the bytes as a PNG into a new texture on each call; bytes
     /// that are not an image give an 8x8 placeholder, as Unity gives its "?" image.
     /// </summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         private readonly string m_url;
         private readonly byte[] m_bytes;
@@ -27,11 +27,6 @@ namespace UnityEngine
             {
                 m_error = "Couldn't open file " + path + ": " + e.Message;
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes ?? new byte[0]; }
         }
 
         public string error
@@ -56,10 +51,6 @@ namespace UnityEngine
                 tex.name = m_url ?? string.Empty;
                 return tex;
             }
-        }
-
-        public void Dispose()
-        {
         }
 
         private static string LocalPath(string url)

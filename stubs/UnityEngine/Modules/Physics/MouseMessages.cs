@@ -51,7 +51,10 @@ namespace UnityEngine
         {
             if (go != null && go.activeInHierarchy)
             {
-                ModuleMessages.Send(go, message, null);
+                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                {
+                    Messages.Send(mb, message);
+                }
             }
         }
 

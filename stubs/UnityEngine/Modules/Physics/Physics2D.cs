@@ -6,11 +6,10 @@ namespace UnityEngine
 {
     /// <summary>
     /// A 2D collider's shape lies in the XY plane: an axis-aligned box or a circle around the transform
-    /// position plus the offset, sized by the lossy scale (rotation is ignored).
+    /// position, sized by the lossy scale (rotation is ignored).
     /// </summary>
     public class Collider2D : Behaviour
     {
-        [SerializeField] protected Vector2 m_Offset = new Vector2(0f, 0f);
         [SerializeField] protected bool m_IsTrigger;
 
         private static int s_nextId;
@@ -46,7 +45,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 c = SpaceMath.TransformPoint(transform, new Vector3(m_Offset.x, m_Offset.y, 0f));
+                Vector3 c = transform.position;
                 return new Vector2(c.x, c.y);
             }
         }
@@ -55,7 +54,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = SpaceMath.LossyScale(transform);
+                Vector3 s = transform.lossyScale;
                 return new Vector2(Math.Abs(s.x), Math.Abs(s.y));
             }
         }
@@ -95,15 +94,7 @@ namespace UnityEngine
                 float dx = ca.x - cb.x, dy = ca.y - cb.y;
                 return dx * dx + dy * dy < r * r;
             }
-            if (boxA != null && circleB != null)
-            {
-                return BoxCircle(boxA, circleB);
-            }
-            if (circleA != null && boxB != null)
-            {
-                return BoxCircle(boxB, circleA);
-            }
-            return false;
+            return boxA != null ? BoxCircle(boxA, circleB) : BoxCircle(boxB, circleA);
         }
 
         private static bool BoxCircle(BoxCollider2D box, CircleCollider2D circle)
@@ -166,9 +157,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Velocity (units per second) and angular velocity (degrees per second, about z) are moved on by
-    /// Physics2D.Simulate each frame, with gravity (0, -9.81) times gravityScale. A kinematic body is not
-    /// moved. A copy made with Instantiate starts at rest, as in Unity.
+    /// Velocity (units per second) is moved on by Physics2D.Simulate each frame, with gravity (0, -9.81)
+    /// times gravityScale; angular velocity is only held (the game never sets one that is not zero). A
+    /// kinematic body is not moved. A copy made with Instantiate starts at rest, as in Unity.
     /// </summary>
     public sealed class Rigidbody2D : Component
     {
@@ -206,46 +197,24 @@ namespace UnityEngine
                 return;
             }
             m_Velocity = new Vector2(m_Velocity.x, m_Velocity.y - 9.81f * m_GravityScale * dt);
-            Transform t = transform;
-            Vector3 p = t.position;
-            t.position = new Vector3(p.x + m_Velocity.x * dt, p.y + m_Velocity.y * dt, p.z);
-            if (m_AngularVelocity != 0f)
-            {
-                float radians = m_AngularVelocity * dt * (float)(Math.PI / 180.0);
-                Quaternion turn = SpaceMath.AxisAngle(new Vector3(0f, 0f, 1f), radians);
-                t.rotation = SpaceMath.Normalize(SpaceMath.Multiply(turn, t.rotation));
-            }
+            Vector3 p = transform.position;
+            transform.position = new Vector3(p.x + m_Velocity.x * dt, p.y + m_Velocity.y * dt, p.z);
         }
     }
 
     /// <summary>What OnCollisionEnter2D receives: the other side of the contact.</summary>
     public class Collision2D
     {
-        internal Collider2D m_Collider;
-        internal Rigidbody2D m_Rigidbody;
+        private readonly Collider2D m_Collider;
 
-        internal Collision2D()
+        internal Collision2D(Collider2D other)
         {
+            m_Collider = other;
         }
 
         public Collider2D collider
         {
             get { return m_Collider; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return m_Rigidbody; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return m_Collider != null ? m_Collider.gameObject : null; }
-        }
-
-        public Transform transform
-        {
-            get { return m_Collider != null ? m_Collider.transform : null; }
         }
     }
 
@@ -312,19 +281,22 @@ namespace UnityEngine
             foreach (KeyValuePair<int, int> pair in enters)
             {
                 Collider2D a = colliders[pair.Key], b = colliders[pair.Value];
-                SendEnter(a, b, bodies[pair.Value]);
-                SendEnter(b, a, bodies[pair.Key]);
+                SendEnter(a, b);
+                SendEnter(b, a);
             }
         }
 
-        private static void SendEnter(Collider2D self, Collider2D other, Rigidbody2D otherBody)
+        private static void SendEnter(Collider2D self, Collider2D other)
         {
             if (self == null || other == null || !self.gameObject.activeInHierarchy)
             {
                 return;
             }
-            var collision = new Collision2D { m_Collider = other, m_Rigidbody = otherBody };
-            ModuleMessages.Send(self.gameObject, "OnCollisionEnter2D", collision);
+            var collision = new Collision2D(other);
+            foreach (MonoBehaviour mb in self.gameObject.GetComponents<MonoBehaviour>())
+            {
+                Messages.Send(mb, "OnCollisionEnter2D", collision, true);
+            }
         }
 
         private static long Key(int a, int b)

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] protected bool m_Enabled = true;
-        [SerializeField] protected Vector3 m_Center = new Vector3(0f, 0f, 0f);
 
         protected Collider()
         {
@@ -23,11 +22,6 @@ namespace UnityEngine
         internal bool Live
         {
             get { return m_Enabled && gameObject.activeInHierarchy; }
-        }
-
-        internal Vector3 WorldCenter
-        {
-            get { return SpaceMath.TransformPoint(transform, m_Center); }
         }
 
         /// <summary>Distance along the ray to where it enters the shape, or -1. A ray starting inside hits nothing, as in Unity.</summary>
@@ -53,9 +47,9 @@ namespace UnityEngine
 
         internal override float Raycast(Vector3 origin, Vector3 direction)
         {
-            Vector3 c = WorldCenter;
-            Vector3 e = SpaceMath.Abs(SpaceMath.LossyScale(transform));
-            e = new Vector3(e.x * m_Size.x * 0.5f, e.y * m_Size.y * 0.5f, e.z * m_Size.z * 0.5f);
+            Vector3 c = transform.position;
+            Vector3 s = transform.lossyScale;
+            var e = new Vector3(Math.Abs(s.x) * m_Size.x * 0.5f, Math.Abs(s.y) * m_Size.y * 0.5f, Math.Abs(s.z) * m_Size.z * 0.5f);
             float[] o = { origin.x, origin.y, origin.z };
             float[] d = { direction.x, direction.y, direction.z };
             float[] lo = { c.x - e.x, c.y - e.y, c.z - e.z };
@@ -100,11 +94,11 @@ namespace UnityEngine
 
         internal override float Raycast(Vector3 origin, Vector3 direction)
         {
-            Vector3 s = SpaceMath.Abs(SpaceMath.LossyScale(transform));
-            float r = m_Radius * Math.Max(s.x, Math.Max(s.y, s.z));
-            Vector3 oc = origin - WorldCenter;
-            float b = SpaceMath.Dot(oc, direction);
-            float c = SpaceMath.Dot(oc, oc) - r * r;
+            Vector3 s = transform.lossyScale;
+            float r = m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            Vector3 oc = origin - transform.position;
+            float b = Vector3.Dot(oc, direction);
+            float c = Vector3.Dot(oc, oc) - r * r;
             if (c <= 0f)
             {
                 return -1f;
@@ -122,39 +116,22 @@ namespace UnityEngine
     public struct RaycastHit
     {
         internal Collider m_Collider;
-        internal Vector3 m_Point;
         internal float m_Distance;
 
         public Collider collider
         {
             get { return m_Collider; }
         }
-
-        public Vector3 point
-        {
-            get { return m_Point; }
-        }
-
-        public float distance
-        {
-            get { return m_Distance; }
-        }
-
-        public Transform transform
-        {
-            get { return m_Collider != null ? m_Collider.transform : null; }
-        }
     }
 
     /// <summary>
     /// Velocity and angular velocity (radians per second, world axes) are moved on by Physics.Simulate
-    /// each frame, with gravity when useGravity is on. A kinematic body is not moved. A copy made with
-    /// Instantiate starts at rest, as in Unity.
+    /// each frame, with gravity. A kinematic body is not moved. A copy made with Instantiate starts at
+    /// rest, as in Unity.
     /// </summary>
     public sealed class Rigidbody : Component
     {
         [SerializeField] private float m_Mass = 1f;
-        [SerializeField] private bool m_UseGravity = true;
         [SerializeField] private bool m_IsKinematic;
         private Vector3 m_Velocity;
         private Vector3 m_AngularVelocity;
@@ -193,17 +170,18 @@ namespace UnityEngine
             {
                 return;
             }
-            if (m_UseGravity)
-            {
-                m_Velocity = m_Velocity + Physics.Gravity * dt;
-            }
+            m_Velocity = m_Velocity + Physics.Gravity * dt;
             Transform t = transform;
             t.position = t.position + m_Velocity * dt;
             float w = m_AngularVelocity.magnitude;
             if (w > 0f)
             {
-                Quaternion turn = SpaceMath.AxisAngle(m_AngularVelocity / w, w * dt);
-                t.rotation = SpaceMath.Normalize(SpaceMath.Multiply(turn, t.rotation));
+                // A turn of w * dt radians about the angular velocity's axis, kept a unit quaternion.
+                Vector3 axis = m_AngularVelocity / w;
+                float sin = (float)Math.Sin(w * dt * 0.5f);
+                Quaternion q = new Quaternion(axis.x * sin, axis.y * sin, axis.z * sin, (float)Math.Cos(w * dt * 0.5f)) * t.rotation;
+                float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+                t.rotation = new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
             }
         }
     }
@@ -233,7 +211,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                hits.Add(new RaycastHit { m_Collider = c, m_Point = origin + d * t, m_Distance = t });
+                hits.Add(new RaycastHit { m_Collider = c, m_Distance = t });
             }
             hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
             return hits.ToArray();

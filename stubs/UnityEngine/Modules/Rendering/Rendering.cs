@@ -1,13 +1,10 @@
 // Part of the stand-in for the Unity engine: rendering state (Renderer, MeshRenderer, Mesh, MeshFilter, Material, Shader, Gizmos); nothing is drawn.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Renderer : Component
     {
         [SerializeField] protected Material m_Material;
         [SerializeField] protected string m_SortingLayerName = "Default";
-        [SerializeField] protected int m_SortingOrder;
         private bool m_materialIsInstance;
 
         protected Renderer()
@@ -52,31 +49,15 @@ namespace UnityEngine
 
     public sealed class Mesh : Object
     {
-        private Vector3[] m_vertices = new Vector3[0];
-        private Vector2[] m_uv = new Vector2[0];
-        private int[] m_triangles = new int[0];
-
         public Mesh()
         {
         }
 
-        public Vector3[] vertices
-        {
-            get { return (Vector3[])m_vertices.Clone(); }
-            set { m_vertices = value != null ? (Vector3[])value.Clone() : new Vector3[0]; }
-        }
+        public Vector3[] vertices { get; set; }
 
-        public Vector2[] uv
-        {
-            get { return (Vector2[])m_uv.Clone(); }
-            set { m_uv = value != null ? (Vector2[])value.Clone() : new Vector2[0]; }
-        }
+        public Vector2[] uv { get; set; }
 
-        public int[] triangles
-        {
-            get { return (int[])m_triangles.Clone(); }
-            set { m_triangles = value != null ? (int[])value.Clone() : new int[0]; }
-        }
+        public int[] triangles { get; set; }
 
         public void RecalculateNormals()
         {
@@ -100,7 +81,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        [SerializeField] private Shader m_Shader;
         [SerializeField] private Texture m_MainTexture;
 
         protected Material()
@@ -110,7 +90,6 @@ namespace UnityEngine
         /// <summary>A copy of another material (its name gets " (Instance)", as Renderer.material does in Unity).</summary>
         internal Material(Material source)
         {
-            m_Shader = source.m_Shader;
             m_MainTexture = source.m_MainTexture;
             name = source.name + " (Instance)";
         }
@@ -124,44 +103,23 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        private static readonly Dictionary<string, Shader> s_found = new Dictionary<string, Shader>();
-
         protected Shader()
         {
         }
 
-        /// <summary>A named placeholder, the same one for the same name.</summary>
+        /// <summary>A placeholder carrying the name.</summary>
         public static Shader Find(string name)
         {
-            Shader shader;
-            if (name == null)
-            {
-                return null;
-            }
-            if (!s_found.TryGetValue(name, out shader) || shader == null)
-            {
-                shader = new Shader();
-                shader.name = name;
-                s_found[name] = shader;
-            }
+            var shader = new Shader();
+            shader.name = name;
             return shader;
         }
     }
 
     /// <summary>Editor drawing; nothing to do here.</summary>
-    public sealed class Gizmos
+    public static class Gizmos
     {
-        private static Color s_color = new Color(1f, 1f, 1f, 1f);
-
-        private Gizmos()
-        {
-        }
-
-        public static Color color
-        {
-            get { return s_color; }
-            set { s_color = value; }
-        }
+        public static Color color { get; set; }
 
         public static void DrawLine(Vector3 from, Vector3 to)
         {
@@ -180,52 +138,27 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Playing state only (playing from creation when playOnAwake); no particles exist.</summary>
+    /// <summary>No particles exist and nothing reads its state: the calls do nothing.</summary>
     public sealed class ParticleSystem : Component
     {
-        [SerializeField] private bool m_PlayOnAwake = true;
-        private bool? m_playing;
-
         private ParticleSystem()
         {
         }
 
-        public bool isPlaying
-        {
-            get { return m_playing ?? m_PlayOnAwake; }
-        }
-
         public void Play(bool withChildren)
         {
-            Set(true, withChildren);
         }
 
         public void Stop(bool withChildren)
         {
-            Set(false, withChildren);
         }
 
         public void Clear()
         {
         }
 
-        /// <summary>Fast-forwards by t seconds (restart: from the start); leaves the system paused, as in Unity.</summary>
         public void Simulate(float t, bool withChildren, bool restart)
         {
-            Set(false, withChildren);
-        }
-
-        private void Set(bool playing, bool withChildren)
-        {
-            m_playing = playing;
-            if (!withChildren)
-            {
-                return;
-            }
-            foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
-            {
-                p.m_playing = playing;
-            }
         }
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private bool m_BlocksRaycasts = true;
-        [SerializeField] private bool m_IgnoreParentGroups;
 
         private CanvasGroup()
         {
@@ -44,7 +43,7 @@ namespace UnityEngine
         public float alpha
         {
             get { return m_Alpha; }
-            set { m_Alpha = Math.Max(0f, Math.Min(1f, value)); }
+            set { m_Alpha = Mathf.Clamp01(value); }
         }
 
         public bool interactable
@@ -57,12 +56,6 @@ namespace UnityEngine
         {
             get { return m_BlocksRaycasts; }
             set { m_BlocksRaycasts = value; }
-        }
-
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
-            set { m_IgnoreParentGroups = value; }
         }
     }
 
@@ -94,8 +87,7 @@ namespace UnityEngine
                 {
                     foreach (float y in ys)
                     {
-                        Vector3 world = SpaceMath.TransformPoint(rt, new Vector3(x, y, 0f));
-                        Vector3 local = SpaceMath.InverseTransformPoint(trans, world);
+                        Vector3 local = trans.InverseTransformPoint(rt.TransformPoint(new Vector3(x, y, 0f)));
                         min = new Vector3(Math.Min(min.x, local.x), Math.Min(min.y, local.y), Math.Min(min.z, local.z));
                         max = new Vector3(Math.Max(max.x, local.x), Math.Max(max.y, local.y), Math.Max(max.z, local.z));
                     }

@@ -1,4 +1,4 @@
-// Part of the stand-in for the Unity engine: UnityEngine.UI base behaviours and graphics (UIBehaviour, Graphic, MaskableGraphic, Image, Text).
+// Part of the stand-in for the Unity engine: UnityEngine.UI base behaviours and graphics (UIBehaviour, Graphic, Image, Text).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.EventSystems
@@ -28,13 +28,13 @@ namespace UnityEngine.UI
         {
         }
 
-        public virtual Color color
+        public Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
         }
 
-        public virtual Material material
+        public Material material
         {
             get { return m_Material; }
             set { m_Material = value; }
@@ -44,20 +44,9 @@ namespace UnityEngine.UI
         {
             get { return transform as RectTransform; }
         }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        protected MaskableGraphic()
-        {
-        }
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         [SerializeField] protected Sprite m_Sprite;
         [SerializeField] protected bool m_PreserveAspect;
@@ -79,10 +68,10 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Sizes the RectTransform to the sprite's pixel size over (sprite pixels per unit / the canvas's
-        /// reference pixels per unit, 100), as Unity does, collapsing the anchors to anchorMin. No sprite: no change.
+        /// Sizes the RectTransform to the sprite's pixel size (its pixels per unit are the canvas's 100), as
+        /// Unity does, collapsing the anchors to anchorMin. No sprite: no change.
         /// </summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             if (m_Sprite == null)
             {
@@ -94,13 +83,12 @@ namespace UnityEngine.UI
                 return;
             }
             Rect r = m_Sprite.rect;
-            float scale = m_Sprite.PixelsPerUnit / 100f;
             rt.anchorMax = rt.anchorMin;
-            rt.sizeDelta = new Vector2(r.width / scale, r.height / scale);
+            rt.sizeDelta = new Vector2(r.width, r.height);
         }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] protected string m_Text = string.Empty;
 
@@ -108,7 +96,7 @@ namespace UnityEngine.UI
         {
         }
 
-        public virtual string text
+        public string text
         {
             get { return m_Text; }
             set { m_Text = value ?? string.Empty; }

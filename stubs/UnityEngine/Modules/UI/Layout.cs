@@ -3,16 +3,8 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class LayoutGroup : UIBehaviour
+    public class GridLayoutGroup : UIBehaviour
     {
-        protected LayoutGroup()
-        {
-        }
-    }
-
-    public class GridLayoutGroup : LayoutGroup
-    {
-        [SerializeField] protected Vector2 m_CellSize = new Vector2(100f, 100f);
         [SerializeField] protected Vector2 m_Spacing = new Vector2(0f, 0f);
 
         protected GridLayoutGroup()

@@ -1,5 +1,4 @@
 // Part of the stand-in for the Unity engine: UnityEngine.UI.ScrollRect (drags move the content; vertical position kept in step).
-using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -9,7 +8,7 @@ namespace UnityEngine.UI
     /// position (1 = top) follows the content's vertical offset over the scrollable range
     /// (content height minus this viewport's height), and setting it moves the content back.
     /// </summary>
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IDragHandler
     {
         [SerializeField] protected RectTransform m_Content;
         [SerializeField] protected bool m_Horizontal = true;
@@ -32,7 +31,7 @@ namespace UnityEngine.UI
             get { return m_VerticalNormalizedPosition; }
             set
             {
-                float n = Clamp01(value);
+                float n = Mathf.Clamp01(value);
                 float range = VerticalRange();
                 if (m_Content != null && range > 0f)
                 {
@@ -44,13 +43,9 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual void OnBeginDrag(PointerEventData eventData)
+        public void OnDrag(PointerEventData eventData)
         {
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            if (eventData == null || m_Content == null || !IsActiveInternal())
+            if (m_Content == null || !IsActiveInternal())
             {
                 return;
             }
@@ -66,14 +61,10 @@ namespace UnityEngine.UI
                 float range = VerticalRange();
                 if (range > 0f)
                 {
-                    SetNormalized(Clamp01(m_VerticalNormalizedPosition - d.y / range));
+                    SetNormalized(Mathf.Clamp01(m_VerticalNormalizedPosition - d.y / range));
                 }
             }
             m_Content.anchoredPosition = p;
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
         }
 
         private void SetNormalized(float n)
@@ -93,11 +84,6 @@ namespace UnityEngine.UI
                 return 0f;
             }
             return m_Content.rect.height - view.rect.height;
-        }
-
-        private static float Clamp01(float v)
-        {
-            return Math.Max(0f, Math.Min(1f, v));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        /// <summary>Its own flag and every CanvasGroup above it, up to one that ignores its parents.</summary>
+        /// <summary>Its own flag and every CanvasGroup above it.</summary>
         internal bool IsInteractable()
         {
             if (!m_Interactable)
@@ -29,17 +29,9 @@ namespace UnityEngine.UI
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
-                if (group == null)
-                {
-                    continue;
-                }
-                if (!group.interactable)
+                if (group != null && !group.interactable)
                 {
                     return false;
-                }
-                if (group.ignoreParentGroups)
-                {
-                    break;
                 }
             }
             return true;
@@ -94,13 +86,13 @@ namespace UnityEngine.UI
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Math.Max(0f, Math.Min(1f, value)); }
+            set { m_Value = Mathf.Clamp01(value); }
         }
 
         public float size
         {
             get { return m_Size; }
-            set { m_Size = Math.Max(0f, Math.Min(1f, value)); }
+            set { m_Size = Mathf.Clamp01(value); }
         }
     }
 }
