@@ -19,7 +19,7 @@ namespace Player
         static Vector3 s_mouse;
         static bool s_button;
 
-        public static void Boot(string firstScene = "Boot")
+        public static void Boot(string firstScene)
         {
             Engine.Reset();
             // The phone's file system (its camera folder) lies in the save folder unless set.
@@ -240,7 +240,7 @@ namespace Player
         public static bool Execute(string commandLine)
         {
             string line = commandLine.Trim();
-            if (line.Length == 0 || line.StartsWith("#"))
+            if (line.Length == 0)
                 return !Engine.QuitRequested;
             Console.WriteLine("> " + line);
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);

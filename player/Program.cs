@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace Player
 {
@@ -9,16 +8,13 @@ namespace Player
     /// </summary>
     public static class Program
     {
-        public static int Main(string[] args)
+        public static void Main(string[] args)
         {
             Host.Boot(args.Length > 0 ? args[0] : "Boot");
             string line;
-            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            while ((line = Console.ReadLine()) != null && Host.Execute(line))
             {
-                if (!Host.Execute(line))
-                    break;
             }
-            return 0;
         }
     }
 }

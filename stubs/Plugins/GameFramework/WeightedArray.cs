@@ -13,14 +13,8 @@ namespace GameFramework
             get { return m_items.Count; }
         }
 
-        /// <summary>
-        /// A weight of zero or less means the item is never picked.
-        /// </summary>
         public void AddItem(T item, float weight)
         {
-            if (weight < 0f) {
-                weight = 0f;
-            }
             m_items.Add(item);
             m_weights.Add(weight);
             m_totalWeight += weight;
@@ -32,24 +26,19 @@ namespace GameFramework
         /// </summary>
         public T GetRandomItem()
         {
-            if (m_items.Count == 0 || m_totalWeight <= 0f) {
+            if (m_items.Count == 0) {
                 return default(T);
             }
             float pick = UnityEngine.Random.Range(0f, m_totalWeight);
             float cumulative = 0f;
-            int lastPickable = -1;
-            for (int i = 0; i < m_items.Count; i++) {
-                if (m_weights[i] <= 0f) {
-                    continue;
-                }
+            for (int i = 0; i < m_items.Count - 1; i++) {
                 cumulative += m_weights[i];
-                lastPickable = i;
                 if (pick < cumulative) {
                     return m_items[i];
                 }
             }
-            // pick can equal the total (Random.Range includes its float maximum).
-            return m_items[lastPickable];
+            // Also when pick equals the total (Random.Range includes its float maximum).
+            return m_items[m_items.Count - 1];
         }
     }
 }

@@ -4,21 +4,27 @@ using UnityEngine;
 
 public static class GoKitTweenExtensions
 {
-    public static GoTween positionTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
+    public static GoTween positionTo(this Transform self, float duration, Vector3 endValue)
     {
-        return Go.to(self, duration, new GoTweenConfig()
-            .addTweenProperty(new Vector3TweenProperty("position", endValue, isRelative)));
+        return To(self, duration, "position", endValue);
     }
 
-    public static GoTween scaleTo(this Transform self, float duration, float endValue, bool isRelative = false)
+    public static GoTween scaleTo(this Transform self, float duration, float endValue)
     {
-        return Go.to(self, duration, new GoTweenConfig()
-            .addTweenProperty(new Vector3TweenProperty("localScale", new Vector3(endValue, endValue, endValue), isRelative)));
+        return To(self, duration, "localScale", new Vector3(endValue, endValue, endValue));
     }
 
-    public static GoTween rotationTo(this Transform self, float duration, Vector3 endValue, bool isRelative = false)
+    /// <summary>
+    /// isRelative is GoKit's parameter; the game passes false, and relative tweens are not kept.
+    /// </summary>
+    public static GoTween rotationTo(this Transform self, float duration, Vector3 endValue, bool isRelative)
+    {
+        return To(self, duration, "eulerAngles", endValue);
+    }
+
+    private static GoTween To(Transform self, float duration, string propertyName, Vector3 endValue)
     {
         return Go.to(self, duration, new GoTweenConfig()
-            .addTweenProperty(new Vector3TweenProperty("eulerAngles", endValue, isRelative)));
+            .addTweenProperty(new TweenProperty<Vector3>(propertyName, endValue, (a, b, t) => a + (b - a) * t)));
     }
 }

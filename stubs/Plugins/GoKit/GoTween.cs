@@ -57,8 +57,7 @@ public class GoTween : AbstractGoTween
     internal void Advance(float deltaTime)
     {
         // A destroyed engine object compares equal to null: its tweens end quietly.
-        UnityEngine.Object engineObject = m_target as UnityEngine.Object;
-        if (m_target == null || (!ReferenceEquals(engineObject, null) && engineObject == null)) {
+        if ((m_target as UnityEngine.Object) == null) {
             m_done = true;
             return;
         }

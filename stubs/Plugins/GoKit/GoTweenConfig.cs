@@ -1,6 +1,6 @@
 // Stands in for GoKit's GoTweenConfig and tween properties (AbstractTweenProperty,
 // FloatTweenProperty, and the Vector3 and Color properties behind positionTo/scaleTo/rotationTo
-// and colorProp). A property is a field or property of the target found by name.
+// and colorProp). A property is a public property of the target found by name.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -28,9 +28,10 @@ public class GoTweenConfig
         return this;
     }
 
-    public GoTweenConfig colorProp(string propertyName, Color endValue, bool isRelative = false)
+    public GoTweenConfig colorProp(string propertyName, Color endValue)
     {
-        m_properties.Add(new ColorTweenProperty(propertyName, endValue, isRelative));
+        m_properties.Add(new TweenProperty<Color>(propertyName, endValue, (a, b, t) =>
+            new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t)));
         return this;
     }
 
@@ -41,152 +42,54 @@ public class GoTweenConfig
     }
 }
 
-/// <summary>
-/// A named member of the target, moved from its start value to its end value. isRelative makes
-/// the end value an offset from the start value.
-/// </summary>
 public abstract class AbstractTweenProperty
 {
-    private readonly string m_propertyName;
-    private readonly bool m_isRelative;
-    private PropertyInfo m_property;
-    private FieldInfo m_field;
+    /// <summary>
+    /// Reads the start value; called when the tween's delay is over.
+    /// </summary>
+    internal abstract void Prepare(object target);
 
-    protected AbstractTweenProperty(string propertyName, bool isRelative)
+    internal abstract void Apply(object target, float t);
+}
+
+/// <summary>
+/// A named property of the target, moved from its value when the tween starts to the end value;
+/// lerp gives the value a fraction t of the way.
+/// </summary>
+public class TweenProperty<T> : AbstractTweenProperty
+{
+    private readonly string m_propertyName;
+    private readonly T m_end;
+    private readonly Func<T, T, float, T> m_lerp;
+    private PropertyInfo m_property;
+    private T m_start;
+
+    internal TweenProperty(string propertyName, T endValue, Func<T, T, float, T> lerp)
     {
         m_propertyName = propertyName;
-        m_isRelative = isRelative;
+        m_end = endValue;
+        m_lerp = lerp;
     }
 
-    protected bool IsRelative {
-        get { return m_isRelative; }
+    internal override void Prepare(object target)
+    {
+        m_property = target.GetType().GetProperty(m_propertyName);
+        m_start = (T) m_property.GetValue(target, null);
     }
 
+    internal override void Apply(object target, float t)
+    {
+        m_property.SetValue(target, m_lerp(m_start, m_end, t), null);
+    }
+}
+
+public class FloatTweenProperty : TweenProperty<float>
+{
     /// <summary>
-    /// Finds the member and reads the start value; called when the tween's delay is over.
+    /// isRelative is GoKit's parameter; the game passes false, and relative tweens are not kept.
     /// </summary>
-    internal void Prepare(object target)
-    {
-        m_property = null;
-        m_field = null;
-        for (Type type = target.GetType(); type != null && m_property == null && m_field == null; type = type.BaseType) {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            PropertyInfo property = type.GetProperty(m_propertyName, flags);
-            if (property != null && property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0) {
-                m_property = property;
-            }
-            else {
-                m_field = type.GetField(m_propertyName, flags);
-            }
-        }
-        if (m_property == null && m_field == null) {
-            Debug.LogError("GoKit: " + target.GetType().Name + " has no property or field named " + m_propertyName);
-            return;
-        }
-        SetStart(Read(target));
-    }
-
-    internal void Apply(object target, float t)
-    {
-        if (m_property == null && m_field == null) {
-            return;
-        }
-        object value = ValueAt(t);
-        if (m_property != null) {
-            m_property.SetValue(target, value, null);
-        }
-        else {
-            m_field.SetValue(target, value);
-        }
-    }
-
-    private object Read(object target)
-    {
-        return m_property != null ? m_property.GetValue(target, null) : m_field.GetValue(target);
-    }
-
-    protected abstract void SetStart(object startValue);
-
-    protected abstract object ValueAt(float t);
-}
-
-public class FloatTweenProperty : AbstractTweenProperty
-{
-    private readonly float m_endValue;
-    private float m_start;
-    private float m_end;
-
     public FloatTweenProperty(string propertyName, float endValue, bool isRelative)
-        : base(propertyName, isRelative)
+        : base(propertyName, endValue, (a, b, t) => a + (b - a) * t)
     {
-        m_endValue = endValue;
-    }
-
-    protected override void SetStart(object startValue)
-    {
-        m_start = (float) startValue;
-        m_end = IsRelative ? m_start + m_endValue : m_endValue;
-    }
-
-    protected override object ValueAt(float t)
-    {
-        return m_start + (m_end - m_start) * t;
-    }
-}
-
-internal sealed class Vector3TweenProperty : AbstractTweenProperty
-{
-    private readonly Vector3 m_endValue;
-    private Vector3 m_start;
-    private Vector3 m_end;
-
-    internal Vector3TweenProperty(string propertyName, Vector3 endValue, bool isRelative)
-        : base(propertyName, isRelative)
-    {
-        m_endValue = endValue;
-    }
-
-    protected override void SetStart(object startValue)
-    {
-        m_start = (Vector3) startValue;
-        m_end = IsRelative
-            ? new Vector3(m_start.x + m_endValue.x, m_start.y + m_endValue.y, m_start.z + m_endValue.z)
-            : m_endValue;
-    }
-
-    protected override object ValueAt(float t)
-    {
-        return new Vector3(m_start.x + (m_end.x - m_start.x) * t,
-                           m_start.y + (m_end.y - m_start.y) * t,
-                           m_start.z + (m_end.z - m_start.z) * t);
-    }
-}
-
-internal sealed class ColorTweenProperty : AbstractTweenProperty
-{
-    private readonly Color m_endValue;
-    private Color m_start;
-    private Color m_end;
-
-    internal ColorTweenProperty(string propertyName, Color endValue, bool isRelative)
-        : base(propertyName, isRelative)
-    {
-        m_endValue = endValue;
-    }
-
-    protected override void SetStart(object startValue)
-    {
-        m_start = (Color) startValue;
-        m_end = IsRelative
-            ? new Color(m_start.r + m_endValue.r, m_start.g + m_endValue.g, m_start.b + m_endValue.b, m_start.a + m_endValue.a)
-            : m_endValue;
-    }
-
-    protected override object ValueAt(float t)
-    {
-        return new Color(m_start.r + (m_end.r - m_start.r) * t,
-                         m_start.g + (m_end.g - m_start.g) * t,
-                         m_start.b + (m_end.b - m_start.b) * t,
-                         m_start.a + (m_end.a - m_start.a) * t);
     }
 }

@@ -5,11 +5,4 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class SkeletonAnimator : MonoBehaviour
 {
-    void Awake()
-    {
-        // Data that leaves the renderer out still gets one, as RequireComponent would give.
-        if (GetComponent<Renderer>() == null) {
-            gameObject.AddComponent<MeshRenderer>();
-        }
-    }
 }

@@ -18,14 +18,14 @@ public static class TextureScale
         float ratioX = (float) oldWidth / newWidth;
         float ratioY = (float) oldHeight / newHeight;
         for (int y = 0; y < newHeight; y++) {
-            float sourceY = Clamp((y + 0.5f) * ratioY - 0.5f, 0f, oldHeight - 1);
+            float sourceY = Mathf.Clamp((y + 0.5f) * ratioY - 0.5f, 0f, oldHeight - 1);
             int y0 = (int) sourceY;
-            int y1 = y0 + 1 < oldHeight ? y0 + 1 : y0;
+            int y1 = Mathf.Min(y0 + 1, oldHeight - 1);
             float fy = sourceY - y0;
             for (int x = 0; x < newWidth; x++) {
-                float sourceX = Clamp((x + 0.5f) * ratioX - 0.5f, 0f, oldWidth - 1);
+                float sourceX = Mathf.Clamp((x + 0.5f) * ratioX - 0.5f, 0f, oldWidth - 1);
                 int x0 = (int) sourceX;
-                int x1 = x0 + 1 < oldWidth ? x0 + 1 : x0;
+                int x1 = Mathf.Min(x0 + 1, oldWidth - 1);
                 float fx = sourceX - x0;
                 Color top = Mix(oldPixels[y1 * oldWidth + x0], oldPixels[y1 * oldWidth + x1], fx);
                 Color bottom = Mix(oldPixels[y0 * oldWidth + x0], oldPixels[y0 * oldWidth + x1], fx);
@@ -44,10 +44,5 @@ public static class TextureScale
                          a.g + (b.g - a.g) * t,
                          a.b + (b.b - a.b) * t,
                          a.a + (b.a - a.a) * t);
-    }
-
-    private static float Clamp(float value, float min, float max)
-    {
-        return value < min ? min : (value > max ? max : value);
     }
 }
