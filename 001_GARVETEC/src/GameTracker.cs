@@ -61,12 +61,8 @@ public class GameTracker : MonoBehaviour
 			if (m_saveData == null) {
 				m_saveData = new SaveData();
 			}
-			if (m_saveData.MissionStatusObject != null) {
-				MissionManager.Instance.DecodeStatuses(m_saveData.MissionStatusObject);
-			}
-			if (m_saveData.AchievementProgressObject != null) {
-				AchievementManager.Instance.DecodeProgress(m_saveData.AchievementProgressObject);
-			}
+			MissionManager.Instance.DecodeStatuses(m_saveData.MissionStatusObject);
+			AchievementManager.Instance.DecodeProgress(m_saveData.AchievementProgressObject);
 
 			DontDestroyOnLoad(gameObject);
 		}

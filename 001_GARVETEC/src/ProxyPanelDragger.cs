@@ -39,11 +39,7 @@ namespace GARVETEC {
         public void OnDrag(PointerEventData eventData) {
             // Pointer deltas are screen pixels; the scaler converts them to reference units, as
             // CampusTutorial does.
-            float scale = 1.0f;
-            if (m_canvasScaler != null) {
-                scale = m_canvasScaler.referenceResolution.x / Screen.width;
-            }
-
+            float scale = m_canvasScaler.referenceResolution.x / Screen.width;
             Drag(eventData.delta.x * scale, eventData.delta.y * scale);
         }
     }

@@ -41,10 +41,6 @@ namespace GARVETEC {
 
         public static void Show(string headingText, string bodyText, string sceneName) {
             GameObject obj = PanelManager.Instance.ShowPanel("QuitConfirmPanel");
-            if (obj == null) {
-                return;
-            }
-
             QuitConfirmPanel panel = obj.GetComponent<QuitConfirmPanel>();
             panel.m_sceneName = sceneName;
             panel.m_heading.text = headingText;

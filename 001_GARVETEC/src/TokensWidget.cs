@@ -34,11 +34,5 @@ namespace GARVETEC {
         public void DisableButton() {
             m_button.interactable = false;
         }
-
-        void OnDestroy() {
-            if (m_instance == this) {
-                m_instance = null;
-            }
-        }
     }
 }
