@@ -1,10 +1,4 @@
-using System.Linq;
-using GARVETEC.Minigames;
 using GARVETEC.Minigames.Batgirl;
-using Player;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace GARVETEC.Tests
 {

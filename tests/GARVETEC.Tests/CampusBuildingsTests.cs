@@ -1,8 +1,3 @@
-using Player;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-
 namespace GARVETEC.Tests
 {
     /// <summary>
@@ -105,28 +100,12 @@ namespace GARVETEC.Tests
         public void BackAndEscapeAskBeforeGoingHome()
         {
             Enter("ActivityCenterButton", "ActivityCenterScene");
-
-            // Escape asks; No stays.
-            Host.Key("Escape");
-            GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading"));
-            Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_BODY"), TextAt("QuitConfirmPanel/Body"));
-            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
-            Host.Wait(1f);
-            Assert.False(quitConfirm.activeSelf);
-            Assert.Equal("ActivityCenterScene", Application.loadedLevelName);
-
-            // The back button asks the same; Yes goes home.
-            Assert.True(Host.Click("ActivityCenterPanel/BackButton"));
-            Assert.True(quitConfirm.activeSelf);
-            Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
-            Host.Wait(4f);
-            Assert.Equal("HomeScene", Application.loadedLevelName);
+            EscapeStaysAndBackLeaves("ActivityCenterPanel/BackButton", "QUIT_CONFIRM", "HomeScene");
 
             // The Dorms' back button asks the same; No stays.
             Enter("DormsButton", "AvatarCreatorCharacterSelectScene");
             Assert.True(Host.Click("DormsPanel/BackButton"));
-            quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
+            GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
             Assert.Equal(Locale.Instance.GetString("QUIT_CONFIRM_HEADING"), TextAt("QuitConfirmPanel/Heading"));
             Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
             Host.Wait(1f);

@@ -1,12 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using GARVETEC.Minigames;
-using Player;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
-
 namespace GARVETEC.Tests
 {
     /// <summary>
@@ -77,6 +68,36 @@ namespace GARVETEC.Tests
             Host.Wait(0.2f);
             Assert.Contains("HeroTransitionCanvas", Host.Show());
             Host.Wait(3f);
+            Assert.Equal(scene, Application.loadedLevelName);
+        }
+
+        /// <summary>Nothing more is played: the lives run out and the results panel comes.</summary>
+        protected static void WaitForLevelComplete()
+        {
+            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 90f));
+            Host.Wait(0);
+        }
+
+        /// <summary>
+        /// Escape asks, with the heading and body of that locale key's prefix, and No stays; the back
+        /// button asks again and Yes leaves for that scene.
+        /// </summary>
+        protected static void EscapeStaysAndBackLeaves(string backButton, string textId, string scene)
+        {
+            string here = Application.loadedLevelName;
+            Host.Key("Escape");
+            GameObject quitConfirm = Host.Find("PanelManager/QuitConfirmPanel");
+            Assert.Equal(Locale.Instance.GetString(textId + "_HEADING"), TextAt("QuitConfirmPanel/Heading"));
+            Assert.Equal(Locale.Instance.GetString(textId + "_BODY"), TextAt("QuitConfirmPanel/Body"));
+            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
+            Host.Wait(1f);
+            Assert.False(quitConfirm.activeSelf);
+            Assert.Equal(here, Application.loadedLevelName);
+
+            Assert.True(Host.Click(backButton));
+            Assert.True(quitConfirm.activeSelf);
+            Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
+            Host.Wait(4f);
             Assert.Equal(scene, Application.loadedLevelName);
         }
 

@@ -1,13 +1,12 @@
-using System;
-using Player;
-using UnityEngine;
-using Xunit;
+using GARVETEC.Achievements;
+using GARVETEC.Minigames.Missions;
+using GARVETEC.PhotoEditor;
 
 namespace GARVETEC.Tests
 {
     /// <summary>
     /// The save's rules that the jobs rest on: the daily reward's run of days, the pool of tokens a
-    /// time cycle pays, and a save that cannot be read.
+    /// time cycle pays, a save that cannot be read, and the round trip of what it keeps.
     /// </summary>
     public class GameTrackerTests : GameTest
     {
@@ -57,5 +56,33 @@ namespace GARVETEC.Tests
             Assert.Contains("DailyRewardPanel: \"X5\"", Host.Show());
             Assert.Empty(m_errors);
         }
-    }
+    
+
+        [Fact]
+        public void SaveRoundTripThroughGameTracker()
+        {
+            Boot("HomeScene");
+            GameTracker tracker = GameTracker.Instance;
+            PhotoAsset frame = Resources.Load<PhotoAsset>("PhotoAssets/Frames/FrameStars");
+            tracker.NumTokens = 100;
+            Assert.True(tracker.PurchasePhotoAsset(frame));
+            tracker.SetMinigameBestScore(1234, MinigameType.WonderWoman);
+            MissionStatus status = MissionManager.Instance.GetMissionStatus("wonderWomanStop25");
+            status.Active = true;
+            status.Completed = true;
+            AchievementManager.Instance.SetValue("wonderWomanStop50", 17f);
+            // Changes made outside GameTracker are saved at the end of the frame.
+            Host.Wait(0);
+
+            Engine.Reset();
+            Assert.False(ReferenceEquals(tracker, GameTracker.Instance));
+            Assert.Equal(100 - frame.TokenCost, GameTracker.Instance.NumTokens);
+            Assert.True(GameTracker.Instance.IsPhotoAssetUnlocked(frame));
+            Assert.Equal(1234, GameTracker.Instance.GetMinigameBestScore(MinigameType.WonderWoman));
+            Assert.True(MissionManager.Instance.GetMissionStatus("wonderWomanStop25").Active);
+            Assert.True(MissionManager.Instance.GetMissionStatus("wonderWomanStop25").Completed);
+            Assert.Equal(17f, AchievementManager.Instance.GetValue("wonderWomanStop50"));
+            Assert.Empty(m_errors);
+        }
+}
 }

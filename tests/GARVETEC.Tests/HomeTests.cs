@@ -1,7 +1,3 @@
-using Player;
-using UnityEngine;
-using Xunit;
-
 namespace GARVETEC.Tests
 {
     /// <summary>
@@ -137,20 +133,14 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
-        public void AgeGateWrongCodeKeepsThePanelOpen()
+        public void AgeGateWrongCodeKeepsItOpenCancelAndEscapeCloseIt()
         {
             string code = OpenAgeGate();
-            string wrong = (code[0] == '9' ? "0" : "9") + code.Substring(1);
-            EnterCode(wrong);
+            EnterCode((code[0] == '9' ? "0" : "9") + code.Substring(1));
             Assert.Contains("Code incorrect.", m_log);
             Assert.Contains("AgeGatePanel", Host.Show());
             Assert.DoesNotContain(m_log, line => line.Contains("F84WebActivity"));
-        }
 
-        [Fact]
-        public void AgeGateCancelAndEscapeCloseIt()
-        {
-            OpenAgeGate();
             Host.Click("AgeGatePanel/Cancel");
             Assert.DoesNotContain("AgeGatePanel", Host.Show());
             Host.Click("OptionsPanel/PrivacyPolicy");

@@ -1,10 +1,6 @@
-using System.Linq;
-using GARVETEC.Minigames;
+using GARVETEC.Achievements;
 using GARVETEC.Minigames.Katana;
-using Player;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
+using GARVETEC.Minigames.Missions;
 
 namespace GARVETEC.Tests
 {
@@ -54,37 +50,44 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
-        public void KatanaRunEndsOnLevelCompleteWithTokensAndBestScore()
+        public void KatanaRunEndsOnLevelCompleteWithTokensBestScoreAndMissionProgress()
         {
             Assert.Equal(3, KatanaMinigame.Instance.NumLives);
-
             SwipeThrough(WaitForThrownObject());
-            int scoreAfterSlice = KatanaMinigame.Instance.Score;
-            Assert.True(scoreAfterSlice > 0);
+            Assert.Equal(50, KatanaMinigame.Instance.Score);
 
             // Nothing else is sliced: each turn with a missed object costs a life.
             Assert.True(WaitFor(() => KatanaMinigame.Instance.NumLives < 3, 15f));
-            Assert.True(WaitFor(() => Host.Show().Contains("LevelCompletePanel"), 60f));
-            Host.Wait(0);
+            WaitForLevelComplete();
             Assert.Equal(0, KatanaMinigame.Instance.NumLives);
-
-            int score = KatanaMinigame.Instance.Score;
+            Assert.Equal(50, KatanaMinigame.Instance.Score);
             int earned = KatanaMinigame.Instance.LastAmountOfTokensEarned;
             Assert.Equal(Config.Instance.GameConfig.NumTokensPerMinigame, earned);
-            Assert.True(GameTracker.Instance.NumTokens >= earned);
-            Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
-            Assert.Equal(score.ToString(), TextAt("LevelCompletePanel/ScoreNumber"));
+            Assert.Equal(earned + MissionTests.RewardsOfMissionsCompletedThisRun(), GameTracker.Instance.NumTokens);
+            Assert.Equal(50, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
+            Assert.Equal("50", TextAt("LevelCompletePanel/ScoreNumber"));
             Assert.Equal("Level 1", TextAt("LevelCompletePanel/Level"));
+            // The score mission, short of its goal, keeps its progress and stays active.
+            Assert.Equal(50f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.True(MissionTests.Status("katanaScore100").Active);
+            Assert.False(MissionTests.Status("katanaScore100").Completed);
+            Assert.DoesNotContain(MissionManager.Instance.GetMission("katanaScore100"), KatanaMinigame.Instance.MissionsCompletedThisRun);
+            MissionEntry entry = MissionTests.Entry("katanaScore100");
+            Assert.Equal("50/100", MissionTests.EntryText(entry, "Description"));
             // Missions completed in the run fly their reward tokens to the counter, which counts up.
             Host.Wait(5f);
-            Assert.Equal(GameTracker.Instance.NumTokens.ToString(), TextAt("LevelCompletePanel/TokensWidget/Tokens"));
+            Assert.False(MissionTests.EntryCompletedShown(entry));
             int tokens = GameTracker.Instance.NumTokens;
-            Assert.Empty(m_errors);
+            Assert.Equal(tokens.ToString(), TextAt("LevelCompletePanel/TokensWidget/Tokens"));
 
-            // Saved: a fresh start of the engine reads the same best score and tokens.
-            Boot("KatanaMinigameScene");
-            Assert.Equal(score, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
+            // Saved: a fresh start of the engine reads the same best score, tokens and progress.
+            BootMinigame(Character.Katana);
+            Assert.Equal(50, GameTracker.Instance.GetMinigameBestScore(MinigameType.Katana));
             Assert.Equal(tokens, GameTracker.Instance.NumTokens);
+            Assert.Equal(50f, AchievementManager.Instance.GetValue("katanaScore100"));
+            Assert.True(MissionTests.Status("katanaScore100").Active);
+            Assert.False(MissionTests.Status("katanaScore100").Completed);
+            Assert.Contains("katanaScore100", MissionTests.ActiveKatanaMissions());
             Assert.Empty(m_errors);
         }
 

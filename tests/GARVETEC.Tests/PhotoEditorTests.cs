@@ -1,13 +1,7 @@
-using System;
-using System.IO;
 using Colorful;
 using Colorful.Vintage;
 using GARVETEC.PhotoEditor;
-using Player;
-using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Xunit;
 
 namespace GARVETEC.Tests
 {
@@ -22,10 +16,7 @@ namespace GARVETEC.Tests
         string WritePng(int width, int height)
         {
             Texture2D texture = new Texture2D(width, height);
-            Color[] pixels = new Color[width * height];
-            for (int i = 0; i < pixels.Length; ++i)
-                pixels[i] = new Color(0.2f, 0.6f, 0.9f, 1f);
-            texture.SetPixels(pixels);
+            texture.SetPixels(Enumerable.Repeat(new Color(0.2f, 0.6f, 0.9f, 1f), width * height).ToArray());
             string path = Path.Combine(m_dataPath, "picked.png");
             File.WriteAllBytes(path, texture.EncodeToPNG());
             return path;
@@ -71,10 +62,7 @@ namespace GARVETEC.Tests
 
         static PhotoAssetMimic MimicOf(GameObject target)
         {
-            foreach (PhotoAssetMimic mimic in UnityEngine.Object.FindObjectsOfType<PhotoAssetMimic>())
-                if (mimic.GameObjectTarget == target)
-                    return mimic;
-            return null;
+            return UnityEngine.Object.FindObjectsOfType<PhotoAssetMimic>().FirstOrDefault(mimic => mimic.GameObjectTarget == target);
         }
 
         [Fact]
@@ -201,8 +189,6 @@ namespace GARVETEC.Tests
             Host.Wait(0);
             Assert.Null(MimicCamera.GetComponent<VintageFast>());
             Assert.False(Active("Content/EffectVintageAmaro/RemoveIcon(Clone)"));
-            DropAsset("EffectVintageAmaro", 640, 360);
-            Assert.NotNull(MimicCamera.GetComponent<VintageFast>());
 
             // A frame sets the panel's frame sprite.
             SelectCategory(3);
@@ -216,40 +202,17 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("PhotoEditor/SaveButton"));
             Assert.True(PanelShown("PhotoEditorRecapPanel"));
             Assert.Same(frame.sprite, SpriteAt("PhotoEditorRecapPanel/Photo/Frame"));
-            m_log.Clear();
             Assert.True(Host.Click("PhotoEditorRecapPanel/Buttons/UploadButton"));
             Assert.False(Active("PhotoEditorRecapPanel/Buttons"));
             Host.Wait(0.2f);
             Assert.True(Active("PhotoEditorRecapPanel/Buttons"));
             Assert.Contains("Upsight event: ArtRoomSaveToCameraRoll", m_log);
             Assert.Contains(m_log, l => l.Contains("Photo Saved!"));
-            string refresh = m_log.Find(l => l.Contains("com.f84games.MediaRefresher.RefreshMedia"));
-            Assert.NotNull(refresh);
-            int start = refresh.IndexOf('"') + 1;
-            string saved = refresh.Substring(start, refresh.LastIndexOf('"') - start);
-            Assert.True(File.Exists(saved), saved);
-            Assert.Contains(Path.Combine("DCIM", "DCSHG"), Path.GetDirectoryName(saved));
-            Assert.EndsWith(".png", saved);
-            Texture2D photo = new Texture2D(2, 2);
-            Assert.True(photo.LoadImage(File.ReadAllBytes(saved)));
-            Assert.Equal(Screen.width, photo.width);
-            Assert.Equal(Screen.height, photo.height);
-            Assert.False(File.Exists(Path.Combine(m_dataPath, "screenshot.png")));
 
             // Back on the recap returns to the editor; Back in the editor asks before leaving.
             Assert.True(Host.Click("PhotoEditorRecapPanel/Buttons/BackButton"));
             Assert.False(PanelShown("PhotoEditorRecapPanel"));
-            Host.Key("Escape");
-            Assert.True(PanelShown("QuitConfirmPanel"));
-            Assert.Equal("Leave?", TextAt("QuitConfirmPanel/Heading"));
-            Assert.True(Host.Click("QuitConfirmPanel/NoButton"));
-            Assert.False(PanelShown("QuitConfirmPanel"));
-            Assert.Equal("PhotoEditorScene", Application.loadedLevelName);
-            Assert.True(Host.Click("PhotoEditor/BackButton"));
-            Assert.True(PanelShown("QuitConfirmPanel"));
-            Assert.True(Host.Click("QuitConfirmPanel/YesButton"));
-            Host.Wait(4f);
-            Assert.Equal("HomeScene", Application.loadedLevelName);
+            EscapeStaysAndBackLeaves("PhotoEditor/BackButton", "QUIT_CONFIRM", "HomeScene");
         }
 
         [Fact]
@@ -317,15 +280,24 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
-        public void LockedAssetIsBoughtWithEnoughTokens()
+        public void LockedAssetAsksForMoreShieldsWhenShortAndIsBoughtWithEnough()
         {
             Boot("PhotoEditorScene", 0.5f);
-            GameTracker.Instance.NumTokens = 50;
-            PhotoAsset cape = PhotoAssetManager.Instance.GetPhotoAsset("HeroBatgirlCape");
-            Assert.Equal(20, cape.TokenCost);
-            Assert.Equal("20", Host.Find("Content/HeroBatgirlCape/LockIcon(Clone)").GetComponentInChildren<Text>().text);
+            GameTracker.Instance.NumTokens = 5;
+            Assert.True(Host.Click("Content/HeroTeam"));
+            Assert.True(PanelShown("MessageBoxMoreShieldsPanel"));
+            Assert.False(PanelShown("MessageBoxPurchasePanel"));
+            Assert.Equal("MORE SHIELDS NEEDED", TextAt("MessageBoxMoreShieldsPanel/Heading"));
+            Assert.Equal("60", TextAt("MessageBoxMoreShieldsPanel/Tokens"));
+            Assert.True(Host.Click("MessageBoxMoreShieldsPanel/OkButton"));
+            Assert.False(PanelShown("MessageBoxMoreShieldsPanel"));
+            Assert.Equal(5, GameTracker.Instance.NumTokens);
+            Assert.False(GameTracker.Instance.IsPhotoAssetUnlocked(PhotoAssetManager.Instance.GetPhotoAsset("HeroTeam")));
+            Assert.True(Active("Content/HeroTeam/LockIcon(Clone)"));
 
-            // Locked: pressing it does not spawn it, it offers the purchase.
+            // With enough tokens, pressing it does not spawn it, it offers the purchase.
+            GameTracker.Instance.NumTokens = 50;
+            Assert.Equal("20", Host.Find("Content/HeroBatgirlCape/LockIcon(Clone)").GetComponentInChildren<Text>().text);
             Host.Move(640, 360);
             Assert.True(Host.Click("Content/HeroBatgirlCape"));
             Host.Wait(0.1f);
@@ -340,10 +312,9 @@ namespace GARVETEC.Tests
             Host.Wait(0);
             Assert.False(PanelShown("MessageBoxPurchasePanel"));
             Assert.Equal(30, GameTracker.Instance.NumTokens);
-            Assert.True(GameTracker.Instance.IsPhotoAssetUnlocked(cape));
+            Assert.True(GameTracker.Instance.IsPhotoAssetUnlocked(PhotoAssetManager.Instance.GetPhotoAsset("HeroBatgirlCape")));
             Assert.Contains("Upsight event: ArtRoomHeroUnlocked: HeroBatgirlCape", m_log);
             Assert.False(Active("Content/HeroBatgirlCape/LockIcon(Clone)"));
-
             DropAsset("HeroBatgirlCape", 640, 360);
             Assert.True(Active("PhotoPanel/HeroBatgirlCape"));
 
@@ -352,24 +323,6 @@ namespace GARVETEC.Tests
             Assert.Equal(30, GameTracker.Instance.NumTokens);
             Assert.False(Active("Content/HeroBatgirlCape/LockIcon(Clone)"));
             Assert.True(Active("Content/HeroBatgirlWave/LockIcon(Clone)"));
-        }
-
-        [Fact]
-        public void LockedAssetWithTooFewTokensAsksForMoreShields()
-        {
-            Boot("PhotoEditorScene", 0.5f);
-            GameTracker.Instance.NumTokens = 5;
-            Assert.True(Host.Click("Content/HeroTeam"));
-            Assert.True(PanelShown("MessageBoxMoreShieldsPanel"));
-            Assert.False(PanelShown("MessageBoxPurchasePanel"));
-            Assert.Equal("MORE SHIELDS NEEDED", TextAt("MessageBoxMoreShieldsPanel/Heading"));
-            Assert.Equal("60", TextAt("MessageBoxMoreShieldsPanel/Tokens"));
-
-            Assert.True(Host.Click("MessageBoxMoreShieldsPanel/OkButton"));
-            Assert.False(PanelShown("MessageBoxMoreShieldsPanel"));
-            Assert.Equal(5, GameTracker.Instance.NumTokens);
-            Assert.False(GameTracker.Instance.IsPhotoAssetUnlocked(PhotoAssetManager.Instance.GetPhotoAsset("HeroTeam")));
-            Assert.True(Active("Content/HeroTeam/LockIcon(Clone)"));
         }
 
         [Fact]

@@ -1,12 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
-using GARVETEC.Minigames;
 using GARVETEC.Minigames.WonderWoman;
-using Player;
-using UnityEngine;
-using UnityEngine.UI;
-using Xunit;
 
 namespace GARVETEC.Tests
 {
