@@ -60,6 +60,9 @@ namespace GARVETEC.Tests
             Assert.Same(wonderWoman.BioInfo[1].ButtonIcon, SpriteAt("CharacterInfoDialog/InfoButton1/Icon"));
             Assert.True(particles.transform.FindChild("WonderWomanParticles").gameObject.activeSelf);
             Assert.False(particles.transform.FindChild("KatanaParticles").gameObject.activeSelf);
+
+            // Escape and the back button ask before going back to the campus; No keeps the bio.
+            EscapeStaysAndBackLeaves("StudentCenterPanel/BackButton", "QUIT_CONFIRM", "HomeScene", "CharacterInfoDialog");
         }
 
         [Fact]

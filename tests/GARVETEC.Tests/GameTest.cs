@@ -82,7 +82,7 @@ namespace GARVETEC.Tests
         /// Escape asks, with the heading and body of that locale key's prefix, and No stays; the back
         /// button asks again and Yes leaves for that scene.
         /// </summary>
-        protected static void EscapeStaysAndBackLeaves(string backButton, string textId, string scene)
+        protected static void EscapeStaysAndBackLeaves(string backButton, string textId, string scene, string stillShown = null)
         {
             string here = Application.loadedLevelName;
             Host.Key("Escape");
@@ -93,6 +93,8 @@ namespace GARVETEC.Tests
             Host.Wait(1f);
             Assert.False(quitConfirm.activeSelf);
             Assert.Equal(here, Application.loadedLevelName);
+            if (stillShown != null)
+                Host.Find(stillShown); // throws unless it is still active
 
             Assert.True(Host.Click(backButton));
             Assert.True(quitConfirm.activeSelf);
