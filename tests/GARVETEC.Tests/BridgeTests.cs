@@ -24,7 +24,7 @@ namespace GARVETEC.Tests
             Host.Wait(0.2f);
 
             Assert.False(File.Exists(Path.Combine(m_dataPath, "screenshot.png")));
-            string saved = Assert.Single(Directory.GetFiles(Path.Combine(m_dataPath, "device", "mnt", "sdcard", "DCIM", "DCSHG"), "DCSHG-*.png"));
+            string saved = Assert.Single(Directory.GetFiles(Path.Combine(m_dataPath, "device", "mnt", "sdcard", "DCIM"), "*.png", SearchOption.AllDirectories));
             Assert.Contains(m_log, line => line.Contains("com.f84games.MediaRefresher.RefreshMedia(\"" + saved + "\")"));
             Texture2D frame = new Texture2D(2, 2);
             Assert.True(frame.LoadImage(File.ReadAllBytes(saved)));

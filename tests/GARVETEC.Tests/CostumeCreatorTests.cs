@@ -124,6 +124,11 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("CostumeCreator/DoneButton"));
             Assert.False(Host.Find("Canvas").transform.FindChild("CostumeCreator").gameObject.activeSelf);
             Assert.Equal(new[] { "KatanaHairShort", "KatanaOutfitGala" }, Worn("CostumeCreatorRecap/Avatar"));
+            // The recap's Save puts its picture in the camera folder, as the creator's Save does.
+            Assert.True(Host.Click("CostumeCreatorRecap/SaveButton"));
+            Host.Wait(0.2f);
+            Assert.Single(Directory.GetFiles(Path.Combine(m_dataPath, "device"), "*.png", SearchOption.AllDirectories));
+            Assert.Contains(m_log, line => line.Contains("ShowAlert(\"Photo Saved!\""));
             Assert.True(Host.Click("CostumeCreatorRecap/EditButton"));
             Assert.False(Host.Find("Canvas").transform.FindChild("CostumeCreatorRecap").gameObject.activeSelf);
             Assert.Equal(0, Host.Find("Canvas").transform.FindChild("CostumeCreatorRecap/Avatar").childCount);

@@ -172,7 +172,7 @@ namespace GARVETEC.CostumeCreator {
             Debug.Log("OnSaveButtonClick()");
             StartCoroutine(SaveToCameraRoll());
         }
-        IEnumerator SaveToCameraRoll() {
+        public IEnumerator SaveToCameraRoll() {
             // Waits until the frame is fully drawn before capturing.
             yield return new WaitForEndOfFrame();
             ScreenshotUtils.CaptureScreenshot("screenshot.png");

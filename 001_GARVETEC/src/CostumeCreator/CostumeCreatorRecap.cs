@@ -48,6 +48,7 @@ namespace GARVETEC.CostumeCreator {
         }
         public void OnSaveButtonClick() {
             Debug.Log("OnSaveButtonClick()");
+            StartCoroutine(CostumeCreator.Instance.SaveToCameraRoll());
         }
     }
 }
