@@ -153,8 +153,12 @@ namespace GARVETEC.Tests
             GameObject tough = Throw("OrbTough");
             Assert.True(WaitFor(() => tough.transform.position.y > -2.5f, 2f));
             SwipeThrough(tough.transform);
-            // One slice in five is critical and cuts it through at once.
-            if (tough != null) {
+            // One slice in five is critical: it cuts the orb through at once for its full score.
+            bool critical = tough == null;
+            Assert.Equal(critical ? 1f : 0f, AchievementManager.Instance.GetValue("katanaCriticalHit1"));
+            if (critical) {
+                Assert.Equal(150, KatanaMinigame.Instance.Score);
+            } else {
                 Assert.Equal(2, tough.GetComponent<SliceableObject>().HitPoints);
                 Assert.Equal(10, KatanaMinigame.Instance.Score);
                 Assert.Contains("\"+10\"", Host.Show());
