@@ -1,16 +1,9 @@
-// Part of the stand-in for the Unity engine (UnityEngine.Random), seedable through Random.seed as in Unity 4.
+// Part of the stand-in for the Unity engine (UnityEngine.Random).
 namespace UnityEngine
 {
     public sealed class Random
     {
-        static int s_seed = System.Environment.TickCount;
-        static System.Random s_random = new System.Random(s_seed);
-
-        public static int seed
-        {
-            get { return s_seed; }
-            set { s_seed = value; s_random = new System.Random(value); }
-        }
+        static System.Random s_random = new System.Random(System.Environment.TickCount);
 
         // Inclusive of both ends, as Unity's float Range.
         public static float Range(float min, float max)

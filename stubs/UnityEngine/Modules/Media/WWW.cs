@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return m_error; }
         }
 
-        public bool isDone
-        {
-            get { return true; }
-        }
-
         public Texture2D texture
         {
             get
