@@ -26,7 +26,7 @@ namespace GARVETEC.Tests
             Assert.False(File.Exists(Path.Combine(m_dataPath, "screenshot.png")));
             string saved = Assert.Single(Directory.GetFiles(Path.Combine(m_dataPath, "device", "mnt", "sdcard", "DCIM"), "*.png", SearchOption.AllDirectories));
             Assert.Contains(m_log, line => line.Contains("com.f84games.MediaRefresher.RefreshMedia(\"" + saved + "\")"));
-            Texture2D frame = new Texture2D(2, 2);
+            Texture2D frame = new Texture2D(2, 2, TextureFormat.ARGB32, false);
             Assert.True(frame.LoadImage(File.ReadAllBytes(saved)));
             Assert.Equal(Screen.width, frame.width);
             Assert.Equal(Screen.height, frame.height);

@@ -29,7 +29,7 @@ namespace GARVETEC.Tests
         void OnLog(LogType type, string text)
         {
             m_log.Add(text);
-            if (type == LogType.Error || type == LogType.Exception || text.Contains("not found in pool"))
+            if (type == LogType.Error || text.Contains("not found in pool"))
                 m_errors.Add(text);
         }
 

@@ -15,7 +15,7 @@ namespace GARVETEC.Tests
         /// <summary>A small opaque PNG written with the stand-in's encoder.</summary>
         string WritePng(int width, int height)
         {
-            Texture2D texture = new Texture2D(width, height);
+            Texture2D texture = new Texture2D(width, height, TextureFormat.ARGB32, false);
             texture.SetPixels(Enumerable.Repeat(new Color(0.2f, 0.6f, 0.9f, 1f), width * height).ToArray());
             string path = Path.Combine(m_dataPath, "picked.png");
             File.WriteAllBytes(path, texture.EncodeToPNG());
@@ -86,7 +86,7 @@ namespace GARVETEC.Tests
             Sprite sprite = background.GetComponentInChildren<Image>().sprite;
             Assert.Equal(64, sprite.texture.width);
             Assert.Equal(48, sprite.texture.height);
-            Assert.Equal(0.6f, sprite.texture.GetPixel(3, 3).g, 2);
+            Assert.Equal(0.6f, sprite.texture.GetPixels()[3 * 64 + 3].g, 2);
             // Landscape: the height fits the 604x687 box, one factor for both axes.
             float fit = 687f / 48f;
             Assert.Equal(fit, background.localScale.x, 3);
@@ -138,7 +138,7 @@ namespace GARVETEC.Tests
             HostPointer.Up(rotation);
             Host.Wait(0.5f);
             Assert.Equal(90f, sticker.transform.eulerAngles.z, 1);
-            Assert.Equal(90f, mimic.transform.localEulerAngles.z, 1);
+            Assert.Equal(90f, mimic.transform.localRotation.eulerAngles.z, 1);
 
             // Scaled within 0.3..1.
             for (int i = 0; i < 5; ++i)

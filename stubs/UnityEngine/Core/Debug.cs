@@ -7,8 +7,7 @@ namespace UnityEngine
     {
         Error = 0,
         Warning = 2,
-        Log = 3,
-        Exception = 4
+        Log = 3
     }
 
     public sealed class Debug

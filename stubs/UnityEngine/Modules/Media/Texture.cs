@@ -42,10 +42,6 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             m_Width = Math.Max(0, width);
@@ -76,11 +72,6 @@ namespace UnityEngine
                 throw new ArgumentException("SetPixels called with invalid number of pixels in the array");
             }
             m_pixels = (Color[])colors.Clone();
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return Pixels[y * m_Width + x];
         }
 
         /// <summary>Pixels are used as they are set; there is no GPU copy to update.</summary>
