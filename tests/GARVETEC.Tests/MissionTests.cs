@@ -86,7 +86,14 @@ namespace GARVETEC.Tests
             Assert.False(Status("katanaScore100").Completed);
             Assert.Equal(0, GameTracker.Instance.NumTokens);
 
+            // The run goes on (lives kept up) until the game throws six big orbs at once: one swipe
+            // through them is a combo of six.
+            Assert.True(WaitFor(() => { KatanaMinigame.Instance.NumLives = 3; return UnityEngine.Object.FindObjectsOfType<SliceableObject>().Count(s => s.OrbType == OrbType.Slow) == 6; }, 300f));
+            KatanaTests.SwipeThrough(KatanaTests.WaitForThrownObject());
+            Assert.Equal(6f, AchievementManager.Instance.GetValue("katanaCombo6"));
+
             WaitForLevelComplete();
+            Assert.True(Status("katanaCombo6").Completed);
             int earned = KatanaMinigame.Instance.LastAmountOfTokensEarned;
             int rewards = RewardsOfMissionsCompletedThisRun();
             Assert.True(rewards >= 5);
