@@ -1,3 +1,6 @@
+using System.Reflection;
+using GARVETEC.Achievements;
+using GARVETEC.Minigames.Missions;
 using GARVETEC.Minigames.WonderWoman;
 
 namespace GARVETEC.Tests
@@ -9,18 +12,26 @@ namespace GARVETEC.Tests
     public class WonderWomanTests : GameTest
     {
         readonly List<WonderWomanProjectile> m_blocked = new List<WonderWomanProjectile>();
+        /// <summary>Given to each blocked orb before it explodes: its chance to pay tokens instead of score.</summary>
+        float m_chanceForTokens;
 
         public WonderWomanTests()
         {
-            WonderWomanProjectile.Block += m_blocked.Add;
+            WonderWomanProjectile.Block += OnBlock;
             BootMinigame(Character.WonderWoman);
             StartPlay();
         }
 
         public override void Dispose()
         {
-            WonderWomanProjectile.Block -= m_blocked.Add;
+            WonderWomanProjectile.Block -= OnBlock;
             base.Dispose();
+        }
+
+        void OnBlock(WonderWomanProjectile projectile)
+        {
+            m_blocked.Add(projectile);
+            typeof(WonderWomanProjectile).GetField("m_chanceForTokens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(projectile, m_chanceForTokens);
         }
 
         static GameObject s_healthDisplay;
@@ -114,6 +125,37 @@ namespace GARVETEC.Tests
             Assert.Equal(score.ToString(), TextAt("LevelCompletePanel/ScoreNumber"));
             Assert.Equal("Level 1", TextAt("LevelCompletePanel/Level"));
             Assert.Equal(Locale.Instance.GetString("WONDER_WOMAN_SHIELD_1"), TextAt("LevelCompletePanel/ItemName"));
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
+        public void ABlockPaysTheOrbsTokensOrItsScoreAsTheRollGoes()
+        {
+            // With the first sixteen missions done, the last set, with the bonus shields, is active.
+            foreach (Mission mission in MissionManager.Instance.GetMissionsForMinigameType(MinigameType.WonderWoman).Take(16))
+                MissionManager.Instance.GetMissionStatus(mission).Completed = true;
+            Host.Wait(0);
+            BootMinigame(Character.WonderWoman);
+            StartPlay();
+            Assert.True(MissionManager.Instance.GetMissionStatus("wonderWoman100BonusTokens").Active);
+            int tokens = GameTracker.Instance.NumTokens;
+            Host.Down();
+
+            // A sure roll pays 3 tokens and no score.
+            m_chanceForTokens = 1f;
+            Assert.True(PlayUntil(true, () => m_blocked.Count > 0, 15f));
+            Assert.Contains("WON 3 TOKENS!", m_log);
+            Assert.Equal(tokens + 3, GameTracker.Instance.NumTokens);
+            Assert.Equal(3f, AchievementManager.Instance.GetValue("wonderWoman100BonusTokens"));
+            Assert.Equal(0, WonderWomanMinigame.Instance.Score);
+
+            // A roll that never pays scores the block.
+            m_chanceForTokens = 0f;
+            Assert.True(PlayUntil(true, () => m_blocked.Count > 1, 15f));
+            Host.Wait(0);
+            Assert.True(WonderWomanMinigame.Instance.Score >= m_blocked[1].BaseBlockScore);
+            Assert.Equal(tokens + 3, GameTracker.Instance.NumTokens);
+            Host.Up();
             Assert.Empty(m_errors);
         }
 

@@ -317,11 +317,7 @@ namespace GARVETEC.Minigames.WonderWoman
             {
                 if (m_chanceForTokens > 0.0f)
                 {
-                    // The token roll is always overwritten to false just below, so every scored
-                    // explosion yields score.
                     bool gaveTokens = Random.Range(0, 1.0f) < m_chanceForTokens;
-
-                    gaveTokens = false;
 
                     if (gaveTokens)
                     {
