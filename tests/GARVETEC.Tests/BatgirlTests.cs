@@ -138,6 +138,25 @@ namespace GARVETEC.Tests
         }
 
         [Fact]
+        public void PieceDroppedOnASolvedOneSendsItBackWithItsPoints()
+        {
+            StartPuzzle("Puzzle1");
+            PuzzlePiece solved = FrontPiece();
+            Vector3 slot = Screen(BatgirlMinigame.Instance.GridToWorldPosition(solved.CorrectCol, solved.CorrectRow));
+            DragPiece(solved, slot);
+            Assert.True(solved.Solved);
+            Assert.Equal(50, BatgirlMinigame.Instance.Score);
+
+            PuzzlePiece other = FrontPiece();
+            DragPiece(other, slot);
+            Assert.False(solved.Solved);
+            Assert.False(solved.Placed);
+            Assert.False(other.Solved);
+            Assert.Equal(0, BatgirlMinigame.Instance.Score);
+            Assert.Empty(m_errors);
+        }
+
+        [Fact]
         public void LockedPuzzleRefusesToStart()
         {
             Assert.True(Host.Find("Puzzle2/Lock").activeSelf);

@@ -161,17 +161,18 @@ namespace GARVETEC.Minigames.Batgirl
 			if (m_minigameStarted && !m_isPaused)
 			{
 				// While the end delay is counting, the time bonus is frozen. Once it finishes, the
-				// great job panel is shown only once, because the timer is clamped to zero.
+				// great job panel is shown only once, and the timer is left below zero so that the
+				// bonus stays frozen while the panel plays.
 				if (m_timeUntilEndMinigame > 0f)
 				{
 					m_timeUntilEndMinigame -= Time.deltaTime;
 					if (m_timeUntilEndMinigame <= 0f)
 					{
-						m_timeUntilEndMinigame = 0f;
+						m_timeUntilEndMinigame = -1f;
 						ShowGreatJob();
 					}
 				}
-				else
+				else if (m_timeUntilEndMinigame == 0f)
 				{
 					DecrementTimeBonus();
 				}

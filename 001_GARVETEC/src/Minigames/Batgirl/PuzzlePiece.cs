@@ -279,6 +279,13 @@ namespace GARVETEC.Minigames.Batgirl
 			var button = GetComponent<Button>();
 			button.enabled = true;
 
+			// A solved piece pushed off its space by another drop gives its points back, as a
+			// pick-up does.
+			if (Solved && CanEarnPoints)
+			{
+				BatgirlMinigame.Instance.Score -= NumPointsToSolve;
+			}
+
 			Placed = false;
 			Solved = false;
 
