@@ -1,3 +1,4 @@
+using System.Reflection;
 using GARVETEC.Achievements;
 using GARVETEC.Minigames.Katana;
 using GARVETEC.Minigames.Missions;
@@ -99,8 +100,11 @@ namespace GARVETEC.Tests
             Assert.True(Host.Click("KatanaMinigameUiPanel/PauseButton"));
             Assert.Contains("OptionsPanel", Host.Show());
             Assert.True(KatanaMinigame.Instance.Paused);
+            // A fuse armed by a hit (no orb in the data has one) waits out the pause too.
+            typeof(SliceableObject).GetField("m_lifetime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(thrown, 0.5f);
             Vector3 frozenAt = thrown.transform.position;
             Host.Wait(1f);
+            Assert.False(thrown == null);
             Assert.Equal(frozenAt, thrown.transform.position);
             Assert.True(thrown.GetComponent<Rigidbody>().isKinematic);
 
@@ -110,6 +114,7 @@ namespace GARVETEC.Tests
             Assert.False(thrown.GetComponent<Rigidbody>().isKinematic);
             Host.Wait(0.2f);
             Assert.NotEqual(frozenAt, thrown.transform.position);
+            Assert.True(WaitFor(() => thrown == null, 0.4f));
             Assert.Empty(m_errors);
         }
 

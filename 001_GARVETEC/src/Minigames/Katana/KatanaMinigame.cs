@@ -722,6 +722,7 @@ namespace GARVETEC.Minigames.Katana {
         }
 
         void ReloadRandomOrigins() {
+            m_originsLeft.Clear();
             for (int i = 0, iend = m_objectThrowOrigins.Length; i < iend; i++) {
                 m_originsLeft.Add(m_objectThrowOrigins[i]);
             }

@@ -207,7 +207,8 @@ namespace GARVETEC.Minigames.Katana
 				}
 			}
 
-			if (m_lifetime > 0) {
+			// The fuse waits while the minigame is paused, as the frozen body does.
+			if (m_lifetime > 0 && !Minigame.Instance.Paused) {
 				m_lifetime -= Time.deltaTime;
 				if (m_lifetime <= 0) {
 					DoExplode ();
