@@ -31,13 +31,16 @@ namespace GARVETEC
                     else
                     {
                         healthSprite.gameObject.SetActive(true);
+                        bool wasEmpty = healthSprite.sprite == m_healthEmptySprite;
                         healthSprite.sprite = m_healthEmptySprite;
 
                         // add a drop animation
                         var animator = healthSprite.gameObject.GetComponent<Animator>();
-                        // Every empty slot gets the drop trigger on each update, not only the
-                        // slots that just emptied.
-                        animator.SetTrigger("drop");
+                        // Only a slot that just emptied drops.
+                        if (!wasEmpty)
+                        {
+                            animator.SetTrigger("drop");
+                        }
                     }
                 }
             }

@@ -202,13 +202,19 @@ namespace GARVETEC.Tests
             Host.Wait(0.5f);
             AssertShieldAt(0f, 1.5f, 0f);
 
-            // While the game is paused the shield does not follow.
+            // While the game is paused the shield does not follow, and a splitting orb waits to
+            // split until play resumes.
+            GameObject splitter = PoolManager.Instance.Instantiate(Resources.Load<GameObject>("Minigames/WonderWoman/Projectiles/OrbSplitter"), Hero.CenterTransform.position + new Vector3(4f, 0f, 0f));
+            Host.Wait(0);
             Assert.True(Host.Click("WonderWomanMinigameUiPanel/PauseButton"));
             Assert.True(WonderWomanMinigame.Instance.Paused);
             MoveMouse(Vector3.right);
-            Host.Wait(0.5f);
+            Host.Wait(1f);
             AssertShieldAt(0f, 1.5f, 0f);
+            Assert.False(splitter == null);
             Host.Up();
+            Assert.True(Host.Click("OptionsPanel/Close"));
+            Assert.True(WaitFor(() => splitter == null, 1f));
             Assert.Empty(m_errors);
         }
     }

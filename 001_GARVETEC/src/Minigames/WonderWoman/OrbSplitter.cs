@@ -23,7 +23,11 @@ namespace GARVETEC.Minigames.WonderWoman {
 		}
 
 		void FixedUpdate () {
-			// Counts down only in FixedUpdate, so a split waits for physics steps.
+			// Counts down only in FixedUpdate, so a split waits for physics steps, and not while
+			// the minigame is paused and the orb frozen.
+			if (Minigame.Instance.Paused) {
+				return;
+			}
 			m_timeUntilSplit -= Time.deltaTime;
 			if (m_timeUntilSplit <= 0.0f) {
 				OnSplitTimeElapse();
@@ -50,6 +54,9 @@ namespace GARVETEC.Minigames.WonderWoman {
 				orbObject.transform.rotation = Quaternion.Euler(0.0f, 0.0f, rotation.z);
 			}
 
+			// Destroy waits for the end of the frame; disabled, the splitter does not split again in
+			// a later physics step of this frame.
+			enabled = false;
 			Destroy(gameObject);
 		}
 	}

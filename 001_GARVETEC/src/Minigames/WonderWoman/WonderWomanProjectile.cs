@@ -255,6 +255,9 @@ namespace GARVETEC.Minigames.WonderWoman
                 OnRicochet();
             }
 
+            // Read again: a ricochet above has already turned the projectile toward her.
+            velocity = rigidbody2D.velocity;
+
             if (viewportPosition.y > 0.89f && velocity.y > 0)
             {
                 OnRicochet();
