@@ -79,7 +79,7 @@ namespace GARVETEC
 			// rounded value.
 			m_currentScore = Mathf.Lerp(m_currentScore, m_targetScore, Time.deltaTime * ScoreIncrementSpeed);
 			if(m_currentBestScore < m_targetBestScore)
-				m_currentBestScore = Mathf.Lerp(m_currentScore, m_targetBestScore, Time.deltaTime * ScoreIncrementSpeed);
+				m_currentBestScore = Mathf.Lerp(m_currentBestScore, m_targetBestScore, Time.deltaTime * ScoreIncrementSpeed);
 			
 			ScoreText.text = Mathf.RoundToInt(m_currentScore).ToString();
 			BestScoreText.text = Locale.Instance.GetString("MINIGAME_BEST_SCORE").Replace("%value", Mathf.RoundToInt(m_currentBestScore).ToString());

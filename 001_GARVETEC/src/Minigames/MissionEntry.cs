@@ -74,6 +74,11 @@ namespace GARVETEC.Minigames {
 			for (int i = 0; i < len; i++) {
 				m_tokensTextFields[i].DisplayedValueOffset -= m_mission.TokenReward;
 			}
+
+			// Update waits only for a delay above zero, so no delay completes at once.
+			if (delay <= 0.0f) {
+				OnShowCompletionTimeElapse();
+			}
 		}
 
 		void OnShowCompletionTimeElapse () {
