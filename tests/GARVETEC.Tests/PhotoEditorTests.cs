@@ -257,8 +257,17 @@ namespace GARVETEC.Tests
             Assert.NotNull(background);
             Assert.Equal(2f, background.GetComponentInChildren<ScaleGizmo>().MaxScale);
 
+            // Two thumbnails held at once and let go over the photo: each item is placed once.
+            Host.Move(640, 360);
+            Host.Down();
+            Assert.True(Host.Click("Content/HeroBatgirl"));
+            Assert.True(Host.Click("Content/HeroKatana"));
+            Host.Up();
+            Host.Wait(0.1f);
+            foreach (string hero in new[] { "HeroBatgirl", "HeroKatana" })
+                Assert.Single(UnityEngine.Object.FindObjectsOfType<PhotoAssetMimic>(), mimic => mimic.GameObjectTarget.name == hero);
+
             // Reset keeps the background; the recycle button clears everything and asks for a new photo.
-            DropAsset("HeroBatgirl", 640, 360);
             Assert.True(Active("PhotoPanel/HeroBatgirl"));
             Assert.True(Host.Click("PhotoEditor/ResetButton"));
             Assert.Equal("START OVER?", TextAt("MessageBoxYesNoPanel/Heading"));

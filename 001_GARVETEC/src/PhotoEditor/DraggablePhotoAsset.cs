@@ -153,8 +153,8 @@ namespace GARVETEC.PhotoEditor {
 
       // Put object on top of hierarchy.
       if (transform.parent != null) {
-        // Re-parenting to the same parent moves the object to the last sibling, drawing it on top.
-        transform.SetParent(transform.parent);
+        // The last sibling is drawn on top.
+        transform.SetAsLastSibling();
       }
 
       ShowAllGizmos();

@@ -37,6 +37,12 @@ namespace GARVETEC.PhotoEditor
 
         private void OnReleaseDrag(DraggableObject2d draggableObject2d)
         {
+            // ReleaseDrag is heard for every draggable; only this item's own release drops it.
+            if (draggableObject2d.gameObject != gameObject)
+            {
+                return;
+            }
+
             // Get the mouse cursor screen position
             var screenPosition = (Vector2)Input.mousePosition;
 

@@ -87,6 +87,8 @@ namespace GARVETEC.PhotoEditor
 				OnTextureLoadSuccess(www.texture);
 			else
 				OnTextureLoadFail(string.Empty);
+
+			www.Dispose();
 		}
 
 		void OnCameraPermissionYesClick()
@@ -165,8 +167,9 @@ namespace GARVETEC.PhotoEditor
 
 
 
-			// Fits the image to a 604x687 box with one factor for both axes. Portrait 1000x2000:
-			// width fits, 0.604, height 1208. Landscape 2000x1000: height fits, 0.687, width 1374.
+			// Covers a 604x687 box with one factor for both axes, the larger of the two fits.
+			// Portrait 1000x2000: width fits, 0.604, height 1208. Landscape 2000x1000: height
+			// fits, 0.687, width 1374. Near-square 1000x1100: height fits, 0.6245, width 624.5.
 			float width = texture2d.width;
 			float height = texture2d.height;
 
@@ -176,7 +179,7 @@ namespace GARVETEC.PhotoEditor
 			float scale = scaleWidth / width;
 			float scaleY = scaleHeight / height;
 
-			if(height > width)
+			if(scale > scaleY)
 			{
 				scaleY = scale;
 			}

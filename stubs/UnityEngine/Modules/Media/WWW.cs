@@ -12,7 +12,7 @@ namespace UnityEngine
     public sealed class WWW
     {
         private readonly string m_url;
-        private readonly byte[] m_bytes;
+        private byte[] m_bytes;
         private readonly string m_error;
 
         public WWW(string url)
@@ -46,6 +46,12 @@ namespace UnityEngine
                 tex.name = m_url ?? string.Empty;
                 return tex;
             }
+        }
+
+        /// <summary>Lets go of the bytes read.</summary>
+        public void Dispose()
+        {
+            m_bytes = null;
         }
 
         private static string LocalPath(string url)
