@@ -63,6 +63,7 @@ namespace GARVETEC {
         }
         public void OnStudentCenterButtonClick() {
             HeroTransitionCanvas.Instance.TransitionToScene("StudentCenterScene");
+            DisableInteraction();
             FirePressedAnimationForButtons("StudentCenterButton");
         }
         public void OnActivityCenterButtonClick() {
@@ -83,6 +84,7 @@ namespace GARVETEC {
         }
         public void OnArtBuildingClick() {
             HeroTransitionCanvas.Instance.TransitionToScene("PhotoEditorScene");
+            DisableInteraction();
             FirePressedAnimationForButtons("ArtClassButton");
         }
         /// <summary>

@@ -36,10 +36,11 @@ namespace GARVETEC
 			targetPosition.x += accelerometer.x * m_parallaxMultiplier.x;
 			targetPosition.y += accelerometer.y * m_parallaxMultiplier.y;
 
-			// The two-argument Vector3 sets z to 0 every frame.
+			// z keeps the rest depth.
 			Vector3 newPosition = new Vector3(
 				Mathf.Lerp(m_transform.localPosition.x, targetPosition.x, Time.deltaTime * m_lerpSpeed),
-				Mathf.Lerp(m_transform.localPosition.y, targetPosition.y, Time.deltaTime * m_lerpSpeed)
+				Mathf.Lerp(m_transform.localPosition.y, targetPosition.y, Time.deltaTime * m_lerpSpeed),
+				targetPosition.z
 			);
 
 			m_transform.localPosition = newPosition;

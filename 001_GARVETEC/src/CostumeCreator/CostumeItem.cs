@@ -74,9 +74,9 @@ namespace GARVETEC.CostumeCreator
 		}
 
 		/// <summary>
-		/// Counts matches rather than distinct filters. With "a,a" and required ["a","b"], the
-		/// count reaches 2 and this returns true, even though "b" is absent. An empty required
-		/// array returns false.
+		/// Counts the required entries that the item's filters hold; a repeated filter of the item
+		/// counts once, so "a,a" with required ["a","b"] returns false. An empty required array
+		/// returns false.
 		/// </summary>
 		public bool ContainsFilters(string[] requiredFilters)
 		{
@@ -91,7 +91,7 @@ namespace GARVETEC.CostumeCreator
 				for(int k = requiredFiltersLength, l = 0; l < k; l++)
 				{
 					string requiredFilter = requiredFilters[l];
-					if(filter == requiredFilter)
+					if(filter == requiredFilter && Array.IndexOf(filters, filter) == j)
 					{
 						numFilters++;
 						if(numFilters >= requiredFilters.Length)

@@ -114,9 +114,9 @@ namespace GARVETEC.PhotoEditor
         }
 
         /// <summary>
-        /// Counts matches rather than distinct tags, so a repeated tag in either list can reach the
-        /// target count early. An empty requiredFilters still returns false, because the count is
-        /// only checked after a match.
+        /// Counts the required entries that the asset's tags hold; a repeated tag of the asset
+        /// counts once. An empty requiredFilters still returns false, because the count is only
+        /// checked after a match.
         /// </summary>
         public bool ContainsFilters(string[] requiredFilters)
         {
@@ -131,7 +131,7 @@ namespace GARVETEC.PhotoEditor
                 for(int j = 0; j < reqLen; ++j)
                 {
                     string reqFilter = requiredFilters[j];
-                    if (filter == reqFilter)
+                    if (filter == reqFilter && System.Array.IndexOf(filters, filter) == i)
                     {
                         numFoundFilters++;
                         if (numFoundFilters >= requiredFilters.Length)
