@@ -14,10 +14,13 @@ namespace GARVETEC.Tests
         readonly List<WonderWomanProjectile> m_blocked = new List<WonderWomanProjectile>();
         /// <summary>Given to each blocked orb before it explodes: its chance to pay tokens instead of score.</summary>
         float m_chanceForTokens;
+        /// <summary>Scores yielded by projectiles that were already back in the pool (inactive).</summary>
+        int m_pooledScored;
 
         public WonderWomanTests()
         {
             WonderWomanProjectile.Block += OnBlock;
+            WonderWomanProjectile.YieldScore += OnYieldScore;
             BootMinigame(Character.WonderWoman);
             StartPlay();
         }
@@ -25,6 +28,7 @@ namespace GARVETEC.Tests
         public override void Dispose()
         {
             WonderWomanProjectile.Block -= OnBlock;
+            WonderWomanProjectile.YieldScore -= OnYieldScore;
             base.Dispose();
         }
 
@@ -32,6 +36,12 @@ namespace GARVETEC.Tests
         {
             m_blocked.Add(projectile);
             typeof(WonderWomanProjectile).GetField("m_chanceForTokens", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(projectile, m_chanceForTokens);
+        }
+
+        void OnYieldScore(WonderWomanProjectile projectile, int score)
+        {
+            if (!projectile.gameObject.activeSelf)
+                m_pooledScored++;
         }
 
         static GameObject s_healthDisplay;
@@ -125,6 +135,8 @@ namespace GARVETEC.Tests
             Assert.Equal(score.ToString(), TextAt("LevelCompletePanel/ScoreNumber"));
             Assert.Equal("Level 1", TextAt("LevelCompletePanel/Level"));
             Assert.Equal(Locale.Instance.GetString("WONDER_WOMAN_SHIELD_1"), TextAt("LevelCompletePanel/ItemName"));
+            // The game over explodes what is still flying, not the blocked ones back in the pool.
+            Assert.Equal(0, m_pooledScored);
             Assert.Empty(m_errors);
         }
 
