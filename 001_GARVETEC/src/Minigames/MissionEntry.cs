@@ -75,7 +75,7 @@ namespace GARVETEC.Minigames {
 				m_tokensTextFields[i].DisplayedValueOffset -= m_mission.TokenReward;
 			}
 
-			// Update waits only for a delay above zero, so no delay completes at once.
+			// Update counts down only a delay above zero, so a delay of zero completes here.
 			if (delay <= 0.0f) {
 				OnShowCompletionTimeElapse();
 			}
