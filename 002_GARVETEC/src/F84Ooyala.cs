@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 #if UNITY_IPHONE
@@ -51,10 +50,10 @@ public class F84Ooyala
         }
     }
 
-    private static List<Video> m_videos = new List<Video>();
+    private static List<Video> s_videos = new List<Video>();
     public static List<Video> Videos
     {
-        get { return m_videos; }
+        get { return s_videos; }
     }
 
     public static string AssetBaseUrl
