@@ -19,8 +19,6 @@ namespace GARVETEC
 			}
 			else if (Application.platform == RuntimePlatform.Android)
 			{
-				string sourcePath = path;
-			
                 // The phone's file system root: unset on a phone, a writable folder on the device stand-in.
                 string deviceRoot = Environment.GetEnvironmentVariable("UNITY_DEVICE_ROOT") ?? "";
                 string externalStorage = deviceRoot + "/storage/emulated/0/DCIM/";
@@ -35,7 +33,7 @@ namespace GARVETEC
 					System.IO.Directory.CreateDirectory(externalStorage);
 				}
 			
-				System.IO.File.Move(sourcePath, destFile);
+				System.IO.File.Move(path, destFile);
 
 				AndroidJavaClass mediaRefresher = new AndroidJavaClass ("com.f84games.MediaRefresher");
 				mediaRefresher.CallStatic ("RefreshMedia", destFile);
