@@ -37,7 +37,7 @@ namespace GARVETEC {
                     GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/LoadingCanvas"));
                     // The instance is set from the new object's component here, because Awake does
                     // not assign it.
-                    m_instance = (LoadingCanvas)obj.GetComponent<LoadingCanvas>();
+                    m_instance = obj.GetComponent<LoadingCanvas>();
                 }
 
                 return m_instance;

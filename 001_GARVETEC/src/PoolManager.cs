@@ -57,7 +57,7 @@ namespace GARVETEC
 				m_poolGroups.Add(entry.prefab.name, child);
 				
 				// Cache some things for convenience
-				int numInstances = (int)(entry.poolSize);
+				int numInstances = entry.poolSize;
 				
 				// Instantiate and prime (initialize) the pooled objects. 
 				CreateInPool(entry.prefab, numInstances);

@@ -13,7 +13,7 @@ namespace GARVETEC
 		/// </summary>
 		private void OnEnable()
 		{
-			int numPools = (int)m_poolParams.Length;
+			int numPools = m_poolParams.Length;
 			for(int i = 0; i < numPools; ++i)
 			{
 				PoolParams param = m_poolParams[i];
