@@ -174,7 +174,7 @@ namespace GARVETEC
 			for(int i = 0, length = m_panels.Count; i < length; ++i)
 			{
 				// activeSelf also counts panels whose parent is inactive and panels still exiting.
-				if(m_panels[i].gameObject.activeSelf == true)
+				if(m_panels[i].gameObject.activeSelf)
 					numActive++;
 			}
 			return numActive;

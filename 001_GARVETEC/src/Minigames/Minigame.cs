@@ -317,7 +317,7 @@ namespace GARVETEC.Minigames
 								Mission mission = missions [j];
 
 								// NOTE:  We need to make sure that if a mission was previously activated in a previous playthough, but the player has since over acheived it, we need to leave in completed.
-								if (MissionManager.Instance.GetMissionAchievementComplete(mission.name) == true) 
+								if (MissionManager.Instance.GetMissionAchievementComplete(mission.name)) 
 								{
 										continue;
 								}
@@ -344,7 +344,7 @@ namespace GARVETEC.Minigames
 								Mission mission = m_activeMissions [i];
 								MissionStatus missionStatus = MissionManager.Instance.GetMissionStatus (mission);
 
-								if (MissionManager.Instance.GetMissionAchievementComplete (mission.name) == true) {
+								if (MissionManager.Instance.GetMissionAchievementComplete (mission.name)) {
 										if (!missionStatus.Completed) {
 												GameTracker.Instance.NumTokens += mission.TokenReward;
 										}

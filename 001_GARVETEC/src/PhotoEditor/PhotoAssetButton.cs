@@ -178,7 +178,7 @@ namespace GARVETEC.PhotoEditor
         private void OnPurchasePhotoAssetYesClick()
         {
             // Analytics fire only when the purchase succeeds; other categories are not recorded.
-            if(GameTracker.Instance.PurchasePhotoAsset(PhotoAsset) == true)
+            if(GameTracker.Instance.PurchasePhotoAsset(PhotoAsset))
             {
                 switch (PhotoAsset.Category)
                 {
@@ -234,7 +234,7 @@ namespace GARVETEC.PhotoEditor
         {
             // Unlocked items keep the drag for themselves; locked ones pass it to the enclosing
             // ScrollRect so the list still scrolls. This throws if there is no ScrollRect parent.
-            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset) == true)
+            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset))
             {
                 return;
             }
@@ -246,7 +246,7 @@ namespace GARVETEC.PhotoEditor
 
         public void OnDrag(PointerEventData pointerEventData)
         {
-            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset) == true)
+            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset))
             {
                 return;
             }
@@ -258,7 +258,7 @@ namespace GARVETEC.PhotoEditor
 
         public void OnEndDrag(PointerEventData pointerEventData)
         {
-            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset) == true)
+            if (GameTracker.Instance.IsPhotoAssetUnlocked(m_photoAsset))
             {
                 return;
             }

@@ -412,7 +412,7 @@ namespace GARVETEC.Minigames.Katana {
                 OnMouseDown();
                 m_prevMouseDown = true;
                 m_isMouseDown = true;
-            } else if (m_prevMouseDown == true && Input.GetMouseButton(0) == false) {
+            } else if (m_prevMouseDown && Input.GetMouseButton(0) == false) {
                 OnMouseUp();
                 m_prevMouseDown = false;
                 m_isMouseDown = false;
