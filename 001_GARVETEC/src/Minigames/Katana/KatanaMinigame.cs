@@ -10,9 +10,9 @@ namespace GARVETEC.Minigames.Katana {
 
         private const float BombScreenShakeMagnitude = 60f;
         private const float MinLinePointDistance = 0.15f;
-        private const int m_maxLineLength = 10;
-        private const float m_timeBetweenSwordWhips = 0.35f;
-        private const float m_distanceForSwordWhip = 0.2f;
+        private const int MaxLineLength = 10;
+        private const float TimeBetweenSwordWhips = 0.35f;
+        private const float DistanceForSwordWhip = 0.2f;
         [SerializeField] private int m_numMissesToFail = 3;
         [SerializeField] private float m_chanceForCriticalSlice = 0.2f;
         private static KatanaMinigame m_instance;
@@ -229,10 +229,10 @@ namespace GARVETEC.Minigames.Katana {
 
             // Pools are sized to the trail length, one per pooled popup or effect. The blade's
             // line prefab gets a single instance.
-            PoolManager.Instance.CreatePool(m_blastPrefab, m_maxLineLength);
-            PoolManager.Instance.CreatePool(m_comboPrefab, m_maxLineLength);
-            PoolManager.Instance.CreatePool(m_criticalHitPrefab, m_maxLineLength);
-            PoolManager.Instance.CreatePool(m_bombHitPrefab, m_maxLineLength);
+            PoolManager.Instance.CreatePool(m_blastPrefab, MaxLineLength);
+            PoolManager.Instance.CreatePool(m_comboPrefab, MaxLineLength);
+            PoolManager.Instance.CreatePool(m_criticalHitPrefab, MaxLineLength);
+            PoolManager.Instance.CreatePool(m_bombHitPrefab, MaxLineLength);
             PoolManager.Instance.CreatePool(m_currentBladeProperties.BladeLineRendererPrefab, 1);
 
             m_katanaBlastButtonParticles = GameObject.Find("KatanaBlastButtonParticles");
@@ -378,7 +378,7 @@ namespace GARVETEC.Minigames.Katana {
             base.Awake();
             m_instance = this;
             m_throwPatterns = Resources.LoadAll<ThrowPattern>("Minigames/Katana/ThrowPatterns");
-            m_linePoints = new List<Vector3>(m_maxLineLength);
+            m_linePoints = new List<Vector3>(MaxLineLength);
         }
 
         /// <summary>
@@ -465,9 +465,9 @@ namespace GARVETEC.Minigames.Katana {
                 if (m_isMouseDown) {
                     Vector2 mousePosition = Input.mousePosition;
                     mousePosition = Camera.main.ScreenToWorldPoint(mousePosition);
-                    // Trims before adding, so the trail can briefly hold m_maxLineLength + 1
+                    // Trims before adding, so the trail can briefly hold MaxLineLength + 1
                     // points.
-                    if (m_linePoints.Count > m_maxLineLength) {
+                    if (m_linePoints.Count > MaxLineLength) {
                         m_linePoints.RemoveAt(0);
                     }
                     float distance = (mousePosition - m_prevMousePosition).magnitude;
@@ -476,8 +476,8 @@ namespace GARVETEC.Minigames.Katana {
                     if (distance > MinLinePointDistance) {
                         // The whip sound needs a faster stroke than a trail point does (0.2 vs
                         // 0.15 world units). It is also rate-limited to one every 0.35 s.
-                        if (distance > m_distanceForSwordWhip && m_timeUntilSwordCanWhip <= 0) {
-                            m_timeUntilSwordCanWhip = m_timeBetweenSwordWhips;
+                        if (distance > DistanceForSwordWhip && m_timeUntilSwordCanWhip <= 0) {
+                            m_timeUntilSwordCanWhip = TimeBetweenSwordWhips;
                             AudioManager.Instance.PlaySfx(m_swordWhips.GetRandomElement(), 1f);
                         }
                         m_linePoints.Add(mousePosition);
@@ -659,9 +659,9 @@ namespace GARVETEC.Minigames.Katana {
                 }
                 // A bound of -1 means unbounded on that side. MinNumThrowsRequired 3 with
                 // MaxNumThrowsRequired -1 allows throw 3 onward.
-                bool validLowCutCount = m_currentThrow >= throwPattern.MinNumThrowsRequired || throwPattern.MinNumThrowsRequired == -1;
-                bool validHighCutCount = m_currentThrow <= throwPattern.MaxNumThrowsRequired || throwPattern.MaxNumThrowsRequired == -1;
-                if (validLowCutCount && validHighCutCount) {
+                bool validLowThrowCount = m_currentThrow >= throwPattern.MinNumThrowsRequired || throwPattern.MinNumThrowsRequired == -1;
+                bool validHighThrowCount = m_currentThrow <= throwPattern.MaxNumThrowsRequired || throwPattern.MaxNumThrowsRequired == -1;
+                if (validLowThrowCount && validHighThrowCount) {
                     validThrowPatterns.AddItem(throwPattern, throwPattern.Chance);
                 }
             }
