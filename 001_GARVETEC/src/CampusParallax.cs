@@ -64,7 +64,7 @@ namespace GARVETEC
 
 		private void UpdatePosition()
 		{
-			Vector3 localPosition = m_canvasRectTransform.position;
+			Vector3 canvasPosition = m_canvasRectTransform.position;
 
 			// This also avoids a modulo by zero width.
 			if(CampusLooper.Instance == null || CampusLooper.Instance.CampusWidth == 0.0f)
@@ -77,14 +77,14 @@ namespace GARVETEC
 				// C# % takes the sign of the dividend, so only the magnitude
 				// CampusWidth/|multiplier| matters. Example: width 1000, multiplier -0.5, x 2500
 				// gives 2500 % -2000 = 500, so the offset is -250.
-				localPosition.x %= CampusLooper.Instance.CampusWidth / ParallaxMultiplier;
+				canvasPosition.x %= CampusLooper.Instance.CampusWidth / ParallaxMultiplier;
 			}
 			else
 			{
-				localPosition.x %= CampusLooper.Instance.CampusWidth;
+				canvasPosition.x %= CampusLooper.Instance.CampusWidth;
 			}
 			
-			Vector3 parallaxOffset = localPosition * ParallaxMultiplier;
+			Vector3 parallaxOffset = canvasPosition * ParallaxMultiplier;
 			parallaxOffset.y = 0.0f;
 			
 			this.transform.localPosition = m_basePosition + parallaxOffset;

@@ -54,9 +54,9 @@ namespace GARVETEC {
             Invoke("StartSequence", 1.5f);
         }
         void LateUpdate() {
-            Vector3 scan = Camera.main.WorldToScreenPoint(m_finger.transform.position);
+            Vector3 screenPosition = Camera.main.WorldToScreenPoint(m_finger.transform.position);
             if(m_fingerDown) {
-                Vector3 diff = m_prevPosition - scan;
+                Vector3 diff = m_prevPosition - screenPosition;
                 // Converts screen pixels to reference units. With a reference width of 2048 on a
                 // 1024 px screen, a 20 px move becomes 40.
                 diff *= m_canvasScaler.referenceResolution.x / Screen.width;
@@ -65,7 +65,7 @@ namespace GARVETEC {
                 }
             }
             // Updated even while the finger is up, so the first drag frame does not jump.
-            m_prevPosition = scan;
+            m_prevPosition = screenPosition;
             if(Input.GetMouseButtonDown(0)) {
                 // Tweens are killed before Destroy, so GoKit does not keep driving the finger,
                 // which is destroyed as a child.

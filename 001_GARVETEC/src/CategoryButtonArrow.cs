@@ -37,22 +37,22 @@ namespace GARVETEC
 		private void OnCostumeCategoryButtonSelect(CostumeCategoryButton button)
 		{
 			RectTransform arrowRt = (RectTransform)this.transform;
-			RectTransform operandRt = (RectTransform)button.transform;
+			RectTransform buttonRt = (RectTransform)button.transform;
 
 			// Only y follows the selected button's world position, and the arrow's x is kept.
-			Vector3 parentPos = arrowRt.position;
-			parentPos.y = operandRt.position.y;
-			arrowRt.position = parentPos;
+			Vector3 arrowPos = arrowRt.position;
+			arrowPos.y = buttonRt.position.y;
+			arrowRt.position = arrowPos;
 		}
 
 		private void OnPhotoEditorCategoryButtonSelect(PhotoEditor.PhotoEditorCategoryButtons button)
 		{
 			RectTransform arrowRt = (RectTransform)this.transform;
-			RectTransform operandRt = (RectTransform)button.transform;
+			RectTransform buttonRt = (RectTransform)button.transform;
 			
-			Vector3 parentPos = arrowRt.position;
-			parentPos.y = operandRt.position.y;
-			arrowRt.position = parentPos;
+			Vector3 arrowPos = arrowRt.position;
+			arrowPos.y = buttonRt.position.y;
+			arrowRt.position = arrowPos;
 		}
 	}
 }

@@ -122,8 +122,8 @@ namespace GARVETEC
 			// On any other platform nothing is shown.
 			if(Application.platform == RuntimePlatform.Android)
 			{
-				AndroidJavaClass unity = new AndroidJavaClass("com.f84games.F84WebActivity");
-				unity.CallStatic("Show", url);
+				AndroidJavaClass webActivity = new AndroidJavaClass("com.f84games.F84WebActivity");
+				webActivity.CallStatic("Show", url);
 			}
 		}
 		

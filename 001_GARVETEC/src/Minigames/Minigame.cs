@@ -438,14 +438,14 @@ namespace GARVETEC.Minigames
 				{					
 						// Score popups come from the pool, so the prefab is reset in position,
 						// parent and scale on every use.
-						GameObject comboInstance = PoolManager.Instance.Instantiate (m_scorePrefab, Vector3.zero);
+						GameObject scoreInstance = PoolManager.Instance.Instantiate (m_scorePrefab, Vector3.zero);
 			
-						ScoreUi scoreUi = comboInstance.GetComponent<ScoreUi> ();
+						ScoreUi scoreUi = scoreInstance.GetComponent<ScoreUi> ();
 						scoreUi.UpdateComboNumber (scoreNumber);
 			
-						comboInstance.transform.SetParent (MinigameUiPanel.Instance.gameObject.transform);
-						comboInstance.transform.position = position;
-						comboInstance.transform.localScale = Vector3.one;
+						scoreInstance.transform.SetParent (MinigameUiPanel.Instance.gameObject.transform);
+						scoreInstance.transform.position = position;
+						scoreInstance.transform.localScale = Vector3.one;
 				}
 
 				public void OnApplicationPause (bool pauseStatus)

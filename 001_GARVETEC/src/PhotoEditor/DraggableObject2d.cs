@@ -36,9 +36,9 @@ namespace GARVETEC.PhotoEditor {
         mousePosition.y += m_dragOffset.y;
         Vector3 position = Camera.main.ScreenToWorldPoint(mousePosition);
         transform.position = position;
-        Vector3 localPosition = transform.position;
-        localPosition.z = 0;
-        transform.position = localPosition;
+        Vector3 worldPosition = transform.position;
+        worldPosition.z = 0;
+        transform.position = worldPosition;
 
         // Releasing outside a PhotoPanel parent destroys the object, so drops elsewhere discard
         // it.
@@ -68,12 +68,12 @@ namespace GARVETEC.PhotoEditor {
     /// <summary>
     /// Stores the screen distance from the pointer to the object so it does not jump to the cursor.
     /// </summary>
-    public virtual void OnPointerDown(PointerEventData pointerEventHandler) {
+    public virtual void OnPointerDown(PointerEventData pointerEventData) {
       if (m_allowMouseDrag) {
         Vector2 objectPosition = Camera.main.WorldToScreenPoint(transform.position);
-        Vector3 phonkyPosition = objectPosition - (Vector2)Input.mousePosition;
-        m_dragOffset.x = phonkyPosition.x;
-        m_dragOffset.y = phonkyPosition.y;
+        Vector3 offset = objectPosition - (Vector2)Input.mousePosition;
+        m_dragOffset.x = offset.x;
+        m_dragOffset.y = offset.y;
 
         m_isDragging = true;
         if (StartDrag != null) {

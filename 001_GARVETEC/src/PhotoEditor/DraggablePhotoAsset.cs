@@ -163,8 +163,8 @@ namespace GARVETEC.PhotoEditor {
     /// <summary>
     /// Dragging starts even when selection is disallowed.
     /// </summary>
-    public override void OnPointerDown(PointerEventData pointerEventHandler) {
-      base.OnPointerDown(pointerEventHandler);
+    public override void OnPointerDown(PointerEventData pointerEventData) {
+      base.OnPointerDown(pointerEventData);
 
       if (!SelectAllowed) {
         return;

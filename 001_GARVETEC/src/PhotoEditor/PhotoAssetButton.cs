@@ -70,20 +70,20 @@ namespace GARVETEC.PhotoEditor
             if (PhotoAsset.FilterDefinitions != null && PhotoAsset.FilterDefinitions.Length > 0)
             {
                 //remove the effect
-                var e = GameObject.Find("MimicCamera").GetComponent<BaseEffect>();
-                if(e != null)
+                var effect = GameObject.Find("MimicCamera").GetComponent<BaseEffect>();
+                if(effect != null)
                 {
-                    Destroy(e);
+                    Destroy(effect);
                 }
 
-                var f = GameObject.Find("MimicCamera").GetComponent<LookupFilter3D>();
-                if(f != null){
-                    Destroy(f);
+                var lookupFilter3D = GameObject.Find("MimicCamera").GetComponent<LookupFilter3D>();
+                if(lookupFilter3D != null){
+                    Destroy(lookupFilter3D);
                 }
 
-                var g = GameObject.Find("MimicCamera").GetComponent<LookupFilter>();
-                if(g != null){
-                    Destroy(g);
+                var lookupFilter = GameObject.Find("MimicCamera").GetComponent<LookupFilter>();
+                if(lookupFilter != null){
+                    Destroy(lookupFilter);
                 }
 
                 PhotoEditor.Instance.PhotoPanels[0].LastAddedFilter = null;

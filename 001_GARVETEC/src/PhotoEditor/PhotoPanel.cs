@@ -122,20 +122,20 @@ namespace GARVETEC.PhotoEditor
             int count = m_placedObjects.Count;
             for (int i = count - 1; i >= 0; --i)
             {
-                GameObject gameObject = m_placedObjects[i];
-                if (gameObject == null)
+                GameObject placedObject = m_placedObjects[i];
+                if (placedObject == null)
                 {
                     m_placedObjects.RemoveAt(i);
                     continue;
                 }
 
-                if (ignoreBackground && gameObject.name.Equals("Background"))
+                if (ignoreBackground && placedObject.name.Equals("Background"))
                 {
                     continue;
                 }
 
-                m_placedObjects.Remove(gameObject);
-                GameObject.Destroy(gameObject);
+                m_placedObjects.Remove(placedObject);
+                GameObject.Destroy(placedObject);
             }
 
             // Remove the frame

@@ -272,13 +272,13 @@ namespace GARVETEC.Minigames.WonderWoman {
 		/// on each block.
 		/// </summary>
 		void OnMinigameEnd (bool won) {
-			MissionManager missionManger = MissionManager.Instance;
+			MissionManager missionManager = MissionManager.Instance;
 			if (m_uniqueOrbTypesToBlock.Count == 0) {
-				missionManger.SetMissionValue("wonderWomanBlock1OfAll", 1.0f);
+				missionManager.SetMissionValue("wonderWomanBlock1OfAll", 1.0f);
 			}
-			missionManger.IncrementMissionValue("wonderWomanBlock25Fast", m_numFastProjectilesBlocked);
-			missionManger.IncrementMissionValue("wonderWomanBlock25Slow", m_numSlowProjectilesBlocked);
-			missionManger.IncrementMissionValue("wonderWomanBlock10Close", m_numCloseBlocks);
+			missionManager.IncrementMissionValue("wonderWomanBlock25Fast", m_numFastProjectilesBlocked);
+			missionManager.IncrementMissionValue("wonderWomanBlock25Slow", m_numSlowProjectilesBlocked);
+			missionManager.IncrementMissionValue("wonderWomanBlock10Close", m_numCloseBlocks);
 		}
 
 		public void OnMouseDown () {
