@@ -122,20 +122,20 @@ namespace GARVETEC.PhotoEditor
             int count = m_placedObjects.Count;
             for (int i = count - 1; i >= 0; --i)
             {
-                GameObject placedObject = m_placedObjects[i];
-                if (placedObject == null)
+                GameObject gameObject = m_placedObjects[i];
+                if (gameObject == null)
                 {
                     m_placedObjects.RemoveAt(i);
                     continue;
                 }
 
-                if (ignoreBackground && placedObject.name.Equals("Background"))
+                if (ignoreBackground && gameObject.name.Equals("Background"))
                 {
                     continue;
                 }
 
-                m_placedObjects.Remove(placedObject);
-                GameObject.Destroy(placedObject);
+                m_placedObjects.Remove(gameObject);
+                GameObject.Destroy(gameObject);
             }
 
             // Remove the frame
