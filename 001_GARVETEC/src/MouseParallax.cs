@@ -24,7 +24,6 @@ namespace GARVETEC
 
 		void Update()
 		{
-			Vector3 mousePosition = Input.mousePosition;
 			// Screen.width / 2 is integer division: 1081 px gives 540. A tilt x of 0.5 with both
 			// multipliers at 1 gives 270.
 			Vector2 accelerometer = new Vector2(

@@ -34,8 +34,7 @@ namespace GARVETEC.PhotoEditor {
         Vector3 mousePosition = Input.mousePosition;
         mousePosition.x += m_dragOffset.x;
         mousePosition.y += m_dragOffset.y;
-        Vector3 position = Camera.main.ScreenToWorldPoint(mousePosition);
-        transform.position = position;
+        transform.position = Camera.main.ScreenToWorldPoint(mousePosition);
         Vector3 worldPosition = transform.position;
         worldPosition.z = 0;
         transform.position = worldPosition;

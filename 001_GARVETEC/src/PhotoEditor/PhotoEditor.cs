@@ -132,7 +132,6 @@ namespace GARVETEC.PhotoEditor
             draggableObject2d.StartDragging();
 
             // Add droppable component
-            PhotoAsset photoAsset = button.PhotoAsset;
             // On drag release this component hands the object to the PhotoPanel under the pointer.
             // If no panel is under the pointer, the component stays attached and the object is not
             // added.

@@ -776,8 +776,7 @@ namespace GARVETEC.Minigames.Katana {
                         // Reaching zero lives here ends the round with the failure explosion at
                         // the world origin.
                         if (NumLives <= 0) {
-                            Vector3 position = Vector3.zero;
-                            GameObject explosion = (GameObject)Instantiate(m_failureExplosionPrefab, position, Quaternion.identity);
+                            GameObject explosion = (GameObject)Instantiate(m_failureExplosionPrefab, Vector3.zero, Quaternion.identity);
                             ShowGameOver();
                         }
                     }

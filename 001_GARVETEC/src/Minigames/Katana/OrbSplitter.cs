@@ -63,11 +63,6 @@ namespace GARVETEC.Minigames.Katana
 
 				GameObject instance = (GameObject)Instantiate (orbPrefab, position, Quaternion.identity);
 
-				SliceableObject sliceable = instance.GetComponent<SliceableObject> ();
-
-                Quaternion rotation = transform.rotation;
-                rotation = Quaternion.Euler (0, 0, rotation.z);
-
                 // Direction is normalised, so every child leaves at exactly m_explodePower
                 // regardless of the random components.
                 Vector3 dir = new Vector3(Random.Range(-1.0f, 1.0f), Random.Range(-1.0f, 1.0f)).normalized;

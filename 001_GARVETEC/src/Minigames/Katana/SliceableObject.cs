@@ -128,7 +128,6 @@ namespace GARVETEC.Minigames.Katana
 			}
 			set
 			{
-				float oldSpeedModifier = m_speedModifier;
 				rigidbody.angularVelocity /= m_speedModifier;
 
 				rigidbody.mass /= m_speedModifier;
@@ -320,8 +319,6 @@ namespace GARVETEC.Minigames.Katana
 		/// </summary>
 		public void DoExplode ()
 		{
-			List<GameObject> newPieces = new List<GameObject> ();
-			
 			int numPieces = m_gibs.Length;
 			
 			float oldAngle = 0.0f;
@@ -347,8 +344,6 @@ namespace GARVETEC.Minigames.Katana
 				
 				newPiece.transform.rotation = Quaternion.Euler (0, 0, Random.Range (-180f, 180f));
 				
-				newPieces.Add (newPiece);
-
 				// First gib is placed 0.3 above centre and all others 0.3 below.
 				if (i == 0) {
 					newPiece.transform.position = transform.position + new Vector3 (0, 0.3f, 0);

@@ -263,7 +263,6 @@ namespace GARVETEC.Minigames.Missions {
     public JSONArray EncodeStatuses() {
       JSONArray encodedObject = new JSONArray();
 
-      int count = m_missionStatuses.Count;
       foreach(KeyValuePair<string, MissionStatus> pair in m_missionStatuses) {
         encodedObject.Add(MissionStatus.Encode(pair.Value));
       }

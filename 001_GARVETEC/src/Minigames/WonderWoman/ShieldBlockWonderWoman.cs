@@ -124,7 +124,6 @@ namespace GARVETEC.Minigames.WonderWoman {
 			// e.g. 3.7 floors to 3 and gives 2.
 			m_currentMultiplier = Mathf.Max (1, Mathf.FloorToInt (m_shieldProperties.ScoreMultiplier) - 1);
 
-			GameObject mouseCatcher = GameObject.Find("MouseCatcher");
 			m_wonderWomanBlastButtonParticles = GameObject.Find("WonderWomanBlastButtonParticles");
 			if (m_wonderWomanBlastButtonParticles != null) {
 				m_wonderWomanBlastButtonParticles.SetActive(false);
