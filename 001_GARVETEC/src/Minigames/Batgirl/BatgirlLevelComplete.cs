@@ -58,9 +58,9 @@ namespace GARVETEC.Minigames.Batgirl
                 m_timeBonus.SetActive(true);
                 // The 5 bonus tokens are credited to the tracker immediately, while the on-screen
                 // counters are animated separately.
-                GameTracker.Instance.NumTokens += 5;
-                m_timeBonusValue.text = "+" + 5;
-                totalTokensWon += 5;
+                GameTracker.Instance.NumTokens += BatgirlMinigame.TimeBonusTokenYield;
+                m_timeBonusValue.text = "+" + BatgirlMinigame.TimeBonusTokenYield;
+                totalTokensWon += BatgirlMinigame.TimeBonusTokenYield;
             }
             else
             {
